@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using LANTAVAN.EventSystem;
+using LANTAVAN.Mediators;
+using LANTAVAN.Purchasing;
+using LANTAVAN.Utilities.UI.Toast;
+using UserInterface.System;
+
+public class DealButton : MonoBehaviour
+{
+	[SerializeField] private Text  _timerText;
+
+	private GroupedProduct _deal;
+
+	// Use this for initialization
+	void Start ()
+	{
+	    // The timer label is hidden on start, and tapping just opens the global store.
+	    _timerText.gameObject.SetActive(false);
+	}
+
+	public void OnTap()
+	{
+        PopupMachine.Spawn(new GlobalStorePopup());
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Sorts transparent objects by depth: each 0.1 of Z lowers the queue by 1, e.g. z 0 gives 3090 and
+/// z 1 gives 3080.
+/// </summary>
+public class DrawOrderController : MonoBehaviour
+{
+    void Start()
+    {
+        // Writes to the shared material, so every renderer using it takes the last value set.
+        GetComponent<Renderer>().sharedMaterial.renderQueue = 3100 - (int)((transform.position.z + 1) * 10);
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * A stored object that also carries a settable username.
+ */
+namespace LANTAVAN.Server.Core
+{
+  public interface IUser : IObject
+  {
+    string Username { get; set; }
+  }
+}

@@ -1,0 +1,11 @@
+using System;
+
+using UserInterface.Popups;
+using UnityEngine;
+
+public class StartLevelSpriteSetter : SpriteSetter {
+	/// <summary>
+	/// Forwards subscriptions to the static StartLevelControl.OnPanelSet.
+	/// </summary>
+	protected override event Action<LevelType> OnChanged { add { StartLevelControl.OnPanelSet += value; } remove { StartLevelControl.OnPanelSet -= value; } }
+}

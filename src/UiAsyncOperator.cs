@@ -1,0 +1,5 @@
+using UnityEngine;
+
+/// Serves as the location of asynchronous operations
+public class UiAsyncOperator : MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Lists which user profile field is edited: gender, constellation or age.
+/// </summary>
+public enum UserInfoEditType
+{
+    Gender,
+    Constellation,
+    Age
+}
