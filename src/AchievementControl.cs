@@ -4,7 +4,6 @@ using LANTAVAN.Localization;
 using UserInterface.System;
 using LANTAVAN.AssetLibrary;
 using LANTAVAN.Server;
-using LANTAVAN.Analytics;
 
 /// <summary>
 /// Popup with two tabs: tab 0 lists achievements, tab 1 shows chef title progress.

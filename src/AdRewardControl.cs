@@ -2,7 +2,6 @@ using Purchasing;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LANTAVAN.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
 using UserInterface.Global;

@@ -18,7 +18,7 @@ public class AnimatedPopupControl : UserInterface.System.PopupControl
 	//play open animation
 	public override void BeginPopup()
 	{
-		AudioController.Instance.PlaySound("panelWooshOn", volume: 1.0f, pitchRandomization: 0.1f, spatialBlend: 0.0f, priority: 1.0f, destroyWithScene: false, allowMultiple: false, minimumReplayTime: 0.2f);
+		AudioController.Instance.PlaySound("panelWooshOn", oneInstance: true, delay: 0.2f, overrideVolume: 1.0f);
 		base.BeginPopup();
 		// Post-open work runs only after the Animator reaches a state tagged PopupOnscreen.
 		StartCoroutine(AnimationDelay(true, BeginPostAnimation));
@@ -32,7 +32,7 @@ public class AnimatedPopupControl : UserInterface.System.PopupControl
 			return;
 		}
 		
-		AudioController.Instance.PlaySound("panelWooshOff", volume: 1.0f, pitchRandomization: 0.1f, spatialBlend: 0.0f, priority: 1.0f, destroyWithScene: false, allowMultiple: false, minimumReplayTime: 0.2f);
+		AudioController.Instance.PlaySound("panelWooshOff", oneInstance: true, delay: 0.2f, overrideVolume: 1.0f);
 		StartCoroutine(AnimationDelay(false, ClosePostAnimation));
 	}
 	

@@ -1,14 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using LANTAVAN;
-using LANTAVAN.UserLog;
 using UserInterface;
 using UserInterface.Popups;
 using UserInterface.System;
 using UnityEngine;
 using UnityEngine.UI;
 using UserInterface.States;
-using LANTAVAN.Mediators.Roaming;
 
 /// <summary>
 /// Closes the given tip shortly after this object starts.

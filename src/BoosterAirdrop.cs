@@ -7,7 +7,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
-using MatchResources;
+using static MatchResources;
 using UnityEngine;
 using UserInterface.States;
 

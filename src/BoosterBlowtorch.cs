@@ -6,7 +6,7 @@
  * disables itself. Disabling turns input back on and clears the swipe state.
  */
 using System.Collections;
-using MatchResources;
+using static MatchResources;
 using UnityEngine;
 using UserInterface.States;
 using Random = UnityEngine.Random;
@@ -115,13 +115,13 @@ public class BoosterBlowtorch : Booster<BoosterBlowtorch> {
             yield return new WaitForSeconds(0.5f);
             AudioController.Instance.PlaySound("BlowTorch", 1, false, 0.1f, 0.0f, 1, false, false, 0.2f);
             yield return new WaitForSeconds(0.7f);
-            FieldAssistant.main.AddPowerup(x, y, _horizontal ? Powerup.HorizontalRocket : Powerup.VerticalRocket);
+            FieldAssistant.main.AddPowerup(x, y, _horizontal ? Powerup.HorizontalBomb : Powerup.VerticalBomb);
             SessionAssistant.main.EventCounter();
             yield return new WaitForSeconds(2.1f);
             Destroy(spawn);
             yield return null;
         } else {
-            FieldAssistant.main.AddPowerup( x, y, _horizontal ? Powerup.HorizontalRocket : Powerup.VerticalRocket );
+            FieldAssistant.main.AddPowerup( x, y, _horizontal ? Powerup.HorizontalBomb : Powerup.VerticalBomb );
             SessionAssistant.main.EventCounter();
             yield return null;
         }

@@ -109,7 +109,7 @@ public class BoosterPurchaseSlide : UiControl
         {
             // Only success changes the view; a failed or cancelled purchase leaves the product
             // list up.
-            if (result == PurchaseResult.Success)
+            if (result == PurchaseResult.Succeeded)
             {
                 if (_control != null)
                 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using BraleTix.Net;
 using LANTAVAN.Utilities;
 using LANTAVAN.Server.Core.LocalData;
-using LANTAVAN.Server.Core.LocalData.GameState;
+using static LANTAVAN.Server.Core.LocalData.GameState;
 
 /// <summary>
 /// Makes up friends' progress, restaurants and gift messages locally instead of asking a server.

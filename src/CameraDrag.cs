@@ -65,7 +65,7 @@ public class CameraDrag : MonoBehaviour
         // Any resolution change, including a rotation, re-runs the orientation setup and rebuilds
         // the bounds.
         if (!(Screen.width == CurrentResolution.x && Screen.height == CurrentResolution.y)) {
-            CurrentResolution = new IntVector2(Screen.width, Screen.height);
+            CurrentResolution = new Vector2(Screen.width, Screen.height);
             ChangeOrientation(CurrentResolution.x > CurrentResolution.y);
         }
     }

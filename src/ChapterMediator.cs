@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Animations;
-using Interface;
 using Mediators;
 using SocialModule;
 using LANTAVAN.Server;

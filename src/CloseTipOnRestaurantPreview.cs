@@ -1,5 +1,4 @@
 using LANTAVAN;
-using LANTAVAN.UserLog;
 using UserInterface;
 using UserInterface.Popups;
 using UserInterface.System;

@@ -1,7 +1,6 @@
 using LANTAVAN;
 using UserInterface;
 using UserInterface.System;
-using PlayfabModule;
 using UnityEngine;
 using UnityEngine.UI;
 using UserInterface.States;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LANTAVAN.EventSystem;
-using LANTAVAN.Mediators;
-using LANTAVAN.Purchasing;
-using LANTAVAN.Utilities.UI.Toast;
 using UserInterface.System;
 
 public class DealButton : MonoBehaviour

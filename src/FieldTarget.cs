@@ -9,5 +9,6 @@ public enum FieldTarget
   Color,
   SugarDrop,
   TutorialScore,
-  BombFire
+  BombFire,
+  SugarOnly
 }

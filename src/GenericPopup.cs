@@ -51,6 +51,10 @@ public class GenericPopup : Popup
 		_trigger = trigger;
 	}
 
+	public GenericPopup(string titleTag, string bodyTag, global::CloseTrigger trigger) : this(titleTag, bodyTag, trigger == global::CloseTrigger.ShortDelay ? CloseTrigger.ShortDelay : CloseTrigger.HandleSelf)
+	{
+	}
+
 	protected override string UiToLoad
 	{
 		get

@@ -61,8 +61,8 @@ public class GetLifeControl : AnimatedPopupControl
 		InitSlider();
 		UpdateLifeTimer();
 		SetNotificationSlider(UserAssistant.IsNotificationOn);
-		CurrencyBar.Instance.OverrideSorting(CurrencyBar.DisplayType.Lives, on: true);
-		CurrencyBar.Instance.OverrideRaycasting(CurrencyBar.DisplayType.Lives, on: false);
+		CurrencyBar.Instance.OverrideSorting(CurrencyBar.DisplayType.Lives, shouldOverride: true);
+		CurrencyBar.Instance.OverrideRaycasting(CurrencyBar.DisplayType.Lives, isCastable: false);
 		refillProduct = ProductList.GetProduct<StoreProduct>("hb.lives.refill");
 		unlimitedProduct = ProductList.GetProduct<StoreProduct>("hb.lives.infinite.6");
 		if (refillProduct != null)
@@ -79,8 +79,8 @@ public class GetLifeControl : AnimatedPopupControl
 	public override void ClosePostAnimation()
 	{
 		base.ClosePostAnimation();
-		CurrencyBar.Instance.OverrideSorting(CurrencyBar.DisplayType.Lives, on: false);
-		CurrencyBar.Instance.OverrideRaycasting(CurrencyBar.DisplayType.Lives, on: true);
+		CurrencyBar.Instance.OverrideSorting(CurrencyBar.DisplayType.Lives, shouldOverride: false);
+		CurrencyBar.Instance.OverrideRaycasting(CurrencyBar.DisplayType.Lives, isCastable: true);
 	}
 
 	private void InitSlider()
@@ -143,7 +143,7 @@ public class GetLifeControl : AnimatedPopupControl
 		{
 			Store.Purchase(refillProduct, delegate(PurchaseResult result, Receipt receipt)
 			{
-				if (result == PurchaseResult.Purchased)
+				if (result == PurchaseResult.Succeeded)
 				{
 					Close();
 				}
@@ -157,7 +157,7 @@ public class GetLifeControl : AnimatedPopupControl
 		{
 			Store.Purchase(unlimitedProduct, delegate(PurchaseResult result, Receipt receipt)
 			{
-				if (result == PurchaseResult.Purchased)
+				if (result == PurchaseResult.Succeeded)
 				{
 					Close();
 				}

@@ -3,10 +3,7 @@
  * illustrated levels it shows the badge with the sprite for its star type, and it opens a details
  * popup on request.
  */
-using LANTAVAN.Data;
-using LANTAVAN.Match;
-using LANTAVAN.UserInterface;
-using LANTAVAN.UserInterface.System;
+using UserInterface.System;
 using UnityEngine.UI;
 using LANTAVAN.AssetLibrary;
 

@@ -1,9 +1,7 @@
 using LANTAVAN;
-using LANTAVAN.UserLog;
 using UserInterface.Popups;
 using UserInterface.States;
 using UserInterface.System;
-using UserInterface.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using System;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LANTAVAN.Localization;
 using System.Collections;
-using Mediators.Region;
 using Mediators.Tutorial;
 using UserInterface.States;
 using UserInterface.System;

@@ -1,7 +1,7 @@
 using System;
 using LANTAVAN.Localization;
 using LANTAVAN.Server;
-using LANTAVAN.Server.Core.LocalData.GameState;
+using static LANTAVAN.Server.Core.LocalData.GameState;
 using LANTAVAN.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,7 +59,7 @@ public class LeaderboardPanel : MonoBehaviour
 		{
 			_closePopup();
 		}
-		Reachability.IsReachable(force: true);
+		Reachability.IsReachable(showDisplay: true);
 		RestaurantBuilding.RestaurantData data = RestaurantStateAssistant.ConstructData(_restaurant.Configuration, _restaurant.Size, _restaurant.Value);
 		StateMachine.LoadNewState(new RestaurantState(data, friendInfo));
 		AnalyticsMediator.FireEvent("Restaurant:VisitFriends:Bot");

@@ -84,7 +84,7 @@ public class LeaderboardsControl : AnimatedPopupControl {
         if (SocialMediator.LoggedInToFenreNix()) {
             return;
         }
-        if (Reachability.IsReachable(showMessage:true)) {
+        if (Reachability.IsReachable(showDisplay: true)) {
         }
         AnalyticsMediator.FireEvent("Social:ClickedLogin:Leaderboard");
     }

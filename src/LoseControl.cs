@@ -257,7 +257,7 @@ public class LoseControl : AnimatedPopupControl
         {
             // On success the popup closes and field music reloads; on failure the result is shown
             // and the popup stays open.
-            if (result == PurchaseResult.Success)
+            if (result == PurchaseResult.Succeeded)
             {
                 ProductList.PurchaseResultPopup(result, receipt);
                 SoundPackageLoader.Instance.ReloadFieldMusic();

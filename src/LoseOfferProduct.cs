@@ -8,6 +8,14 @@ using Purchasing;
 public partial class LoseOfferProduct : GroupedProduct
 {
     /// <summary>
+    /// A bundle of ready-made products that never counts as owned, so it can be offered again.
+    /// </summary>
+    public LoseOfferProduct(string id, string name, List<Product> contents, Dictionary<Currency, int> prices) : base(id, name, null, prices, new List<DealExpiration>(), System.TimeSpan.Zero)
+    {
+        products = contents;
+    }
+
+    /// <summary>
     /// Builds the deal offered after a failed level; the offer index picks both contents and price,
     /// and indexes past 6 get the largest bundle.
     /// </summary>
@@ -298,7 +306,7 @@ public partial class LoseOfferProduct : GroupedProduct
         string productName = "hb.powerup.line.1";
         // Picks vertical or horizontal with roughly equal odds on each call, so the same offer can
         // differ between builds.
-        Powerup powerup = Random.value > 0.5f ? Powerup.LineVertical : Powerup.LineHorizontal;
+        Powerup powerup = Random.value > 0.5f ? Powerup.VerticalBomb : Powerup.HorizontalBomb;
         return new AddPowerupProduct(productName, productName, powerup, new Dictionary<Currency, int>{}, 1);
     }
 
@@ -329,7 +337,7 @@ public partial class LoseOfferProduct : GroupedProduct
     private static Product GetBooster4Product(FieldTarget target)
     {
         string productName = "hb.powerup.multi.1";
-        List<Powerup> powerups = new List<Powerup>{ Powerup.SimpleBomb, Random.value > 0.5f ? Powerup.LineVertical : Powerup.LineHorizontal };
+        List<Powerup> powerups = new List<Powerup>{ Powerup.SimpleBomb, Random.value > 0.5f ? Powerup.VerticalBomb : Powerup.HorizontalBomb };
         return new MultiPowerupProduct(productName, productName, powerups, new Dictionary<Currency, int>{}, 1);
     }
 

@@ -25,14 +25,14 @@ public class PersonPanel : MonoBehaviour {
         // The local user's avatar comes from Resources, while friends' pictures load
         // asynchronously.
         if (id == SocialModule.SocialMediator.PrimaryNetwork.UserId) {
-            avatar.sprite = LANTAVAN.Utilities.SpriteTools.SpriteFromTexture(Resources.Load<Texture2D>("userAvatar"));
+            avatar.sprite = SpriteTools.SpriteFromTexture(Resources.Load<Texture2D>("userAvatar"));
         } else {
             FriendMediator.RetrieveProfilePicture(id, (result, pic) => {
                 // The row may be destroyed before the picture arrives.
                 if (this == null || avatar == null || !result.Succeeded) {
                     return; // not a succesful operation
                 }
-                avatar.sprite = LANTAVAN.Utilities.SpriteTools.SpriteFromTexture(pic);
+                avatar.sprite = SpriteTools.SpriteFromTexture(pic);
             });
         }
     }

@@ -19,7 +19,7 @@ public class RestaurantAvailableItemCount : MonoBehaviour
 			for(int j = 0; j < ProductList.RestaurantCatergories[i].products.Count; j++)
 			{
 				if(!ProductList.RestaurantCatergories[i].products[j].IsPurchased() && Bank.Amount(Currency.Standard) >= ProductList.RestaurantCatergories[i].products[j].Price(Currency.Standard)
-					&& ProductList.RestaurantCatergories[i].products[j].GetState() ==RestaurantAssetState.Default )
+					&& ProductList.RestaurantCatergories[i].products[j].GetState() ==RestaurantAssetState.Purchasable )
 				{
 					count ++;	
 				}

@@ -32,12 +32,12 @@ public class RestaurantBackgroundProduct : RestaurantProduct
         if(objectIds != null)
         {
             // With ids {a,b} and chunks 1–4 the props are a,b,a,b.
-            obj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(objectIds[_objectsIndex]), Vector3.zero, Quaternion.identity) as GameObject;
+            obj = Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(objectIds[_objectsIndex]), Vector3.zero, Quaternion.identity) as GameObject;
             SetLightIndex();
         }
         else if(!IsEmpty())
         {
-            obj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_prop"), Vector3.zero, Quaternion.identity) as GameObject;
+            obj = Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_prop"), Vector3.zero, Quaternion.identity) as GameObject;
         }
         return obj;
     }

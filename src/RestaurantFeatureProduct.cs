@@ -34,7 +34,7 @@ public class RestaurantFeatureProduct : RestaurantProduct
         if (chunk != restState.size - 1) return null;
         if (IsEmpty()) return null;
         Debug.Log(Name + "/" + Id + "_feature");
-        GameObject obj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_feature"), Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject obj = Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_feature"), Vector3.zero, Quaternion.identity) as GameObject;
         return obj;
     }
 

@@ -12,7 +12,7 @@ public class RestaurantFloorProduct : RestaurantProduct
     {
         // Alcove chunks get no floor.
         if (chunkObj.isAlcove) return null;
-        GameObject obj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_floor"), Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject obj = Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_floor"), Vector3.zero, Quaternion.identity) as GameObject;
         return obj;
     }
 

@@ -25,12 +25,12 @@ public class RestaurantForegroundProduct : RestaurantProduct
 
         if (objectIds != null)
         {
-            obj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(objectIds[_objectsIndex]), Vector3.zero, Quaternion.identity) as GameObject;
+            obj = Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(objectIds[_objectsIndex]), Vector3.zero, Quaternion.identity) as GameObject;
             SetLightIndex();
         }
         else if (!IsEmpty())
         {
-            obj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_prop"), Vector3.zero, Quaternion.identity) as GameObject;
+            obj = Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_prop"), Vector3.zero, Quaternion.identity) as GameObject;
         }
 
         return obj;

@@ -211,7 +211,7 @@ public class RestaurantItemButton : MonoBehaviour
                     RestaurantBuilder.Instance.editor.ConfirmChanges(false);
                 });
             }
-            else if (_state != RestaurantAssetState.Available)
+            else if (_state != RestaurantAssetState.Purchasable)
             {
                 SetUnlockPreview(true);
                 RestaurantBuilder.Instance.editor.SetButtonWithoutPreview(this);
@@ -264,7 +264,7 @@ public class RestaurantItemButton : MonoBehaviour
         // result leaves the preview in place.
         Store.Purchase(_product, (PurchaseResult result, Receipt receipt) =>
         {
-            if (result != PurchaseResult.Success)
+            if (result != PurchaseResult.Succeeded)
                 return;
 
             PatronQueue.AddProductValue(_product.Value);

@@ -26,7 +26,7 @@ public class RestaurantLightProduct : RestaurantProduct{
                 showLight = true;
             }
         }
-        GameObject obj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id+"_light"), Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject obj = Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id+"_light"), Vector3.zero, Quaternion.identity) as GameObject;
         if (showLight)
         {
             obj.SetActive(false);
@@ -41,7 +41,7 @@ public class RestaurantLightProduct : RestaurantProduct{
             // In themes whose id contains ".t3", no wall light goes in chunk size-1 or size+1.
             if (!themeProduct.Id.Contains(".t3") || (chunk != restState.size - 1 && chunk != (restState.size - 1) + 2))
             {
-                GameObject wallLightObj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_wallLight"), Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject wallLightObj = Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id + "_wallLight"), Vector3.zero, Quaternion.identity) as GameObject;
                 PositionObject(wallLightObj, chunkObj.middleWallLightSpawn, false);
                 chunkObj.middleWallLightObject = wallLightObj;
             }

@@ -92,7 +92,7 @@ public class RestaurantMaitreDProduct : RestaurantProduct {
 		// Spawns only in chunk 0, the entrance.
 		if (chunk !=0 || Id.Contains("empty")) return null;
    
-        GameObject obj = Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id+"_maitred"), Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject obj = UnityEngine.Object.Instantiate(LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>(Id+"_maitred"), Vector3.zero, Quaternion.identity) as GameObject;
 		return obj;
 	}
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using LANTAVAN.Server.Core.LocalData;
 using UnityEngine;
-using Assets.GameAssets.Scripts.Configs;
 
 /// <summary>
 /// Static catalogue of every restaurant item, grouped by category. Several items share one price
@@ -71,24 +70,24 @@ public static class RestaurantProductsStandIn
 			//French
 			new RestaurantThemeProduct( "hb.r.thm.fr.t1", Tier1Theme, 1, "FR" ),
 			new RestaurantThemeProduct( "hb.r.thm.fr.t2", Tier2Theme, 2, "FR" ),
-			new RestaurantThemeProduct( "hb.r.thm.fr.t3", Tier3Theme, 3, "FR", displayPrepend: new string[]{ "_wall", "_alcoveEntry", "_alcoveEnd", "_ceiling", "_shellBase" } ),
+			new RestaurantThemeProduct( "hb.r.thm.fr.t3", Tier3Theme, 3, "FR", alcoveStrings: new string[]{ "_wall", "_alcoveEntry", "_alcoveEnd", "_ceiling", "_shellBase" } ),
 			//Chinese
 			new RestaurantThemeProduct( "hb.r.thm.cn.t1", Tier1Theme, 1, "CN" ),
 			new RestaurantThemeProduct( "hb.r.thm.cn.t2", Tier2Theme, 2, "CN" ),
-			new RestaurantThemeProduct( "hb.r.thm.cn.t3", Tier3Theme, 3, "CN", displayPrepend: new string[]{ "_wall", "_alcoveEntry", "_alcoveEnd", "_alcoveCeiling", "_shellBase" } ),
+			new RestaurantThemeProduct( "hb.r.thm.cn.t3", Tier3Theme, 3, "CN", alcoveStrings: new string[]{ "_wall", "_alcoveEntry", "_alcoveEnd", "_alcoveCeiling", "_shellBase" } ),
 			//Modern
 			new RestaurantThemeProduct( "hb.r.thm.md.t0", Tier1Theme, 0, "MD" ),
 			new RestaurantThemeProduct( "hb.r.thm.md.t1", Tier1Theme, 1, "MD" ),
 			new RestaurantThemeProduct( "hb.r.thm.md.t2", Tier2Theme, 2, "MD" ),
-			new RestaurantThemeProduct( "hb.r.thm.md.t3", Tier3Theme, 3, "MD", displayPrepend: new string[]{ "_alcoveWall", "_alcoveEntry", "_alcoveEnd", "_alcoveCeiling", "_shellBase" } ),
+			new RestaurantThemeProduct( "hb.r.thm.md.t3", Tier3Theme, 3, "MD", alcoveStrings: new string[]{ "_alcoveWall", "_alcoveEntry", "_alcoveEnd", "_alcoveCeiling", "_shellBase" } ),
 			//Italian
 			new RestaurantThemeProduct( "hb.r.thm.it.t1", Tier1Theme, 1, "IT" ),
 			new RestaurantThemeProduct( "hb.r.thm.it.t2", Tier2Theme, 2, "IT" ),
-			new RestaurantThemeProduct( "hb.r.thm.it.t3", Tier3Theme, 3, "IT", displayPrepend: new string[]{ "_alcoveWall", "_alcoveEntry", "_alcoveEnd", "_ceiling", "_shellBase" } ),
+			new RestaurantThemeProduct( "hb.r.thm.it.t3", Tier3Theme, 3, "IT", alcoveStrings: new string[]{ "_alcoveWall", "_alcoveEntry", "_alcoveEnd", "_ceiling", "_shellBase" } ),
 			//Mexican
 			new RestaurantThemeProduct( "hb.r.thm.mx.t1", Tier2Theme, 1, "MX" ),
 			new RestaurantThemeProduct( "hb.r.thm.mx.t2", Tier3Theme, 2, "MX" ),
-			new RestaurantThemeProduct( "hb.r.thm.mx.t3", Tier4Theme, 3, "MX", displayPrepend: new string[]{ "_wall", "_alcoveEntry", "_alcoveEnd", "_ceiling", "_shellBase" } )
+			new RestaurantThemeProduct( "hb.r.thm.mx.t3", Tier4Theme, 3, "MX", alcoveStrings: new string[]{ "_wall", "_alcoveEntry", "_alcoveEnd", "_ceiling", "_shellBase" } )
 		}),
 		new RestaurantCategory("MaitreD", new List<RestaurantProduct>()
 		{
@@ -96,10 +95,10 @@ public static class RestaurantProductsStandIn
 			new RestaurantMaitreDProduct( "hb.r.mtrd.md.t1", Tier1MaitreD, 1, "MD", 3, -1, "maitreDTierOne" ),
 			new RestaurantMaitreDProduct( "hb.r.mtrd.md.t2", Tier2MaitreD, 2, "MD", 4, -1, "maitreDTierTwo" ),
 			new RestaurantMaitreDProduct( "hb.r.mtrd.md.t3", Tier3MaitreD, 3, "MD", 5, -1, "maitreDTierThree" ),
-			new RestaurantMaitreDProduct( "hb.r.mtrd.fr.t3", Tier3MaitreD, 3, "FR", objectIndex: 30, requirement: "Unlock with tier waiter" ),
-			new RestaurantMaitreDProduct( "hb.r.mtrd.cn.t3", Tier3MaitreD, 3, "CN", objectIndex: 60, requirement: "Unlock with tier waiter" ),
-			new RestaurantMaitreDProduct( "hb.r.mtrd.it.t3", Tier3MaitreD, 3, "IT", objectIndex: 90, requirement: "Unlock with tier waiter" ),
-			new RestaurantMaitreDProduct( "hb.r.mtrd.mx.t3", Tier3MaitreD, 3, "MX", objectIndex: 120, requirement: "Unlock with tier waiter" )
+			new RestaurantMaitreDProduct( "hb.r.mtrd.fr.t3", Tier3MaitreD, 3, "FR", levelUnlock: 30, unlockMessage: "Unlock with tier waiter" ),
+			new RestaurantMaitreDProduct( "hb.r.mtrd.cn.t3", Tier3MaitreD, 3, "CN", levelUnlock: 60, unlockMessage: "Unlock with tier waiter" ),
+			new RestaurantMaitreDProduct( "hb.r.mtrd.it.t3", Tier3MaitreD, 3, "IT", levelUnlock: 90, unlockMessage: "Unlock with tier waiter" ),
+			new RestaurantMaitreDProduct( "hb.r.mtrd.mx.t3", Tier3MaitreD, 3, "MX", levelUnlock: 120, unlockMessage: "Unlock with tier waiter" )
 		}),
 		new RestaurantCategory( "Floor",new List<RestaurantProduct>()
 		{

@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using LANTAVAN;
 using LANTAVAN.AssetLibrary;
-using LANTAVAN.Interface;
 using LANTAVAN.Utilities;
 using Mediators;
 using UserInterface.States;

@@ -53,7 +53,7 @@ public static class SpecialSpawnTracker {
             // example, a last spawn at 20 moves with 17 left and an interval of 3 gives 3 >= 3,
             // which allows a spawn.
             case SpawnType.Periodic:
-                if (MatchMediator.CurrentProfile.limitation == LimitationType.Moves) {
+                if (MatchMediator.CurrentProfile.limitation == Limitation.Moves) {
                     var movesLeft = SessionAssistant.main.MovesRemaining;
                     return _lastSpawn[key] < 0 || (_lastSpawn[key] - movesLeft) >= spawn.interval;
                 }
@@ -69,7 +69,7 @@ public static class SpecialSpawnTracker {
                 if (_remaining[key] < spawn.fieldAmount) {
                     return true;
                 }
-                if (MatchMediator.CurrentProfile.limitation == LimitationType.Moves) {
+                if (MatchMediator.CurrentProfile.limitation == Limitation.Moves) {
                     var movesLeft = SessionAssistant.main.MovesRemaining;
                     return _lastSpawn[key] < 0 || (_lastSpawn[key] - movesLeft) >= spawn.interval;
                 }
@@ -85,7 +85,7 @@ public static class SpecialSpawnTracker {
         var key = (int) type;
         _remaining[key]++;
 
-        _lastSpawn[key] = MatchMediator.CurrentProfile.limitation == LimitationType.Moves ? SessionAssistant.main.MovesRemaining : Mathf.RoundToInt( SessionAssistant.main.timeLeft );
+        _lastSpawn[key] = MatchMediator.CurrentProfile.limitation == Limitation.Moves ? SessionAssistant.main.MovesRemaining : Mathf.RoundToInt( SessionAssistant.main.timeLeft );
     }
     
     public static void RemoveSpecial( SpecialType type ) {

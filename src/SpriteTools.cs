@@ -6,7 +6,7 @@ public static class SpriteTools
     /// Makes a sprite covering the whole texture with its pivot at the centre; returns null for a
     /// null texture.
     /// </summary>
-    public static Sprite SpriteFromTexture(Texture2D texture)
+    public static Sprite SpriteFromTexture(this Texture2D texture)
     {
         if (texture == null)
         {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LANTAVAN;
-using LANTAVAN.UserLog;
 using LANTAVAN.Server;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,8 +7,6 @@ using UserInterface;
 using UserInterface.Popups;
 using UserInterface.System;
 using UserInterface.States;
-using UserInterface.Tutorial;
-using Utilities;
 using SocialModule;
 
 /// <summary>
@@ -50,9 +47,9 @@ public class StatsControl : PopupControl
         // Counts owned durable items whose id contains "hb.r.ftr.", leaving out the placeholder
         // "hb.r.ftr.na.empty"; with no such purchases the count shows 0.
         int featureCount = 0;
-        for (int i = 0; i < WalletAssistant.DurablePurchases.Count; i++)
+        foreach (string id in WalletAssistant.DurablePurchases)
         {
-            if (WalletAssistant.DurablePurchases[i].Contains("hb.r.ftr.") && WalletAssistant.DurablePurchases[i] != "hb.r.ftr.na.empty")
+            if (id.Contains("hb.r.ftr.") && id != "hb.r.ftr.na.empty")
             {
                 featureCount++;
             }

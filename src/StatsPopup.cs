@@ -1,8 +1,6 @@
 using UnityEngine;
 using UserInterface.System;
-using Utilities;
 using LANTAVAN;
-using LANTAVAN.UserLog;
 
 /// <summary>
 /// Popup whose UI comes from the "UI_Stats" resource.

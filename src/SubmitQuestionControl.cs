@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using LANTAVAN.Server;
 using SocialModule;
+using UserInterface.System;
 
 /// <summary>
 /// Feedback form: shows device details, lets the player pick a report type from a dropdown list and

@@ -1,11 +1,8 @@
 using LANTAVAN;
-using LANTAVAN.UserLog;
-using LANTAVAN.Mediators.Tutorial;
 using UserInterface;
 using UserInterface.Popups;
 using UserInterface.System;
 using UnityEngine;
-using Utilities;
 using UnityEngine.UI;
 using UserInterface.States;
 

@@ -159,7 +159,7 @@ public class TipControl : AnimatedPopupControl
             _closeAfterOpen = false;
             Close();
         }
-		else if(_trigger == CloseTrigger.Tap && Input.GetMouseButtonUp(0) && _opened)
+		else if(_trigger == CloseTrigger.NextTap && Input.GetMouseButtonUp(0) && _opened)
 		{
 			Close();			
 		}
@@ -185,7 +185,7 @@ public class TipControl : AnimatedPopupControl
         {
             TutorialSkipButton.SkipSet();
         }
-		else if(_trigger == CloseTrigger.Tap)
+		else if(_trigger == CloseTrigger.NextTap)
         {
         	base.Escape();
         }

@@ -1,12 +1,9 @@
 using LANTAVAN;
-using LANTAVAN.UserLog;
-using LANTAVAN.Mediators.Tutorial;
 using LANTAVAN.Localization;
 using UserInterface;
 using UserInterface.Popups;
 using UserInterface.System;
 using UnityEngine;
-using Utilities;
 using UnityEngine.UI;
 using UserInterface.States;
 

@@ -1,5 +1,4 @@
 using System;
-using UIAnimator;
 using UserInterface.System;
 
 /// <summary>

@@ -1,11 +1,9 @@
-using LANTAVAN.Mediators.Roaming;
 using UnityEngine;
 using System.Collections;
 using LANTAVAN.AssetLibrary;
 using UnityEngine.UI;
 using LANTAVAN.Localization;
 using UserInterface.System;
-using Analytics;
 using UserInterface.States;
 using UserInterface.Popups;
 using System;
@@ -67,13 +65,13 @@ public class TooterFeedPopUp : MonoBehaviour
 
             messageText.text = message.Message;
 
-            AudioController.Instance.PlaySound("Toot", minVolumeRange: 0.1f, fadeInDelay: 0.2f); 
+            AudioController.Instance.PlaySound("Toot", soundDelay: 0.2f); 
         }
         else
         {
             Freeze = false;
 
-            AudioController.Instance.PlaySound("GenericToot", minVolumeRange: 0.1f, fadeInDelay: 0.2f); 
+            AudioController.Instance.PlaySound("GenericToot", soundDelay: 0.2f); 
             genericMessageText.text = string.Format("{0} {1}", LocalizationMediator.Localize("tootHandle"), message.Message);
 
             SpawnPatronHead();

@@ -28,7 +28,7 @@ public class Wall : MonoBehaviour
 
 		if (h)
 		{
-            if (FieldAssistant.main.field.slots[x, y] && FieldAssistant.main.field.slots[x, y + 1])
+            if (FieldAssistant.main.field.GetSlot(x, y) && FieldAssistant.main.field.GetSlot(x, y + 1))
             {
                 FieldAssistant.main.GetNearSlot(x, y, Side.Top).SetWall(Side.Bottom);
                 FieldAssistant.main.GetSlot(x, y).SetWall(Side.Top);
@@ -41,7 +41,7 @@ public class Wall : MonoBehaviour
 
 		if (!h)
 		{
-            if (FieldAssistant.main.field.slots[x, y] && FieldAssistant.main.field.slots[x + 1, y])
+            if (FieldAssistant.main.field.GetSlot(x, y) && FieldAssistant.main.field.GetSlot(x + 1, y))
             {
                 FieldAssistant.main.GetNearSlot(x, y, Side.Right).SetWall(Side.Left);
                 FieldAssistant.main.GetSlot(x, y).SetWall(Side.Right);

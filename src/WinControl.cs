@@ -6,6 +6,7 @@ using LANTAVAN.AssetLibrary;
 using LANTAVAN.Localization;
 using UserInterface.Overlays;
 using UserInterface.System;
+using Mediators.Chests;
 
 /// <summary>
 /// Win result popup: shows the stars, counts up score and coins, credits the coins, then runs any

@@ -128,7 +128,7 @@ namespace Purchasing
             return result;
         }
 
-        protected Dictionary<T, int> ParseToEnumDict<T>(List<string> input, int defaultVal)
+        protected Dictionary<T, int> ParseToEnumDict<T>(List<string> input, int defaultVal = 0)
         {
             var result = new Dictionary<T, int>();
             if (input == null)

@@ -4,7 +4,6 @@ using BraleTix.Net;
 using LANTAVAN.AssetLibrary;
 using LANTAVAN.Server;
 using LANTAVAN.Server.Core.LocalData;
-using LANTAVAN.Utilities.Controls;
 using UnityEngine;
 using LANTAVAN.Localization;
 using UserInterface.System;

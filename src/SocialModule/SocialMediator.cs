@@ -1,5 +1,4 @@
 using System;
-using LANTAVAN.Common;
 using LANTAVAN.Server;
 using UnityEngine;
 

@@ -5,7 +5,7 @@ using System;
 
 namespace LANTAVAN.Localization
 {
-  public interface ILocalize
+  public partial interface ILocalize
   {
     event Action OnLanguageChanged;
     string Localize(string key);

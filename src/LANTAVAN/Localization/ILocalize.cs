@@ -7,10 +7,8 @@ using I2.Loc;
 
 namespace LANTAVAN.Localization
 {
-	public interface ILocalize
+	public partial interface ILocalize
 	{
-		event Action OnLanguageChanged;
-		string Localize(string key);
 	}
 
 	public class IL2Wrapper : ILocalize

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Nimble;
 using I2.Loc;
 
 using LANTAVAN.Server.Core.LocalData;
-using LANTAVAN.Server.Utilities;
 
 namespace LANTAVAN.Server
 {

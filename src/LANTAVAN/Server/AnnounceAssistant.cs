@@ -9,8 +9,7 @@ using Parse;
 using LANTAVAN.Localization;
 using LANTAVAN.Server.Core.LocalData;
 using LANTAVAN.Server.Core.ServerData;
-using LANTAVAN.Server.Infrastructure;
-using LANTAVAN.UserInterface.System;
+using UserInterface.System;
 using LANTAVAN.Utilities;
 
 using UnityEngine;

@@ -3,8 +3,6 @@ using Parse;
 using System;
 using System.Collections.Generic;
 using LANTAVAN.Server.Core;
-using LANTAVAN.Server.Infrastructure;
-using LANTAVAN.Server.Utilities;
 using LANTAVAN.Utilities;
 
 using Component = UnityEngine.Component;
@@ -27,7 +25,7 @@ namespace LANTAVAN.Server
 
         public static void FetchServerObject<T>( String className, String key, String value, System.Action<ServerResult<T>> callback, int timeOutVal = 10, String customInput = "" ) where T : ServerObject
         {
-            Coroutiner.AsyncWithTimeout( ( obj ) =>
+            Coroutiner.AsyncWithTimeout<ServerResult<T>>( ( obj ) =>
                 {
                     Interface.FetchServerObject<T>( className, key, value, obj, customInput );
                 },
@@ -45,7 +43,7 @@ namespace LANTAVAN.Server
 
         public static void FetchServerObjects<T>( String className, String key, String value, Action<ServerResult<List<T>>> callback, int timeOutVal = 10, int limit = 100, String customInput = "" ) where T : ServerObject
         {
-            Coroutiner.AsyncWithTimeout( ( obj ) =>
+            Coroutiner.AsyncWithTimeout<ServerResult<List<T>>>( ( obj ) =>
                 {
                     Interface.FetchServerObjects<T>( className, key, value, obj, limit, customInput );
                 },
@@ -73,7 +71,7 @@ namespace LANTAVAN.Server
 
         public static void SaveUser( Core.ServerData.User user, System.Action<ServerResult> callback, int timeOutVal = 10 )
         {
-            Coroutiner.AsyncWithTimeout( ( obj ) =>
+            Coroutiner.AsyncWithTimeout<ServerResult>( ( obj ) =>
                 {
                     Interface.SaveUser( user, obj );
                 },
@@ -111,7 +109,7 @@ namespace LANTAVAN.Server
 
         public static void FetchUser( String key, String value, Action<ServerResult<Core.ServerData.User>> callback, int timeOutVal = 10 )
         {
-            Coroutiner.AsyncWithTimeout( ( obj ) =>
+            Coroutiner.AsyncWithTimeout<ServerResult<Core.ServerData.User>>( ( obj ) =>
                 {
                     Interface.FetchUser( key, value, obj );
                 },

@@ -5,7 +5,7 @@ using System;
 using LANTAVAN.Server;
 using LANTAVAN.Server.Core;
 using LANTAVAN.Utilities;
-using LANTAVAN.Utilities.BuildVersion;
+using static LANTAVAN.Utilities.BuildVersion;
 using UnityEngine;
 
 /// <summary>

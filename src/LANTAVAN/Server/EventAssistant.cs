@@ -5,7 +5,7 @@ using LANTAVAN.Server;
 using LANTAVAN.Server.Core;
 using LANTAVAN.Server.Core.LocalData;
 using LANTAVAN.Utilities;
-using LANTAVAN.Utilities.BuildVersion;
+using static LANTAVAN.Utilities.BuildVersion;
 using UnityEngine;
 
 namespace LANTAVAN.Server

@@ -1,6 +1,6 @@
 using System;          
 using System.Collections.Generic;  
-using LANTAVAN.Server.Core.LocalData.GameState;
+using static LANTAVAN.Server.Core.LocalData.GameState;
 using UnityEngine;
 
 namespace LANTAVAN.Server

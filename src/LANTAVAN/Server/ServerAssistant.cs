@@ -158,10 +158,10 @@ namespace LANTAVAN.Server
 				if (result.isSuccessful)
 				{
 					UserAssistant.User.Translate(ServerUser);
-					ServerUser.GameState = new GameState();
+					ServerUser.GameState = new ServerData.GameState();
 					ServerUser.Wallet = new ServerData.Wallet();
-					ServerUser.Support = new Support();
-					ServerUser.Messages = new Messages
+					ServerUser.Support = new ServerData.Support();
+					ServerUser.Messages = new ServerData.Messages
 					{
 						Unread = new System.Collections.Generic.List<string>()
 					};

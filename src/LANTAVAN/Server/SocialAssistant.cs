@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using LANTAVAN.Server.Core.LocalData;
-using SocialModule = LANTAVAN.App.SocialModule;
 using Message = LANTAVAN.Server.Core.LocalData.Message;
 #endregion //Imports
 

@@ -6,6 +6,7 @@ using LANTAVAN.Server.Core.ServerData;
 using UnityEngine;
 using LANTAVAN.Server.Core.LocalData;
 using LANTAVAN.Utilities;
+using SubmitQuestion = LANTAVAN.Server.Core.ServerData.SubmitQuestion;
 #endregion //Imports
 
 namespace LANTAVAN.Server

@@ -4,7 +4,6 @@ using System;
 
 using UnityEngine;
 
-using ChefSDK = BraleTix.Login.Controller;
 using NetManager = BraleTix.Net.NetManager;
 
 using ServerData = LANTAVAN.Server.Core.ServerData;

@@ -1,6 +1,5 @@
 namespace Mediators.Chests
 {
-    using Server;
     using UnityEngine;
 
     public static class PrizeAlgorithm

@@ -56,7 +56,7 @@ namespace Mediators.Tutorial {
 					IsReady = delegate{return true;},
 					action = delegate {
 						ShowTip(0, CloseTrigger.NextTap, delegate() {
-						UserInterface.LandingPanel panel =  UnityEngine.Object.FindObjectOfType<UserInterface.LandingPanel>();
+						LandingPanel panel =  UnityEngine.Object.FindObjectOfType<LandingPanel>();
 						if (panel != null)
 							panel.PlayFirstFlyIn();
 
@@ -304,7 +304,7 @@ namespace Mediators.Tutorial {
                     return InLevel(29);
                     },
                 action = delegate {
-                    UserInterface.System.PopupMachine.Spawn(new TipPopup(31, UserInterface.CloseTrigger.NextTap));
+                    UserInterface.System.PopupMachine.Spawn(new TipPopup(31, CloseTrigger.NextTap));
                 }
             },
             new TutorialStep()
@@ -314,7 +314,7 @@ namespace Mediators.Tutorial {
                     return InLevel(29);
                     },
                 action = delegate {
-                    UserInterface.System.PopupMachine.Spawn(new TipPopup(32, UserInterface.CloseTrigger.ShortDelay));
+                    UserInterface.System.PopupMachine.Spawn(new TipPopup(32, CloseTrigger.ShortDelay));
                 }
           },
            new TutorialStep()
@@ -324,7 +324,7 @@ namespace Mediators.Tutorial {
                     return InLevel(29) && !(MatchMediator.DroppablesRemaining() > 3);
                     },
                 action = delegate {
-                    UserInterface.System.PopupMachine.Spawn(new TipPopup(33, UserInterface.CloseTrigger.ShortDelay));
+                    UserInterface.System.PopupMachine.Spawn(new TipPopup(33, CloseTrigger.ShortDelay));
                 }
            }
 

@@ -49,6 +49,23 @@ namespace Purchasing.Example
         {
         }
 
+        /// <summary>
+        /// The pricing set is right once the biller is ready; the secondary set is taken as it comes.
+        /// </summary>
+        static bool IsCorrectPricingSet()
+        {
+            return Biller.State == BillerState.Ready || !_usePrimaryPricing;
+        }
+
+        /// <summary>
+        /// Keeps the products that have a store id for the chosen set: the first for primary, the second for secondary.
+        /// </summary>
+        static List<IDurableProductInfo> FilterProductInfo(List<IDurableProductInfo> productInfo, bool usePrimaryPricing)
+        {
+            int index = usePrimaryPricing ? 0 : 1;
+            return productInfo.Where(info => info.StoreIds != null && info.StoreIds.Count > index).ToList();
+        }
+
         static void SortProducts(List<IDurableProductInfo> durableProductInfo, List<IConsumableProductInfo> consumableProductInfo)
         {
             // Durable info is filtered by the pricing flag before sorting, while consumable info
@@ -100,6 +117,13 @@ namespace Purchasing.Example
     public partial class TestProduct : Product
     {
         public TestProduct(string id, string name, bool isConsumable, Dictionary<Currency, int> prices) : base(id, name, isConsumable, prices)
+        {
+        }
+
+        /// <summary>
+        /// A test product carries no content, so applying it grants nothing.
+        /// </summary>
+        public override void Apply()
         {
         }
     }

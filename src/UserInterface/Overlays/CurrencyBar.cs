@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LANTAVAN.Analytics;
 using Purchasing;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System;
 using LANTAVAN.AssetLibrary;
 using LANTAVAN.Localization;
 using LANTAVAN.Server.Core.LocalData;
-using LANTAVAN.Server.Core.PlayerData;
 using LANTAVAN.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
@@ -167,7 +166,7 @@ namespace UserInterface.Popups
                 UserInterface.System.StateMachine.LoadNewState(new RestaurantState());
             }
 
-            if (UserInterface.System.StateMachine.State is GameState)
+            if (UserInterface.System.StateMachine.State is UserInterface.States.GameState)
             {
                 PausePopup popup = UserInterface.System.PopupMachine.GetActiveOfType<PausePopup>();
                 if (popup != null)
@@ -223,7 +222,7 @@ namespace UserInterface.Popups
     	{
     		if (SocialMediator.LoggedInToFenreNix())
     		{
-    			UniPopup popup = ConnectingPopup.Disconnect((result) =>
+    			UserInterface.System.Popup popup = ConnectingPopup.Disconnect((result) =>
     			{
     				HandleCallback(result);
                 });
@@ -235,7 +234,7 @@ namespace UserInterface.Popups
     			// Unreachable network shows nothing, but the login click is still reported.
     			if (Reachability.IsReachable(true))
     			{
-    				UniPopup popup = ConnectingPopup.Connect((result) =>
+    				UserInterface.System.Popup popup = ConnectingPopup.Connect((result) =>
     				{
     					HandleCallback(result);
     				});
@@ -346,7 +345,7 @@ namespace UserInterface.Popups
     	{
     		if (Reachability.IsReachable(true))
     		{
-    			UniPopup popup = ConnectingPopup.Connect((result) =>
+    			UserInterface.System.Popup popup = ConnectingPopup.Connect((result) =>
     			{
     				HandleCallback(result);
     			});

@@ -1,4 +1,3 @@
-using Dialogue;
 using Mediators;
 using UnityEngine;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UserInterface.States;
 using UserInterface.System;
 
-using LANTAVAN.Facebook.Unity.Sharing;
 using LANTAVAN.Localization;
 using LANTAVAN.AssetLibrary;
 

@@ -4,9 +4,6 @@ using LANTAVAN.Server;
 using LANTAVAN.Utilities;
 using UnityEngine;
 using LANTAVAN.Localization;
-using LANTAVAN.Core.Helpers;
-using TouchScript.Gestures;
-using TouchScript.Gestures.UI;
 using UnityEngine.UI;
 
 namespace UserInterface.Popups

@@ -10,7 +10,7 @@ namespace UserInterface.Popups
 	/// <summary>
 	/// Popup that opens the "Ui_Upgrade" layout, which UpgradeControl drives.
 	/// </summary>
-	public class UpgradePopup : Popup
+	public class UpgradePopup : System.Popup
 	{
         protected override string UiToLoad
         {

@@ -376,24 +376,24 @@ namespace UserInterface.States
                     WalletAssistant.AddVirtualReceipt(receipt.Compress());
                 }
 
-                if (receipt.currency == Currency.RealMoney)
+                if (receipt.currency == Currency.Fiat)
                 {
                     // Real-money receipts are recorded for every result; only completed ones are
                     // reported and saved with backup.
                     WalletAssistant.AddFiatReceipt(receipt.Compress()); 
-                    if (result == PurchaseResult.Completed)
+                    if (result == PurchaseResult.Succeeded)
                     {
                         AnalyticsMediator.FirePurchaseEvent(receipt.productId, string.Empty, receipt.storeReciept, receipt.signature, receipt.price, string.Empty, true);
-                        UserAssistant.Save(withBackup: true, callback: null);
+                        UserAssistant.Save(forceServerSave: true, callback: null);
 
-                        FeedHandler.Instance.UpdateTootPriorityInformation(showNotification: false, priority: true);
+                        FeedHandler.Instance.UpdateTootPriorityInformation(decor: true);
                     }
                 }
                 else
                 {
-                    if (result == PurchaseResult.Completed)
+                    if (result == PurchaseResult.Succeeded)
                     {
-                        UserAssistant.Save(withBackup: false, callback: null);
+                        UserAssistant.Save(forceServerSave: false, callback: null);
                     }
                 }
 

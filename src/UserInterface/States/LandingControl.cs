@@ -1,19 +1,13 @@
 using SocialModule;
 using LANTAVAN.EventSystem;
-using LANTAVAN.Mediators;
 using LANTAVAN.Server;
-using LANTAVAN.Utilities.Controllers;
-using LANTAVAN.Utilities.UI.Toast;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using ArabicSupport;
 using UnityEngine.Events;
 using UserInterface.System;
 using BraleTix;
-using BraleTix.Model;
 using BraleTix.Net;
-using BraleTix.Client;
 
 using System.Collections;
 

@@ -1,17 +1,11 @@
 using System;
 using System.Linq;
-using ArabicSupport;
-using DefaultNamespace;
-using ECM.Utilities.Threading;
-using GameAnalyticsSDK;
 using LANTAVAN.EventSystem;
-using LANTAVAN.Mediators;
 using Mediators.Tutorial;
 using LANTAVAN.Server;
 using LANTAVAN.Utilities;
 using UnityEngine;
-using LANTAVAN.Utilities.Extensions;
-using LANTAVAN.Utilities.UI.Toast;
+using static LANTAVAN.Utilities.Extensions;
 using UserInterface.Overlays;
 using UserInterface.States;
 using UserInterface.System;

@@ -9,8 +9,6 @@ using UnityEngine.UI;
 using UserInterface.Popups;
 using UserInterface.Overlays;
 using UserInterface.System;
-using UserInterface.Factory;
-using LANTAVAN.AppDatabase.Social;
 using Mediators.Tutorial;
 using System.Linq;
 

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using SocialModule;
 using LANTAVAN.Server;
-using LANTAVAN.Test;
 using LANTAVAN.Utilities;
 using Mediators.Tutorial;
 using UserInterface.Overlays;
@@ -66,7 +65,7 @@ namespace UserInterface.States
             // Without reachability nothing happens, and no login analytics event fires.
             if(Reachability.IsReachable(true))
             {
-                System.PopupMachine.Spawn((Popup)ConnectingPopup.Connect( delegate(Result result) {
+                System.PopupMachine.Spawn((System.Popup)ConnectingPopup.Connect( delegate(Result result) {
 
                     // The popup callback can run after this control is destroyed, so the button is
                     // checked first.

@@ -186,7 +186,7 @@ namespace UserInterface.System
 
             //Spawn new control ui
             GameObject loaded = load.asset as GameObject;
-            SpawnedUi = MainCanvas.AddGameObject(loaded);
+            SpawnedUi = MainCanvas.AddGameObject(loaded, UiDepth.Panel);
 
             if (callback != null)
             {

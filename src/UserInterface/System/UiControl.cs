@@ -14,7 +14,7 @@ namespace UserInterface.System {
         /// </summary>
         public virtual void ButtonSound()
 		{
-			AudioController.Instance.PlaySound("UI_Pop", volume: 1f, pitchRandomization: 0.1f, spatialBlend: 0.0f, priority: 1.0f, destroyWithScene: false, allowMultiple: false, minimumReplayTime: 0.2f);
+			AudioController.Instance.PlaySound("UI_Pop", oneInstance: true, delay: 0.2f, overrideVolume: 1f);
 		}
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using UnityEngine;
-using ArabicSupport;
 using Parse;
 using LANTAVAN.Server.Core.ServerData;
 

@@ -48,5 +48,13 @@ namespace LANTAVAN.Server.Core
         {
             get { return this.UpdatedAt; }
         }
+
+        /// <summary>
+        /// Copies only the id; CreatedAt and UpdatedAt stay the server's. Subclasses copy their own fields.
+        /// </summary>
+        public void Translate(IObject obj)
+        {
+            this.ObjectId = obj.ObjectId;
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using LANTAVAN.Core.Data;
 using LANTAVAN.Server.Core.ServerData;
 using ServerGameState = LANTAVAN.Server.Core.ServerData.GameState;
 

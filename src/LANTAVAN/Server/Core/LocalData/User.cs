@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using LANTAVAN.Plugins;
 using ServerUser = LANTAVAN.Server.Core.ServerData.User;
 
 namespace LANTAVAN.Server.Core.LocalData

@@ -1,7 +1,6 @@
 namespace LANTAVAN.Server.Core.ServerData
 {
     using Parse;
-    using Parse.Internal;
     using LocalData;
 
     [ParseClassName("Announce")]

@@ -2,7 +2,6 @@ namespace LANTAVAN.Server.Core.ServerData
 {
     using System.Collections.Generic;
     using Parse;
-    using Parse.Internal;
 
     /// <summary>
     /// Stored in the "AssetMetaData" Parse class. The list properties may be null when the field is
