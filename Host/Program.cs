@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Internal;
 using UnityEngine.UI;
 
@@ -19,7 +20,8 @@ static class Program
 		("Main Camera", new[] { "UnityEngine.Camera" }, true),
 		("EventSystem", new[] { "UnityEngine.EventSystems.EventSystem", "UnityEngine.EventSystems.StandaloneInputModule" }, true),
 		("ServerInitialization", new[] { "LANTAVAN.Server.ServerInitialization", "Parse.ParseInitializeBehaviour" }, false),
-		("Reachability", new[] { "InternetReachabilityVerifier", "LANTAVAN.Utilities.Reachability" }, false),
+		// Reachability keeps itself by nothing of its own: the scene object carries the game's DontDestroyOnLoad component.
+		("Reachability", new[] { "InternetReachabilityVerifier", "LANTAVAN.Utilities.Reachability", "UserInterface.System.DontDestroyOnLoad" }, false),
 		("NetControl", new[] { "NetControl" }, false),
 		("FocusDetector", new[] { "FocusDetector" }, false),
 		("FeedHandler", new[] { "FeedHandler" }, false),
@@ -103,6 +105,8 @@ static class Program
 			{
 				var go = Find(rest);
 				if (go == null) return 0;
+				if (ExecuteEvents.GetEventHandler<IPointerClickHandler>(go) == null && ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) == null)
+					Console.Out.WriteLine("(nothing at " + rest + " takes a tap; the pointer still presses there)");
 				var p = EngineLoop.ScreenPointOf(go);
 				Input.QueuePointer(p, true, go);
 				Input.QueuePointer(p, false, go);

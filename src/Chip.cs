@@ -18,6 +18,7 @@ public class Chip : PoolableMonoBehaviour, IPointerDownHandler, IPointerEnterHan
 
     private static readonly string[] _colorNames = { "Red", "Orange", "Yellow", "Green", "Blue", "Purple", "Pink", "White" };
 
+    [System.NonSerialized]
     public SlotForChip parentSlot;
     /// <summary>
     /// Colour index; -1 for pieces without a colour (stones, wild bombs).
@@ -94,19 +95,7 @@ public class Chip : PoolableMonoBehaviour, IPointerDownHandler, IPointerEnterHan
             return;
         }
         destroying = true;
-
-        if (OnChipDestroy != null)
-        {
-            OnChipDestroy(id);
-        }
-        if (SessionAssistant.main != null)
-        {
-            SessionAssistant.main.ChipDestroyed(this);
-        }
-        if (Destroyable is BaseBomb)
-        {
-            AchievementTriggers.UpdateBomb();
-        }
+        int colorId = id;
 
         if (Destroyable != null)
         {
@@ -116,6 +105,24 @@ public class Chip : PoolableMonoBehaviour, IPointerDownHandler, IPointerEnterHan
         {
             ParentRemove();
             Return();
+        }
+
+        // A bomb born in the current event refuses and clears destroying: it is not counted.
+        if (!destroying)
+        {
+            return;
+        }
+        if (SessionAssistant.main != null)
+        {
+            SessionAssistant.main.ChipDestroyed(this);
+        }
+        if (OnChipDestroy != null)
+        {
+            OnChipDestroy(colorId);
+        }
+        if (Destroyable is BaseBomb)
+        {
+            AchievementTriggers.UpdateBomb();
         }
     }
 

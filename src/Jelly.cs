@@ -6,6 +6,7 @@ using UnityEngine;
 
 public class Jelly : MonoBehaviour
 {
+    [System.NonSerialized]
     public Slot slot;
     public int level = 1;
 

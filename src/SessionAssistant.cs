@@ -1,11 +1,11 @@
 /*
  * Runs one level once the field is built: the score, the moves or time left, the goal counters,
- * and a loop that lets the board settle after every move. Each frame, once nothing is moving or
- * being destroyed, it drops chips into empty slots, then destroys the lines it finds (scored through
- * MatchScore; a line of four makes a line bomb, an L or T a swirl bomb, five in a row a wild bomb).
- * When the board is quiet it checks the goal: a met goal wins the level (a score goal only when
- * the moves or time run out), moves or time running out otherwise report the loss, and a board
- * with no move left is shuffled.
+ * and the board settling after every move. Each frame, once nothing is moving or being destroyed,
+ * it drops chips into empty slots, then destroys the lines it finds (scored through MatchScore; a
+ * line of four makes a line bomb, an L or T a swirl bomb, five in a row a wild bomb). When the
+ * board is quiet it checks the goal: a met goal wins the level (a score goal only when the moves
+ * or time run out), moves or time running out otherwise report the loss, and a board with no move
+ * left is shuffled.
  */
 using System;
 using System.Collections;
@@ -107,7 +107,6 @@ public class SessionAssistant : MonoBehaviour
         EventCounter();
 
         _running = true;
-        StartCoroutine(SessionLoop());
     }
 
     /// <summary>
@@ -146,80 +145,79 @@ public class SessionAssistant : MonoBehaviour
         return true;
     }
 
-    private IEnumerator SessionLoop()
-    {
-        FieldAssistant field = FieldAssistant.main;
-        while (_running)
-        {
-            yield return null;
-
-            _stable = false;
-            if (matching > 0 || swapping || _shuffling || field.AnyChipMoving())
-            {
-                continue;
-            }
-            if (field.Gravity())
-            {
-                continue;
-            }
-            List<FieldAssistant.Match> matches = field.FindMatches();
-            if (matches.Count > 0)
-            {
-                DestroyMatches(matches);
-                continue;
-            }
-            _lastSwapA = null;
-            _lastSwapB = null;
-            _stable = true;
-
-            if (_won)
-            {
-                continue;
-            }
-
-            reachedTheTarget = IsTargetReached();
-            bool scoreGoal = _target == FieldTarget.Score || _target == FieldTarget.TutorialScore;
-            if (reachedTheTarget && !scoreGoal)
-            {
-                StartCoroutine(Win());
-                continue;
-            }
-
-            if (!HasLimitLeft)
-            {
-                if (scoreGoal && reachedTheTarget)
-                {
-                    StartCoroutine(Win());
-                }
-                else if (!_lossReported)
-                {
-                    _lossReported = true;
-                    if (_limitation == Limitation.Moves)
-                    {
-                        MatchMediator.OutOfMoves();
-                    }
-                    else
-                    {
-                        MatchMediator.OutOfTime();
-                    }
-                }
-                continue;
-            }
-
-            if (!field.HasMove())
-            {
-                yield return StartCoroutine(Shuffle(false));
-            }
-        }
-    }
-
+    /// <summary>
+    /// One step of the board each frame: the time runs down, then, once nothing moves or is being
+    /// destroyed, chips drop, lines go, and on a quiet board the goal and the limit are checked.
+    /// </summary>
     private void Update()
     {
-        if (!_running || _won || _lossReported || !_firstMove || _limitation != Limitation.Time || MatchMediator.InputStop)
+        if (!_running)
         {
             return;
         }
-        timeLeft = Mathf.Max(0f, timeLeft - Time.deltaTime);
+        if (!_won && !_lossReported && _firstMove && _limitation == Limitation.Time && !MatchMediator.InputStop)
+        {
+            timeLeft = Mathf.Max(0f, timeLeft - Time.deltaTime);
+        }
+
+        FieldAssistant field = FieldAssistant.main;
+        _stable = false;
+        if (field == null || matching > 0 || swapping || _shuffling || field.AnyChipMoving())
+        {
+            return;
+        }
+        if (field.Gravity())
+        {
+            return;
+        }
+        List<FieldAssistant.Match> matches = field.FindMatches();
+        if (matches.Count > 0)
+        {
+            DestroyMatches(matches);
+            return;
+        }
+        _lastSwapA = null;
+        _lastSwapB = null;
+        _stable = true;
+
+        if (_won)
+        {
+            return;
+        }
+
+        reachedTheTarget = IsTargetReached();
+        bool scoreGoal = _target == FieldTarget.Score || _target == FieldTarget.TutorialScore;
+        if (reachedTheTarget && !scoreGoal)
+        {
+            StartCoroutine(Win());
+            return;
+        }
+
+        if (!HasLimitLeft)
+        {
+            if (scoreGoal && reachedTheTarget)
+            {
+                StartCoroutine(Win());
+            }
+            else if (!_lossReported)
+            {
+                _lossReported = true;
+                if (_limitation == Limitation.Moves)
+                {
+                    MatchMediator.OutOfMoves();
+                }
+                else
+                {
+                    MatchMediator.OutOfTime();
+                }
+            }
+            return;
+        }
+
+        if (!field.HasMove())
+        {
+            StartCoroutine(Shuffle(false));
+        }
     }
 
     private bool IsTargetReached()
@@ -255,7 +253,7 @@ public class SessionAssistant : MonoBehaviour
     }
 
     /// <summary>
-    /// The bombs left on the board go off (the loop keeps the board settling meanwhile), each
+    /// The bombs left on the board go off (Update keeps the board settling meanwhile), each
     /// remaining move scores a bonus, and the win is reported.
     /// </summary>
     private IEnumerator Win()

@@ -9,6 +9,7 @@ using UnityEngine;
 [RequireComponent(typeof(Chip))]
 public class SimpleChip : ChipDestroyable
 {
+    [System.NonSerialized]
     public Chip chip;
     public SpriteRenderer spriteRenderer;
 

@@ -18,8 +18,12 @@ public class Slot : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler, IP
     public bool sugarDrop;
     public bool teleportTarget;
 
+    // Links made at run time; not serialized, so a prefab never fills them with placeholders.
+    [System.NonSerialized]
     public SlotForChip slotForChip;
+    [System.NonSerialized]
     public BreakableBlock block;
+    [System.NonSerialized]
     public Jelly jelly;
 
     private readonly bool[] _walls = new bool[9];

@@ -12,7 +12,9 @@ public class SlotForChip : MonoBehaviour
     /// </summary>
     private const float _SPEED = 12f;
 
+    [System.NonSerialized]
     public Slot slot;
+    [System.NonSerialized]
     public Chip chip;
 
     private void Awake()

@@ -13,8 +13,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		internal byte[] m_bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes, string name) { m_bytes = bytes; this.name = name; }
 		public string text
 		{
@@ -134,7 +132,6 @@ namespace UnityEngine
 			return new ResourceRequest { m_asset = Load(path, type), m_doneFrame = EngineLoop.FrameCount + 1 };
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_doneFrame = EngineLoop.FrameCount + 1 }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	/// <summary>An asset bundle is a zip of files laid out as in Resources (prefabs as .prefab.json, data as text).</summary>
@@ -151,7 +148,6 @@ namespace UnityEngine
 			}
 			catch (InvalidDataException) { Debug.LogError("AssetBundle: data is not a bundle"); return null; }
 		}
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null; }
 		IEnumerable<string> Names()
 		{
 			foreach (var f in Directory.GetFiles(m_dir, "*", SearchOption.AllDirectories))
@@ -161,13 +157,19 @@ namespace UnityEngine
 			}
 		}
 		public string[] GetAllAssetNames() { return Names().ToArray(); }
-		public bool Contains(string name) { return Names().Any(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileName(n), name, StringComparison.OrdinalIgnoreCase)); }
+		/// <summary>As in Unity, an asset is named by its path or file name, with or without its extension (".prefab", ".png").</summary>
+		static bool Matches(string n, string name)
+		{
+			foreach (var ext in new[] { ".prefab", ".png", ".asset", ".mat" })
+				if (name.EndsWith(ext, StringComparison.OrdinalIgnoreCase) && Matches(n, name.Substring(0, name.Length - ext.Length))) return true;
+			return string.Equals(n, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileName(n), name, StringComparison.OrdinalIgnoreCase);
+		}
+		public bool Contains(string name) { return Names().Any(n => Matches(n, name)); }
 		public Object LoadAsset(string name, Type type)
 		{
-			var n = Names().FirstOrDefault(x => string.Equals(x, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileName(x), name, StringComparison.OrdinalIgnoreCase));
+			var n = Names().FirstOrDefault(x => Matches(x, name));
 			return n == null ? null : Resources.LoadFrom(m_dir, n, type);
 		}
-		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object[] LoadAllAssets() { return Names().Select(n => Resources.LoadFrom(m_dir, n, typeof(Object))).Where(o => o != null).ToArray(); }
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { m_assets = new[] { LoadAsset(name, type) }, m_doneFrame = EngineLoop.FrameCount + 1 }; }
 		public AssetBundleRequest LoadAllAssetsAsync() { return new AssetBundleRequest { m_assets = LoadAllAssets(), m_doneFrame = EngineLoop.FrameCount + 1 }; }
@@ -216,6 +218,5 @@ namespace UnityEngine
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 		public AssetBundle assetBundle { get { return isDone && m_bytes != null ? AssetBundle.LoadFromMemory(m_bytes) : null; } }
 		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 }

@@ -24,11 +24,7 @@ namespace UnityEngine
 		internal string m_Name, m_Tag;
 		internal float m_Length, m_Normalized;
 		public bool IsTag(string tag) { return m_Tag == tag; }
-		public bool IsName(string name) { return m_Name == name; }
 		public float length { get { return m_Length; } }
-		public float normalizedTime { get { return m_Normalized; } }
-		public int tagHash { get { return Animator.StringToHash(m_Tag); } }
-		public int shortNameHash { get { return Animator.StringToHash(m_Name); } }
 	}
 
 	public class Animator : Behaviour, IPrefabReader
@@ -39,17 +35,15 @@ namespace UnityEngine
 		[SerializeField] internal string entry = "Entry";
 		readonly Dictionary<string, bool> m_boolValues = new Dictionary<string, bool>();
 		readonly Dictionary<string, int> m_intValues = new Dictionary<string, int>();
-		readonly Dictionary<string, float> m_floatValues = new Dictionary<string, float>();
 		string m_state;
 		float m_enteredAt;
 
 		public float speed { get; set; } = 1f;
-		public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
 		// Unity resets the controller and its parameters when the animator comes alive again.
 		internal override void OnEngineEnable()
 		{
-			m_boolValues.Clear(); m_intValues.Clear(); m_floatValues.Clear();
+			m_boolValues.Clear(); m_intValues.Clear();
 			Enter(entry);
 		}
 		void Enter(string state) { m_state = state; m_enteredAt = Time.time; }
@@ -68,7 +62,6 @@ namespace UnityEngine
 		public string CurrentStateName { get { Settle(); return m_state; } }
 
 		public void SetTrigger(string name) { Settle(); if (triggers.TryGetValue(name, out var st)) Enter(st); }
-		public void ResetTrigger(string name) { }
 		public void SetBool(string name, bool value)
 		{
 			Settle();
@@ -82,9 +75,6 @@ namespace UnityEngine
 		}
 		public bool GetBool(string name) { return m_boolValues.TryGetValue(name, out var v) && v; }
 		public void SetInteger(string name, int value) { m_intValues[name] = value; }
-		public int GetInteger(string name) { return m_intValues.TryGetValue(name, out var v) ? v : 0; }
-		public void SetFloat(string name, float value) { m_floatValues[name] = value; }
-		public float GetFloat(string name) { return m_floatValues.TryGetValue(name, out var v) ? v : 0f; }
 		public bool IsInTransition(int layerIndex) { return false; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -115,16 +105,13 @@ namespace UnityEngine
 		[SerializeField] internal Dictionary<string, float> clips = new Dictionary<string, float>();
 		string m_playing;
 		float m_endsAt;
-		public bool playAutomatically { get; set; } = true;
 		public bool isPlaying { get { return m_playing != null && Time.time < m_endsAt; } }
-		public bool IsPlaying(string name) { return isPlaying && m_playing == name; }
 		public bool Play(string animation)
 		{
 			if (!clips.TryGetValue(animation, out var len)) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
 			m_playing = animation; m_endsAt = Time.time + len;
 			return true;
 		}
-		public bool Play() { var first = clips.Keys.FirstOrDefault(); return first != null && Play(first); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Stop() { m_playing = null; }
 		public IEnumerator GetEnumerator() { return clips.Select(c => new AnimationState { name = c.Key, length = c.Value }).GetEnumerator(); }
@@ -134,15 +121,12 @@ namespace UnityEngine
 	public sealed class AnimationClip : Motion
 	{
 		public float length { get; set; }
-		public bool legacy { get; set; }
 	}
 
 	// ---- audio: keeps what plays and for how long ----
 	public sealed class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public int samples { get { return (int)(length * frequency); } }
-		public int frequency { get { return 44100; } }
 	}
 	public class AudioBehaviour : Behaviour { }
 	public sealed class AudioSource : AudioBehaviour
@@ -155,10 +139,8 @@ namespace UnityEngine
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public bool mute { get; set; }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-		public float time { get { return isPlaying ? Time.time - m_startedAt : 0f; } }
+		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool isPlaying
 		{
 			get
@@ -170,16 +152,11 @@ namespace UnityEngine
 		internal override void OnEngineEnable() { if (m_PlayOnAwake && m_Clip != null) Play(); }
 		public void Play() { m_playing = true; m_startedAt = Time.time; }
 		public void Stop() { m_playing = false; }
-		public void Pause() { m_playing = false; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	// ---- rendering ----
-	public sealed class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public sealed class Shader : Object { }
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
@@ -189,7 +166,6 @@ namespace UnityEngine
 	{
 		internal byte[] m_data;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 		/// <summary>Keeps the bytes; reads a PNG's size from its header.</summary>
 		public bool LoadImage(byte[] data)
 		{
@@ -202,17 +178,13 @@ namespace UnityEngine
 			}
 			return data != null && data.Length > 0;
 		}
-		public byte[] EncodeToPNG() { return m_data ?? new byte[0]; }
-		public void Apply() { }
 	}
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public sealed class Sprite : Object
 	{
 		public Texture2D texture { get; internal set; }
 		public Rect rect { get; internal set; }
 		public Vector2 pivot { get; internal set; }
 		public Vector4 border { get; internal set; }
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0)); } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
@@ -222,18 +194,12 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; foreach (var p in source.m_props) m_props[p.Key] = p.Value; name = source.name; }
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = 2000;
 		public Vector2 mainTextureOffset { get; set; }
-		public Color color { get { return m_props.TryGetValue("_Color", out var c) ? (Color)c : Color.white; } set { m_props["_Color"] = value; } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetColor(string name, Color value) { m_props[name] = value; }
-		public Color GetColor(string name) { return m_props.TryGetValue(name, out var c) ? (Color)c : default(Color); }
 		public void SetTexture(string name, Texture value) { m_props[name] = value; }
-		public Texture GetTexture(string name) { return m_props.TryGetValue(name, out var t) ? t as Texture : null; }
 		public void SetFloat(string name, float value) { m_props[name] = value; }
-		public float GetFloat(string name) { return m_props.TryGetValue(name, out var f) ? (float)f : 0f; }
 	}
 
 	public class Renderer : Component
@@ -243,11 +209,8 @@ namespace UnityEngine
 		[SerializeField] internal int m_SortingOrder;
 		[SerializeField] internal string m_SortingLayerName = "Default";
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; } }
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
 		public Material sharedMaterial { get { return m_Materials.FirstOrDefault(); } set { m_Materials = new[] { value }; } }
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 	}
@@ -257,18 +220,13 @@ namespace UnityEngine
 		[SerializeField] Color m_Color = Color.white;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Color color { get { return m_Color; } set { m_Color = value; } }
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 	public sealed class MeshRenderer : Renderer { }
 	public sealed class TrailRenderer : Renderer
 	{
-		public float time { get; set; } = 5f;
-		public void Clear() { }
 	}
 
 	public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	/// <summary>An orthographic camera over the Screen: world units map to pixels by orthographicSize.</summary>
 	public sealed class Camera : Behaviour
@@ -280,16 +238,10 @@ namespace UnityEngine
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public Color backgroundColor { get; set; }
-		public CameraClearFlags clearFlags { get; set; }
 		public TransparencySortMode transparencySortMode { get; set; }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 		public static Camera main
 		{
-			get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera"); }
+			get { return Object.FindObjectsOfType<Camera>().LastOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera"); }
 		}
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
@@ -309,7 +261,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 position) { return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z)); }
 		public Ray ScreenPointToRay(Vector3 pos) { return new Ray(ScreenToWorldPoint(new Vector3(pos.x, pos.y, nearClipPlane)), transform.forward); }
 	}
 
@@ -317,11 +268,8 @@ namespace UnityEngine
 	public sealed class Canvas : Behaviour
 	{
 		public bool overrideSorting { get; set; }
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public RenderMode renderMode { get; set; }
 		public Camera worldCamera { get; set; }
-		public float scaleFactor { get; set; } = 1f;
 	}
 	public sealed class CanvasGroup : Behaviour
 	{
@@ -341,11 +289,7 @@ namespace UnityEngine
 		bool m_playing;
 		float m_startedAt;
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public float duration { get { return m_Duration; } }
 		public bool isPlaying { get { return m_playing && (m_Loop || Time.time - m_startedAt < m_Duration); } }
-		public bool isStopped { get { return !isPlaying; } }
-		public int particleCount { get { return isPlaying ? 1 : 0; } }
 		internal override void OnEngineEnable() { if (m_PlayOnAwake) { m_playing = true; m_startedAt = Time.time; } }
 		IEnumerable<ParticleSystem> Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		public void Play() { Play(true); }
@@ -354,8 +298,6 @@ namespace UnityEngine
 		public void Stop(bool withChildren) { foreach (var p in Systems(withChildren)) p.m_playing = false; }
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { }
-		public void Pause() { m_playing = false; }
-		public void Simulate(float t) { }
 	}
 
 	// ---- physics: box colliders of a given size around the transform, and a ray cast against them ----
@@ -369,9 +311,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 	public sealed class Physics
 	{
@@ -393,7 +332,7 @@ namespace UnityEngine
 					tmin = Math.Max(tmin, t1); tmax = Math.Min(tmax, t2);
 					if (tmin > tmax) hit = false;
 				}
-				if (hit && tmin < best) { best = tmin; hitInfo = new RaycastHit { collider = c, distance = tmin, point = ray.GetPoint(tmin) }; }
+				if (hit && tmin < best) { best = tmin; hitInfo = new RaycastHit { collider = c }; }
 			}
 			return hitInfo.collider != null;
 		}

@@ -21,18 +21,6 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
@@ -49,9 +37,6 @@ namespace UnityEngine
 		internal int m_doneFrame;
 		internal Action m_complete;
 		public bool isDone { get { return Internal.EngineLoop.FrameCount >= m_doneFrame; } }
-		public float progress { get { return isDone ? 1f : 0.9f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 }
 

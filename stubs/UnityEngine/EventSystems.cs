@@ -8,39 +8,26 @@ namespace UnityEngine.EventSystems
 	public class UIBehaviour : MonoBehaviour
 	{
 		public virtual bool IsActive() { return isActiveAndEnabled; }
-		public bool IsDestroyed() { return this == null; }
 	}
 
 	public class EventSystem : UIBehaviour
 	{
 		public static EventSystem current { get; set; }
-		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 		void OnEnable() { if (current == null) current = this; }
 		void OnDisable() { if (current == this) current = null; }
 	}
 
 	public class BaseEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { currentInputModule = null; }
-		public BaseInputModule currentInputModule { get; private set; }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public Vector2 delta { get; set; }
 		public GameObject pointerPress { get; set; }
-		public GameObject pointerEnter { get; set; }
-		public InputButton button { get; set; }
-		public int clickCount { get; set; } = 1;
-		public Camera pressEventCamera { get { return null; } }
-		public Camera enterEventCamera { get { return null; } }
 	}
 
 	public interface IEventSystemHandler { }

@@ -37,16 +37,10 @@ namespace UnityEngine
 			lock (s_lock) Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
-		public static bool isDebugBuild { get { return false; } }
 	}
 
 	// ---- Time: each frame advances game time by a fixed step; realtimeSinceStartup is the wall clock ----
@@ -55,21 +49,15 @@ namespace UnityEngine
 		static readonly Stopwatch s_clock = Stopwatch.StartNew();
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float timeSinceLevelLoad { get { return time - s_levelLoadTime; } }
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static int frameCount { get { return EngineLoop.FrameCount; } }
 		public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
-		static float s_levelLoadTime;
 		internal static void Advance(float step)
 		{
-			unscaledDeltaTime = step; unscaledTime += step;
+			unscaledDeltaTime = step;
 			deltaTime = step * timeScale; time += deltaTime;
 		}
-		internal static void LevelLoaded() { s_levelLoadTime = time; }
-		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; timeScale = 1f; s_levelLoadTime = 0; }
+		internal static void Reset() { time = deltaTime = unscaledDeltaTime = 0f; timeScale = 1f; }
 	}
 
 	// ---- Input: what the host presses ----
@@ -83,9 +71,6 @@ namespace UnityEngine
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -102,7 +87,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; private set; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && s_mouseHeld; }
@@ -136,6 +120,7 @@ namespace UnityEngine
 			PointerStep step;
 			lock (s_pointer) { if (s_pointer.Count == 0) return; step = s_pointer.Dequeue(); }
 			mousePosition = step.pos;
+			if (step.target != null && !Reachable(step.target)) step.target = null;
 			var data = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { position = step.pos };
 			if (step.target != s_overTarget)
 			{
@@ -163,6 +148,20 @@ namespace UnityEngine
 				}
 			}
 		}
+		/// <summary>A pointer reaches an object unless a CanvasGroup on it or above stops raycasts.</summary>
+		static bool Reachable(GameObject go)
+		{
+			for (var t = go.transform; t != null; t = t.parent)
+			{
+				var g = t.GetComponent<CanvasGroup>();
+				if (g != null && g.enabled)
+				{
+					if (!g.blocksRaycasts) { Debug.Log("(the pointer does not reach " + go.name + ": raycasts are blocked)"); return false; }
+					if (g.ignoreParentGroups) break;
+				}
+			}
+			return true;
+		}
 		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_mouseDown = s_mouseUp = false; }
 	}
 
@@ -171,28 +170,21 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
 	}
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 	/// <summary>A portrait phone screen, 720 x 1280.</summary>
 	public sealed class Screen
 	{
 		public static int width { get; internal set; } = 720;
 		public static int height { get; internal set; } = 1280;
-		public static float dpi { get { return 320f; } }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 30 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static bool autorotateToLandscapeLeft { get; set; }
 		public static bool autorotateToLandscapeRight { get; set; }
 		public static bool autorotateToPortrait { get; set; } = true;
 		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; }
 	}
 
 	// ---- Application ----
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public sealed class Application
 	{
 		static string s_dataPath, s_persistent;
@@ -223,13 +215,7 @@ namespace UnityEngine
 			}
 		}
 		public static string temporaryCachePath { get { var p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string version { get { return "1.0"; } }
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
 		public static NetworkReachability internetReachability
 		{
 			get { return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
@@ -270,7 +256,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { lock (s_lock) return Data.strings.TryGetValue(key, out var v) ? v : defaultValue; }
 		public static bool HasKey(string key) { lock (s_lock) return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { lock (s_lock) { DeleteRaw(key); Save(); } }
-		public static void DeleteAll() { lock (s_lock) { s_store = new Store(); Save(); } }
 		public static void Save() { lock (s_lock) File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data, Formatting.Indented)); }
 	}
 
@@ -290,7 +275,6 @@ namespace UnityEngine
 			}
 		}
 		public static string deviceModel { get { return "PC (" + Environment.MachineName + ")"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
 		public static string operatingSystem { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
 		public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString(); } }
 		public static int processorCount { get { return Environment.ProcessorCount; } }
@@ -303,22 +287,17 @@ namespace UnityEngine
 	public sealed class Ping
 	{
 		volatile bool m_done;
-		public int time { get; private set; } = -1;
-		public string ip { get; private set; }
 		public bool isDone { get { return m_done; } }
 		/// <summary>Pings loopback addresses for real; any other address is never reached (isDone stays false, as on a timeout).</summary>
 		public Ping(string address)
 		{
-			ip = address;
 			if (!System.Net.IPAddress.TryParse(address, out var a) || !System.Net.IPAddress.IsLoopback(a)) return;
-			var sw = Stopwatch.StartNew();
 			new System.Net.NetworkInformation.Ping().SendPingAsync(a, 1000).ContinueWith(t =>
 			{
 				if (t.Status == System.Threading.Tasks.TaskStatus.RanToCompletion && t.Result.Status == System.Net.NetworkInformation.IPStatus.Success)
-				{ time = (int)sw.ElapsedMilliseconds; m_done = true; }
+				m_done = true;
 			});
 		}
-		public void DestroyPing() { }
 	}
 	public struct NetworkPlayer
 	{
@@ -347,10 +326,7 @@ namespace UnityEngine
 	public struct UIVertex
 	{
 		public Vector3 position;
-		public Vector3 normal;
 		public Color32 color;
-		public Vector2 uv0;
-		public static UIVertex simpleVert { get { return new UIVertex { color = new Color32(255, 255, 255, 255), normal = Vector3.back }; } }
 	}
 }
 
@@ -366,29 +342,18 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-	}
 	/// <summary>Scenes are named but empty: loading one (at the next frame) destroys the root objects not kept by DontDestroyOnLoad.</summary>
 	public class SceneManager
 	{
-		static Scene s_active = new Scene { name = "Boot", buildIndex = 0 };
-		public static Scene GetActiveScene() { return s_active; }
-		public static void LoadScene(int sceneBuildIndex) { Schedule(new Scene { name = "Scene" + sceneBuildIndex, buildIndex = sceneBuildIndex }); }
-		public static void LoadScene(string sceneName) { Schedule(new Scene { name = sceneName, buildIndex = -1 }); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return Schedule(new Scene { name = sceneName, buildIndex = -1 }); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Schedule(new Scene { name = "Scene" + sceneBuildIndex, buildIndex = sceneBuildIndex }); }
-		static AsyncOperation Schedule(Scene scene)
+		public static void LoadScene(int sceneBuildIndex) { Schedule("Scene" + sceneBuildIndex); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return Schedule(sceneName); }
+		static AsyncOperation Schedule(string scene)
 		{
 			var op = new AsyncOperation { m_doneFrame = int.MaxValue };
 			EngineLoop.s_pendingSceneLoad = () =>
 			{
 				EngineLoop.UnloadScene();
-				s_active = scene;
-				Time.LevelLoaded();
-				Debug.Log("Loaded scene " + scene.name);
+				Debug.Log("Loaded scene " + scene);
 				op.m_doneFrame = EngineLoop.FrameCount;
 			};
 			return op;
@@ -398,9 +363,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	/// <summary>A listener set in a prefab: a method by name on a target object, with an optional argument.</summary>
 	[Serializable]
 	public class PersistentCall
@@ -414,10 +376,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		[SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-		[NonSerialized] internal List<Delegate> m_Listeners = new List<Delegate>();
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-		public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].methodName; }
-		public void RemoveAllListeners() { m_Listeners.Clear(); }
 		internal void AddPersistent(Object target, string method, string argument) { m_PersistentCalls.Add(new PersistentCall { target = target, methodName = method, argument = argument }); }
 
 		protected void InvokeAll(object[] args)
@@ -430,13 +388,9 @@ namespace UnityEngine.Events
 				if (pc.argument != null && (mi = ms.FirstOrDefault(m => m.GetParameters().Length == 1)) != null)
 					callArgs = new[] { Convert.ChangeType(pc.argument, mi.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
 				else if ((mi = ms.FirstOrDefault(m => m.GetParameters().Length == args.Length)) != null) callArgs = args;
+				else if ((mi = ms.FirstOrDefault(m => m.GetParameters().Length == 0)) != null) callArgs = new object[0];
 				else { Debug.LogError("UnityEvent: no method " + pc.methodName + " on " + pc.target.GetType().FullName); continue; }
 				try { mi.Invoke(pc.target, callArgs); }
-				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-			}
-			foreach (var d in m_Listeners.ToArray())
-			{
-				try { d.DynamicInvoke(args); }
 				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			}
 		}
@@ -445,16 +399,12 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
 		public void Invoke() { InvokeAll(new object[0]); }
 	}
 
 	[Serializable]
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call) { m_Listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { m_Listeners.Remove(call); }
 		public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
 	}
 }

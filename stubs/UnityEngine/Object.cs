@@ -25,7 +25,6 @@ namespace UnityEngine
 		}
 		internal Object CloneShallow() { var o = (Object)MemberwiseClone(); o.m_id = s_nextId++; return o; }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return m_id; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.m_destroyed; }
 		public static bool operator ==(Object x, Object y)
@@ -47,9 +46,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)EngineLoop.Clone(original, null, false, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{ return (T)EngineLoop.Clone(original, null, false, new Pose(position, rotation)); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineLoop.Clone(original, parent, false, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-		{ return (T)EngineLoop.Clone(original, parent, instantiateInWorldSpace, null); }
 		public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null, false, null); }
 
 		public static void Destroy(Object obj) { EngineLoop.Destroy(obj, false); }
@@ -59,7 +55,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return EngineLoop.FindObjects(type).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return EngineLoop.FindObjects(typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] FindObjectsOfType(Type type) { return EngineLoop.FindObjects(type).ToArray(); }
 	}
 
 	internal struct Pose
@@ -97,7 +92,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
-		public bool CompareTag(string t) { return tag == t; }
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy
 		{
@@ -126,7 +120,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { foreach (var c in m_components) if (c is T t) return t; return default(T); }
 		public Component GetComponent(Type type) { foreach (var c in m_components) if (type.IsInstanceOfType(c)) return c; return null; }
-		public Component GetComponent(string type) { foreach (var c in m_components) if (c.GetType().Name == type) return c; return null; }
 		public T[] GetComponents<T>() { return m_components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return m_transform.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_transform.GetComponentInChildren<T>(includeInactive); }
@@ -134,7 +127,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_transform.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_transform.GetComponentInParent<T>(); }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool any = false;
@@ -156,10 +148,8 @@ namespace UnityEngine
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 		/// <summary>Engine hook for built-in components when they come alive (are enabled) in the scene.</summary>
 		internal virtual void OnEngineEnable() { }
-		public bool CompareTag(string t) { return m_gameObject.tag == t; }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -180,13 +170,6 @@ namespace UnityEngine
 					foreach (var c in t.m_gameObject.m_components) if (c is T r) return r;
 			return default(T);
 		}
-		public T[] GetComponentsInParent<T>()
-		{
-			var list = new List<T>();
-			for (var t = transform; t != null; t = t.m_parent) list.AddRange(t.m_gameObject.m_components.OfType<T>());
-			return list.ToArray();
-		}
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 	}
 
@@ -204,8 +187,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
-		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -218,26 +199,12 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.m_root == routine); }
 		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.m_methodName == methodName); }
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
-			EngineLoop.CallMessage(so, "Awake", null, false);
-			EngineLoop.CallMessage(so, "OnEnable", null, false);
-			return so;
-		}
-	}
+	public class ScriptableObject : Object { }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -270,8 +237,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_parent == null ? m_LocalScale : Vector3.Scale(m_parent.lossyScale, m_LocalScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -284,14 +249,10 @@ namespace UnityEngine
 			var v = Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition);
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public void Translate(Vector3 translation) { position += translation; }
 		public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void LookAt(Vector3 worldPosition) { var d = worldPosition - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -311,7 +272,6 @@ namespace UnityEngine
 			}
 			EngineLoop.ActivationChanged(m_gameObject, was);
 		}
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 		public Transform Find(string path)
 		{
 			var t = this;
@@ -322,9 +282,7 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 		internal List<Transform> Siblings { get { return m_parent != null ? m_parent.m_children : EngineLoop.RootList(m_gameObject); } }
-		public int GetSiblingIndex() { return Siblings.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			var s = Siblings; s.Remove(this);
@@ -332,7 +290,6 @@ namespace UnityEngine
 		}
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (var c in m_children.ToList()) c.SetParent(null); }
 	}
 
 	public sealed class RectTransform : Transform
@@ -348,7 +305,6 @@ namespace UnityEngine
 			get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
 			set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
 		}
-		public Vector3 anchoredPosition3D { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
 		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
@@ -386,22 +342,5 @@ namespace UnityEngine
 				anchoredPosition += Vector2.Scale(off, m_Pivot);
 			}
 		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			var parentSize = m_parent is RectTransform pr ? pr.rect.size : Vector2.zero;
-			int i = (int)axis;
-			var sd = m_SizeDelta;
-			sd[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-			m_SizeDelta = sd;
-		}
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			var r = rect;
-			fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-			fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-			fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-		}
-		public enum Axis { Horizontal, Vertical }
 	}
 }

@@ -28,12 +28,7 @@ namespace UnityEngine.UI
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 		public virtual void SetNativeSize() { }
-		public virtual void SetAllDirty() { }
-		public virtual void SetVerticesDirty() { }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
-		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
 		/// <summary>Builds the mesh: a quad over the rect, passed through the BaseMeshEffects on the object (no drawing).</summary>
 		protected virtual void OnPopulateMesh(VertexHelper vh)
 		{
@@ -52,22 +47,17 @@ namespace UnityEngine.UI
 	}
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable { get; set; } = true;
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] float m_FillAmount = 1f;
 		[SerializeField] Type m_Type;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Sprite overrideSprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 		public Type type { get { return m_Type; } set { m_Type = value; } }
-		public FillMethod fillMethod { get; set; }
-		public bool preserveAspect { get; set; }
 		public override void SetNativeSize()
 		{
 			if (m_Sprite != null && rectTransform != null) rectTransform.sizeDelta = m_Sprite.rect.size;
@@ -89,8 +79,6 @@ namespace UnityEngine.UI
 		public bool resizeTextForBestFit { get; set; }
 		public int resizeTextMinSize { get; set; } = 10;
 		public int resizeTextMaxSize { get; set; } = 40;
-		public bool supportRichText { get; set; } = true;
-		public TextAnchor alignment { get; set; }
 	}
 
 	public class Selectable : UIBehaviour
@@ -98,7 +86,6 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_Interactable = true;
 		[SerializeField] Graphic m_TargetGraphic;
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 		public Image image { get { return (m_TargetGraphic ?? GetComponent<Graphic>()) as Image; } set { m_TargetGraphic = value; } }
 		/// <summary>Interactable, and no CanvasGroup above forbids it.</summary>
 		public virtual bool IsInteractable()
@@ -115,7 +102,6 @@ namespace UnityEngine.UI
 			}
 			return true;
 		}
-		public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -129,19 +115,12 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class ToggleGroup : UIBehaviour
-	{
-		public bool allowSwitchOff { get; set; }
-	}
-
 	public class Toggle : Selectable, IPointerClickHandler
 	{
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 		[SerializeField] bool m_IsOn;
 		[SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
-		[SerializeField] ToggleGroup m_Group;
 		public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public ToggleGroup group { get { return m_Group; } set { m_Group = value; } }
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -149,16 +128,12 @@ namespace UnityEngine.UI
 			{
 				if (m_IsOn == value) return;
 				m_IsOn = value;
-				if (value && m_Group != null)
-					foreach (var t in m_Group.transform.root.GetComponentsInChildren<Toggle>(true))
-						if (t != this && t.m_Group == m_Group && t.m_IsOn) t.isOn = false;
 				m_OnValueChanged.Invoke(value);
 			}
 		}
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
 			if (!IsActive() || !IsInteractable()) return;
-			if (m_IsOn && m_Group != null && !m_Group.allowSwitchOff) return;
 			isOn = !isOn;
 		}
 	}
@@ -170,9 +145,6 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_WholeNumbers;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; } }
 		public float value
 		{
 			get { return m_Value; }
@@ -194,18 +166,11 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
-		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		[SerializeField] string m_Text = "";
 		[SerializeField] int m_CharacterLimit;
 		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-		public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = value; } }
-		public ContentType contentType { get; set; }
-		public bool isFocused { get; private set; }
 		public string text
 		{
 			get { return m_Text; }
@@ -224,13 +189,12 @@ namespace UnityEngine.UI
 	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }
 		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-		[SerializeField] RectTransform m_Content, m_Viewport;
+		[SerializeField] RectTransform m_Content;
 		[SerializeField] bool m_Horizontal = true, m_Vertical = true, m_Inertia = true;
 		[SerializeField] MovementType m_MovementType = MovementType.Elastic;
 		[SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 		Vector2 m_normalized = new Vector2(0f, 1f);
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
 		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
 		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 		public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
@@ -243,8 +207,6 @@ namespace UnityEngine.UI
 			set { if (m_normalized == value) return; m_normalized = value; m_OnValueChanged.Invoke(value); }
 		}
 		public float horizontalNormalizedPosition { get { return m_normalized.x; } set { normalizedPosition = new Vector2(value, m_normalized.y); } }
-		public float verticalNormalizedPosition { get { return m_normalized.y; } set { normalizedPosition = new Vector2(m_normalized.x, value); } }
-		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
 	public class LayoutElement : UIBehaviour
@@ -260,13 +222,11 @@ namespace UnityEngine.UI
 	public class ContentSizeFitter : UIBehaviour { }
 	public class Mask : UIBehaviour
 	{
-		public bool showMaskGraphic { get; set; } = true;
 	}
 	public abstract class LayoutGroup : UIBehaviour
 	{
 		[SerializeField] RectOffset m_Padding = new RectOffset();
 		public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
-		public TextAnchor childAlignment { get; set; }
 	}
 	public class GridLayoutGroup : LayoutGroup
 	{
@@ -279,7 +239,6 @@ namespace UnityEngine.UI
 		public float spacing { get; set; }
 	}
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public abstract class BaseMeshEffect : UIBehaviour
 	{
@@ -292,7 +251,6 @@ namespace UnityEngine.UI
 		[SerializeField] Vector2 m_EffectDistance = new Vector2(1f, -1f);
 		public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; } }
 		public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; } }
-		public bool useGraphicAlpha { get; set; } = true;
 		public override void ModifyMesh(VertexHelper vh) { }
 	}
 	public class Outline : Shadow { }
@@ -307,13 +265,11 @@ namespace UnityEngine.UI
 				return c == null || c.renderMode == RenderMode.ScreenSpaceOverlay ? null : (c.worldCamera ?? Camera.main);
 			}
 		}
-		public bool ignoreReversedGraphics { get; set; } = true;
 	}
 }
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
 	public sealed class RectTransformUtility
 	{

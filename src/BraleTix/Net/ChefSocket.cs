@@ -91,7 +91,14 @@ namespace BraleTix.Net
 				string host;
 				int port;
 				ServerAddress(out host, out port);
-				IPAddress address = Array.Find(Dns.GetHostAddresses(host), IPAddress.IsLoopback);
+				// Only a loopback address or "localhost" is used, so no name is looked up elsewhere.
+				IPAddress address;
+				if (!IPAddress.TryParse(host, out address)) {
+					address = host == "localhost" ? IPAddress.Loopback : null;
+				}
+				if (address != null && !IPAddress.IsLoopback(address)) {
+					address = null;
+				}
 				if (address == null) {
 					Debug.LogWarning("ChefSocket: " + host + " is not a local address, not connecting");
 					return;
