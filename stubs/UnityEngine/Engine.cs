@@ -516,8 +516,9 @@ namespace UnityEngine.Internal
 		{
 			foreach (var go in s_objects) { go.m_destroyed = true; foreach (var c in go.m_components) c.m_destroyed = true; }
 			s_objects.Clear(); s_roots.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear();
-			s_pendingSceneLoad = null; QuitRequested = false;
+			s_pendingSceneLoad = null; QuitRequested = false; FrameCount = 0;
 			Time.Reset();
+			Input.Reset();
 		}
 
 		// ---- Instantiate ----

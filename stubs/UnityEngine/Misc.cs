@@ -162,6 +162,13 @@ namespace UnityEngine
 			}
 			return true;
 		}
+		internal static void Reset()
+		{
+			lock (s_pointer) s_pointer.Clear();
+			lock (s_pendingKeys) s_pendingKeys.Clear();
+			s_held.Clear(); s_release.Clear(); s_mouseHeld = false; s_pressTarget = s_overTarget = null; mousePosition = Vector3.zero;
+			EndFrame();
+		}
 		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_mouseDown = s_mouseUp = false; }
 	}
 
@@ -386,7 +393,10 @@ namespace UnityEngine.Events
 				var ms = pc.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == pc.methodName).ToArray();
 				MethodInfo mi; object[] callArgs;
 				if (pc.argument != null && (mi = ms.FirstOrDefault(m => m.GetParameters().Length == 1)) != null)
-					callArgs = new[] { Convert.ChangeType(pc.argument, mi.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+				{
+					var pt = mi.GetParameters()[0].ParameterType;
+					callArgs = new[] { pt.IsEnum ? Enum.Parse(pt, pc.argument) : Convert.ChangeType(pc.argument, pt, System.Globalization.CultureInfo.InvariantCulture) };
+				}
 				else if ((mi = ms.FirstOrDefault(m => m.GetParameters().Length == args.Length)) != null) callArgs = args;
 				else if ((mi = ms.FirstOrDefault(m => m.GetParameters().Length == 0)) != null) callArgs = new object[0];
 				else { Debug.LogError("UnityEvent: no method " + pc.methodName + " on " + pc.target.GetType().FullName); continue; }
