@@ -67,6 +67,8 @@ static class Program
 		}
 		EngineLoop.Broadcast("OnApplicationQuit");
 		PlayerPrefs.Save();
+		// As Unity's player does, quitting ends the process, whatever threads the game left running.
+		Environment.Exit(0);
 		return 0;
 	}
 
@@ -197,7 +199,7 @@ static class Program
 		EngineLoop.Walk(top.transform, false, go =>
 		{
 			var comps = go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => Value(c) ?? Describe(c));
-			sb.Append(new string(' ', 2 * (Depth(go.transform) - baseDepth))).Append(go.name);
+			sb.Append(new string(' ', 2 * (Depth(go.transform) - baseDepth))).Append(EngineLoop.PathNameOf(go));
 			var list = string.Join(", ", comps);
 			sb.AppendLine(list.Length > 0 ? "  [" + list + "]" : "");
 		});

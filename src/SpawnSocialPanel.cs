@@ -11,7 +11,14 @@ public class SpawnSocialPanel : MonoBehaviour
 
   public SocialPanel SpawnPanel()
   {
-    return null;
+    if (socialPanel == null)
+    {
+      return null;
+    }
+    SocialPanel panel = Instantiate(socialPanel);
+    _spawn = panel.transform;
+    _spawn.SetParent(spawnPoint, false);
+    return panel;
   }
 
   public void Reposition()

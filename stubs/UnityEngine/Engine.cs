@@ -143,40 +143,69 @@ namespace UnityEngine.Internal
 			return n == part || (n.EndsWith("(Clone)") && n.Substring(0, n.Length - 7) == part);
 		}
 
+		/// <summary>Splits "Name[i]" into the name and i, the 0-based index among same-named siblings (-1 when the part has none).</summary>
+		static string SplitIndex(string part, out int index)
+		{
+			int b = part.LastIndexOf('[');
+			if (b > 0 && part.EndsWith("]") && int.TryParse(part.Substring(b + 1, part.Length - b - 2), out index) && index >= 0) return part.Substring(0, b);
+			index = -1;
+			return part;
+		}
+
+		/// <summary>The object of list that a path part names: "Name" the first that matches, "Name[i]" the i-th of those.</summary>
+		static Transform Pick(IEnumerable<Transform> list, string part, bool includeInactive)
+		{
+			var name = SplitIndex(part, out var index);
+			return list.Where(c => NameMatches(c, name) && (includeInactive || c.m_gameObject.m_activeSelf)).ElementAtOrDefault(Math.Max(index, 0));
+		}
+
+		static List<Transform> Siblings(Transform t) { return t.m_parent != null ? t.m_parent.m_children : s_roots; }
+
 		/// <summary>
 		/// Finds an object by a path from a scene root ("Root/Child/Leaf"), or by name anywhere when the path has no '/'.
-		/// A "(Clone)" suffix may be left out of a path part.
+		/// A "(Clone)" suffix may be left out of a path part; "Name[i]" is the i-th (0-based) of same-named siblings.
 		/// </summary>
 		public static GameObject FindByPath(string path, bool includeInactive)
 		{
 			if (string.IsNullOrEmpty(path)) return null;
 			var parts = path.Trim('/').Split('/');
+			var name0 = SplitIndex(parts[0], out var index0);
 			if (parts.Length == 1 && !path.StartsWith("/"))
 			{
 				GameObject found = null;
 				foreach (var r in s_roots.ToArray())
 				{
-					Walk(r, includeInactive, go => { if (found == null && NameMatches(go.m_transform, parts[0])) found = go; });
+					Walk(r, includeInactive, go => { if (found == null && NameMatches(go.m_transform, name0) && (index0 < 0 || Pick(Siblings(go.m_transform), parts[0], includeInactive) == go.m_transform)) found = go; });
 					if (found != null) return found;
 				}
 				return null;
 			}
+			var picked = index0 >= 0 ? Pick(s_roots, parts[0], includeInactive) : null;
 			foreach (var r in s_roots.ToArray())
 			{
-				if (!NameMatches(r, parts[0]) || (!includeInactive && !r.m_gameObject.m_activeSelf)) continue;
+				if (index0 >= 0 ? r != picked : (!NameMatches(r, name0) || (!includeInactive && !r.m_gameObject.m_activeSelf))) continue;
 				var t = r;
 				for (int i = 1; i < parts.Length && t != null; i++)
-					t = t.m_children.FirstOrDefault(c => NameMatches(c, parts[i]) && (includeInactive || c.m_gameObject.m_activeSelf));
+					t = Pick(t.m_children, parts[i], includeInactive);
 				if (t != null) return t.m_gameObject;
 			}
 			return null;
 		}
 
-		/// <summary>The path of an object from its scene root, parts joined by '/'.</summary>
+		/// <summary>An object's name as a path part: "Name[i]" (i-th of the same-named siblings, counting active ones for an active object) where names repeat.</summary>
+		public static string PathNameOf(GameObject go)
+		{
+			var t = go.m_transform;
+			var same = Siblings(t).Where(c => c.m_gameObject.name == go.name && (c.m_gameObject.m_activeSelf || !go.m_activeSelf)).ToList();
+			int i = same.IndexOf(t);
+			return same.Count > 1 && i >= 0 ? go.name + "[" + i + "]" : go.name;
+		}
+
+		/// <summary>The path of an object from its scene root, parts joined by '/', in the form FindByPath reads.</summary>
 		public static string PathOf(GameObject go)
 		{
 			var parts = new List<string>();
-			for (var t = go.m_transform; t != null; t = t.m_parent) parts.Insert(0, t.m_gameObject.name);
+			for (var t = go.m_transform; t != null; t = t.m_parent) parts.Insert(0, PathNameOf(t.m_gameObject));
 			return string.Join("/", parts);
 		}
 

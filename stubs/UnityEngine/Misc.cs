@@ -315,19 +315,34 @@ namespace UnityEngine
 		public static NetworkPlayer player { get { return new NetworkPlayer(); } }
 	}
 
-	// ---- Android bridge: there is no Java VM here ----
+	// ---- Android bridge: there is no Java VM here; only UnityPlayer's currentActivity has a plain stand-in ----
 	public class AndroidJavaObject : IDisposable
 	{
+		const string Player = "com.unity3d.player.UnityPlayer", Activity = "currentActivity";
+		readonly string m_class;
 		public AndroidJavaObject(string className, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM outside Android (" + className + ")"); }
-		internal AndroidJavaObject() { }
-		public T GetStatic<T>(string fieldName) { throw new Exception("AndroidJavaObject: no Java VM outside Android"); }
-		public T Call<T>(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM outside Android"); }
-		public void Call(string methodName, params object[] args) { throw new Exception("AndroidJavaObject: no Java VM outside Android"); }
+		internal AndroidJavaObject(string className, bool isClass) { if (isClass && className != Player) throw new Exception("AndroidJavaClass: no Java VM outside Android (" + className + ")"); m_class = className; }
+		public T GetStatic<T>(string fieldName)
+		{
+			if (m_class == Player && fieldName == Activity && typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(Activity, false);
+			throw new Exception("AndroidJavaObject: no Java VM outside Android");
+		}
+		/// <summary>The player activity's GetApplicationChannel: the local channel, as the FenreNix stand-in's GetChannelCode answers.</summary>
+		public T Call<T>(string methodName, params object[] args)
+		{
+			if (m_class == Activity && methodName == "GetApplicationChannel" && typeof(T) == typeof(string)) return (T)(object)"local";
+			throw new Exception("AndroidJavaObject: no Java VM outside Android");
+		}
+		public void Call(string methodName, params object[] args)
+		{
+			if (m_class == Activity && methodName == "TakePhoto") { Debug.Log("[UnityPlayer] TakePhoto: no camera here"); return; }
+			throw new Exception("AndroidJavaObject: no Java VM outside Android");
+		}
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) { throw new Exception("AndroidJavaClass: no Java VM outside Android (" + className + ")"); }
+		public AndroidJavaClass(string className) : base(className, true) { }
 	}
 
 	public struct UIVertex

@@ -41,21 +41,31 @@ namespace Mediators.Tutorial
             get { return UserAssistant.User != null && UserAssistant.User.GameState != null; }
         }
 
-        public static List<string> CheckPointsCleared
+        /// <summary>
+        /// The checkpoints the player is past. A checkpoint is the name of a linear set: it is
+        /// cleared once TutorialIndex has passed that set. A name that no linear set holds
+        /// ("restaurant", "celeb", "notification": sets this TutorialData no longer has) has
+        /// nothing left to teach, so it counts as cleared.
+        /// </summary>
+        public static CheckPoints CheckPointsCleared
         {
-            get
+            get { return new CheckPoints(); }
+        }
+
+        public class CheckPoints
+        {
+            public bool Contains(string checkpoint)
             {
-                List<string> cleared = new List<string>();
-                if (!HasUser && !SkipTutorial)
+                if (SkipTutorial)
                 {
-                    return cleared;
+                    return true;
                 }
-                int count = SkipTutorial ? TutorialData.LinearSets.Count : Mathf.Min(GameStateAssistant.TutorialIndex, TutorialData.LinearSets.Count);
-                for (int i = 0; i < count; i++)
+                int index = TutorialData.LinearSets.FindIndex(s => s.Name == checkpoint);
+                if (index < 0)
                 {
-                    cleared.Add(TutorialData.LinearSets[i].Name);
+                    return true;
                 }
-                return cleared;
+                return HasUser && index < GameStateAssistant.TutorialIndex;
             }
         }
 
@@ -282,7 +292,7 @@ namespace Mediators.Tutorial
         /// </summary>
         public static void TransferOldTutorialBoosters()
         {
-            List<string> cleared = CheckPointsCleared;
+            CheckPoints cleared = CheckPointsCleared;
             for (int i = 0; i < TutorialData.NonLinearSets.Count; i++)
             {
                 string name = TutorialData.NonLinearSets[i].Name;
@@ -290,7 +300,8 @@ namespace Mediators.Tutorial
                 {
                     continue;
                 }
-                if (cleared.Contains(name.Substring(0, name.Length - "Unlock".Length)))
+                string booster = name.Substring(0, name.Length - "Unlock".Length);
+                if (TutorialData.LinearSets.Exists(s => s.Name == booster) && cleared.Contains(booster))
                 {
                     Debug.Log("TutorialMediator - transferred " + name);
                     GameStateAssistant.SetNonLinTuteComplete(i);
