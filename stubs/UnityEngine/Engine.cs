@@ -152,11 +152,16 @@ namespace UnityEngine.Internal
 			return part;
 		}
 
-		/// <summary>The object of list that a path part names: "Name" the first that matches, "Name[i]" the i-th of those.</summary>
+		/// <summary>
+		/// The object of list that a path part names: "Name" the first that matches, "Name[i]" the i-th of those. Objects named
+		/// exactly so come before those that match only without their "(Clone)", so the paths that PathOf prints lead back.
+		/// </summary>
 		static Transform Pick(IEnumerable<Transform> list, string part, bool includeInactive)
 		{
 			var name = SplitIndex(part, out var index);
-			return list.Where(c => NameMatches(c, name) && (includeInactive || c.m_gameObject.m_activeSelf)).ElementAtOrDefault(Math.Max(index, 0));
+			var live = list.Where(c => includeInactive || c.m_gameObject.m_activeSelf).ToList();
+			var exact = live.Where(c => c.m_gameObject.name == name).ToList();
+			return (exact.Count > 0 ? exact : live.Where(c => NameMatches(c, name))).ElementAtOrDefault(Math.Max(index, 0));
 		}
 
 		static List<Transform> Siblings(Transform t) { return t.m_parent != null ? t.m_parent.m_children : s_roots; }
