@@ -77,6 +77,9 @@ static class Program
 		EngineLoop.BeginSceneLoad();
 		foreach (var (name, types, keep) in BootScene)
 		{
+			// A scene object whose settings the scene holds comes from the prefab of its name.
+			var scenePrefab = Resources.Load<GameObject>(name);
+			if (scenePrefab != null) { UnityEngine.Object.Instantiate(scenePrefab).name = name; continue; }
 			var go = new GameObject(name);
 			if (name == "Main Camera") go.tag = "MainCamera";
 			foreach (var tn in types)
