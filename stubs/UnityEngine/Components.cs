@@ -17,6 +17,8 @@ namespace UnityEngine
 		public string tag;
 		public float length;
 		public string next;
+		/// <summary>An animation event: the method called on the animator's object when the state is entered.</summary>
+		public string @event;
 	}
 
 	public struct AnimatorStateInfo
@@ -46,7 +48,11 @@ namespace UnityEngine
 			m_boolValues.Clear(); m_intValues.Clear();
 			Enter(entry);
 		}
-		void Enter(string state) { m_state = state; m_enteredAt = Time.time; }
+		void Enter(string state)
+		{
+			m_state = state; m_enteredAt = Time.time;
+			if (states.TryGetValue(state, out var s) && !string.IsNullOrEmpty(s.@event)) gameObject.SendMessage(s.@event, null, SendMessageOptions.DontRequireReceiver);
+		}
 		void Settle()
 		{
 			if (m_state == null) Enter(entry);
