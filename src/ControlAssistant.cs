@@ -57,9 +57,11 @@ public class ControlAssistant : MonoBehaviour
         AnimationAssistant.main.SwapTwoItem(from, slot);
     }
 
+    /// <summary>
+    /// The release goes to the slot where the press began, so the slot last pointed at is kept.
+    /// </summary>
     public void Release(Slot slot)
     {
-        _pointer = slot;
         _pressed = null;
     }
 

@@ -104,6 +104,12 @@ public class SessionAssistant : MonoBehaviour
         targetSugarDropsCount = (int[])profile.droppableAmount.Clone();
 
         ApplyStartBoosters();
+        // Moves claimed from an inbox message wait for the next level.
+        if (MatchMediator.MoreMovesFromMSG)
+        {
+            MatchMediator.MoreMovesFromMSG = false;
+            AddExtra();
+        }
         EventCounter();
 
         _running = true;
