@@ -24,7 +24,7 @@ namespace Game.Tests
 		[Fact]
 		public void Spike()
 		{
-			var level = Resources.Load<LevelPrefab>("Level0");
+			var level = LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>("Level0").GetComponent<LevelPrefab>();
 			var p = new LevelProfile { width = 5, height = 5, chipCount = 5, target = FieldTarget.Score, moveCount = 5 };
 			string[] rows = { "RGBRG", "GBRGB", "RRBRG", "GBRGB", "BRGBR" };
 			for (int r = 0; r < 5; r++) for (int x = 0; x < 5; x++) p.SetChip(x, r, "ROYGBP".IndexOf(rows[r][x]) + 1);
