@@ -100,7 +100,13 @@ public class ConnectingControl : AnimatedPopupControl
             {
                 if (result.payload != null)
                 {
-                    if (result.payload.GameState.Scores.Count > LANTAVAN.Server.UserAssistant.User.GameState.Scores.Count)
+                    // This device's own progress is not dropped unasked: the player picks the cloud or the local save.
+                    if (LANTAVAN.Server.UserAssistant.User.GameState.Scores.Count > 0)
+                    {
+                        UserInterface.System.PopupMachine.Spawn(new SaveConflictPopup(result.payload, _callback), true);
+                        Close();
+                    }
+                    else if (result.payload.GameState.Scores.Count > LANTAVAN.Server.UserAssistant.User.GameState.Scores.Count)
                     {
                         LANTAVAN.Server.UserAssistant.ServerConflict(result.payload, delegate (LANTAVAN.Server.ServerResult fetchResult)
                         {

@@ -65,7 +65,7 @@ namespace LANTAVAN.Server
 
 		public static bool IsLinkedWithFenreNix()
 		{
-			return ChefSDK.GetInstance().hasLogin();
+			return !string.IsNullOrEmpty(User.SocialNetworkId);
 		}
 
 		#endregion //Public predicate methods
