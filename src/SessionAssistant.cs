@@ -102,6 +102,8 @@ public class SessionAssistant : MonoBehaviour
         timeLeft = profile.duraction;
         countOfEachTargetCount = (int[])profile.countOfEachTargetCount.Clone();
         targetSugarDropsCount = (int[])profile.droppableAmount.Clone();
+        SugarTargetBar.ToggleRefresh(targetSugarDropsCount);
+        SugarTargetBar.UpdateIcons(profile.droppableMask);
 
         ApplyStartBoosters();
         // Moves claimed from an inbox message wait for the next level.

@@ -135,7 +135,8 @@ namespace SocialModule
         public void Logout()
         {
             UserLogAssistant.SaveGLogCharacterLogout(UserId);
-            BraleTix.Net.NetManager.Instance.SendLoginOut();
+            // Only a signed-in player has a server session to end (a second logout at quit has none).
+            if (!string.IsNullOrEmpty(UserId)) BraleTix.Net.NetManager.Instance.SendLoginOut();
             UserId = string.Empty;
             User = null;
             Friends = null;
