@@ -14,6 +14,10 @@ namespace Game.Tests
 		/// <summary>The game server's address: a closed port unless a server is started.</summary>
 		public string ChefServer = "127.0.0.1:" + FreePort();
 		Process server;
+		/// <summary>What the socket server stand-in printed.</summary>
+		public readonly StringBuilder ServerLog = new StringBuilder();
+		/// <summary>The Parse stand-in's store file, shared by every player of this run.</summary>
+		public string ParseFile { get { return Path.Combine(DataDir, "..", Path.GetFileName(DataDir) + "-parse.json"); } }
 
 		public HostRun() { Directory.CreateDirectory(DataDir); }
 
@@ -54,6 +58,10 @@ namespace Game.Tests
 		public void StartServer()
 		{
 			server = Process.Start(Start("ChefServer.dll", ChefServer.Split(':')[1], DataDir));
+			server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (ServerLog) ServerLog.AppendLine(e.Data); };
+			server.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (ServerLog) ServerLog.AppendLine(e.Data); };
+			server.BeginOutputReadLine();
+			server.BeginErrorReadLine();
 			for (int i = 0; i < 100; i++)
 			{
 				try { using (new TcpClient("127.0.0.1", int.Parse(ChefServer.Split(':')[1]))) return; }
@@ -86,6 +94,7 @@ namespace Game.Tests
 		{
 			if (server != null && !server.HasExited) { server.Kill(true); server.WaitForExit(); }
 			try { Directory.Delete(DataDir, true); } catch (IOException) { }
+			foreach (var f in new[] { ParseFile, DataDir + "-chef.json" }) File.Delete(f);
 		}
 	}
 }

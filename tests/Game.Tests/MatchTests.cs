@@ -370,4 +370,148 @@ namespace Game.Tests
 			Assert.Equal(2, win.StarAmount);
 		}
 	}
+
+	/// <summary>
+	/// Job 9 in the host, as a player: sign in (the Play path needs the socket server), skip the comic, open the first
+	/// level from the map, read the board, and drag two neighbouring chips that make a line.
+	/// </summary>
+	public class MatchHostTests
+	{
+		[Fact]
+		public void OnTheFirstLevelADragThatMakesALineScoresAndSpendsAMove()
+		{
+			using (var run = new HostRun())
+			{
+				run.StartServer();
+				using (var game = new LiveHost(run))
+				{
+					game.Until("Ui_Tip40(Clone)/NoThanks  Button");
+					game.Send("tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", "tap UI/Canvas/Panel/Ui_Title/Connect");
+					game.Until("state: ComicState");
+					game.Send("key Escape");
+					game.Until("Panel0/Postcard/Grid/Level  Button");
+					game.Send("tap UI/Canvas/Panel/Ui_Landing/Map/Content/Panel0/Postcard/Grid/Level");
+					game.Until("Ui_StartLevel(Clone)/Panel/Play  Button");
+					game.Send("tap UI/Canvas/Popup/Ui_StartLevel/Panel/Play");
+					var screen = game.Until("Ui_Game(Clone)/Moves/Count  Text");
+					Assert.Contains("Moves/Count  Text \"15\"", screen);
+					Assert.Contains("Score/Count  Text \"0\"", screen);
+
+					var board = game.Ask("show MatchThree/Field");
+					var move = FindMove(board);
+					Assert.True(move != null, "the board should have a move:\n" + board);
+					game.Send("drag MatchThree/Field/Slot_" + move[0] + " MatchThree/Field/Slot_" + move[1]);
+					var after = game.Until("Moves/Count  Text \"14\"", 15);
+					Assert.DoesNotContain("Score/Count  Text \"0\"", after);
+					Assert.Matches("Score/Count  Text \"[1-9][0-9]*\"", after);
+				}
+			}
+		}
+
+		/// <summary>Two neighbouring slots ("x_y") whose plain chips, traded, make a line of three; null if none.</summary>
+		static string[] FindMove(string board)
+		{
+			var colors = new Dictionary<(int, int), string>();
+			foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(board, @"Slot_(\d+)_(\d+)  \[Slot, SlotForChip\]\r?\n +(\w+)  \[Chip"))
+				colors[(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value))] = m.Groups[3].Value;
+			Func<Dictionary<(int, int), string>, int, int, bool> line = (b, x, y) =>
+			{
+				foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
+				{
+					int n = 1;
+					for (int i = 1; b.TryGetValue((x + dx * i, y + dy * i), out var c) && c == b[(x, y)]; i++) n++;
+					for (int i = 1; b.TryGetValue((x - dx * i, y - dy * i), out var c) && c == b[(x, y)]; i++) n++;
+					if (n >= 3) return true;
+				}
+				return false;
+			};
+			foreach (var a in colors.Keys.ToList())
+				foreach (var b in new[] { (a.Item1 + 1, a.Item2), (a.Item1, a.Item2 + 1) })
+				{
+					if (!colors.ContainsKey(b)) continue;
+					var t = new Dictionary<(int, int), string>(colors) { [a] = colors[b], [b] = colors[a] };
+					if (line(t, a.Item1, a.Item2) || line(t, b.Item1, b.Item2))
+						return new[] { a.Item1 + "_" + a.Item2, b.Item1 + "_" + b.Item2 };
+				}
+			return null;
+		}
+
+		/// <summary>The host in real time (as the server's replies need), driven a command at a time while it runs.</summary>
+		sealed class LiveHost : IDisposable
+		{
+			readonly System.Diagnostics.Process process;
+			readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
+			int marks;
+
+			public LiveHost(HostRun run)
+			{
+				var psi = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+				{
+					RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+					UseShellExecute = false, WorkingDirectory = run.DataDir,
+				};
+				// the same settings as HostRun gives the host
+				psi.Environment["GAME_DATA_DIR"] = run.DataDir;
+				psi.Environment["PARSE_DATA"] = Path.Combine(run.DataDir, "..", Path.GetFileName(run.DataDir) + "-parse.json");
+				psi.Environment["CHEF_SERVER_DATA"] = Path.Combine(run.DataDir, "..", Path.GetFileName(run.DataDir) + "-chef.json");
+				psi.Environment["GAME_ASSETS"] = Path.Combine(HostRun.RepoRoot, "Assets");
+				psi.Environment["CHEF_SERVER"] = run.ChefServer;
+				process = System.Diagnostics.Process.Start(psi);
+				process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+				process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+				process.BeginOutputReadLine();
+				process.BeginErrorReadLine();
+			}
+
+			public void Send(params string[] commands)
+			{
+				foreach (var c in commands) process.StandardInput.WriteLine(c);
+				process.StandardInput.Flush();
+			}
+
+			/// <summary>Runs a command and returns what it printed.</summary>
+			public string Ask(string command)
+			{
+				var mark = "MARK" + (++marks);
+				int from;
+				lock (output) from = output.Length;
+				Send(command, "show " + mark);
+				var end = "no active object at " + mark;
+				var clock = System.Diagnostics.Stopwatch.StartNew();
+				while (clock.Elapsed.TotalSeconds < 30)
+				{
+					lock (output)
+					{
+						var text = output.ToString(from, output.Length - from);
+						int i = text.IndexOf(end, StringComparison.Ordinal);
+						if (i >= 0) return text.Substring(0, i);
+					}
+					System.Threading.Thread.Sleep(100);
+				}
+				throw new TimeoutException("the host did not answer " + command + ":\n" + All);
+			}
+
+			/// <summary>Looks at the screen each second until it shows the text; returns that screen.</summary>
+			public string Until(string text, int seconds = 40)
+			{
+				for (int i = 0; i < seconds; i++)
+				{
+					var screen = Ask("show");
+					if (screen.Contains(text)) return screen;
+					Send("wait 1");
+				}
+				throw new Xunit.Sdk.XunitException("the screen never showed " + text + ":\n" + All);
+			}
+
+			string All { get { lock (output) return output.ToString(); } }
+
+			public void Dispose()
+			{
+				try { Send("quit"); process.StandardInput.Close(); } catch (IOException) { }
+				if (!process.WaitForExit(20000)) process.Kill(true);
+				process.WaitForExit();
+				process.Dispose();
+			}
+		}
+	}
 }
