@@ -13,7 +13,8 @@ namespace Game.Tests
 	/// <summary>
 	/// The match-3 rules, in-process: a board laid out cell by cell in a LevelProfile, loaded by MatchMediator.LoadLevel
 	/// with the real MatchThree prefabs, and swapped with pointer events as the host's drag sends them.
-	/// Board rows are written top first (the profile's row 0); letters are colours: R O Y G B P = 0..5.
+	/// A test writes board rows from the bottom up (field y = 0 first; the profile's rows run top down); letters are
+	/// colours: R O Y G B P = 0..5.
 	/// Unless a test says otherwise no slot generates chips, so nothing random comes in.
 	/// </summary>
 	[Collection("Engine")]
@@ -27,7 +28,7 @@ namespace Game.Tests
 		readonly LevelPrefab level;
 		readonly LevelProfile original;
 
-		static readonly string DataDir = Path.Combine(Path.GetTempPath(), "chef-matchtests");
+		static readonly string DataDir = Path.Combine(Path.GetTempPath(), "chef-matchtests-" + Environment.ProcessId);
 		static bool loggedIn;
 
 		public MatchTests()
@@ -35,8 +36,8 @@ namespace Game.Tests
 			if (!loggedIn)
 			{
 				// A fresh player, as the boot makes one offline: the win and loss screens read the user's records.
-				if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
 				Directory.CreateDirectory(DataDir);
+				AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(DataDir, true); } catch (IOException) { } };
 				Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 				Environment.SetEnvironmentVariable("GAME_ASSETS", Path.Combine(HostRun.RepoRoot, "Assets"));
 				Environment.SetEnvironmentVariable("CHEF_SERVER", "127.0.0.1:" + HostRun.FreePort());
@@ -101,7 +102,7 @@ namespace Game.Tests
 			Assert.True(Session.CanIWait(), "the board should be quiet before the first swap");
 		}
 
-		internal static string Dump()
+		static string Dump()
 		{
 			var sb = new System.Text.StringBuilder();
 			for (int y = 5; y >= 0; y--)
@@ -393,7 +394,8 @@ namespace Game.Tests
 					game.Send("tap UI/Canvas/Panel/Ui_Landing/Map/Content/Panel0/Postcard/Grid/Level");
 					game.Until("Ui_StartLevel(Clone)/Panel/Play  Button");
 					game.Send("tap UI/Canvas/Popup/Ui_StartLevel/Panel/Play");
-					var screen = game.Until("Ui_Game(Clone)/Moves/Count  Text");
+					// the board takes swaps once the opening strip has gone
+					var screen = game.Until(x => x.Contains("Ui_Game(Clone)/Moves/Count  Text") && !x.Contains("WinStripPopup"), "the level with no opening strip");
 					Assert.Contains("Moves/Count  Text \"15\"", screen);
 					Assert.Contains("Score/Count  Text \"0\"", screen);
 
@@ -401,9 +403,9 @@ namespace Game.Tests
 					var move = FindMove(board);
 					Assert.True(move != null, "the board should have a move:\n" + board);
 					game.Send("drag MatchThree/Field/Slot_" + move[0] + " MatchThree/Field/Slot_" + move[1]);
-					var after = game.Until("Moves/Count  Text \"14\"", 15);
-					Assert.DoesNotContain("Score/Count  Text \"0\"", after);
+					var after = game.Until(x => !x.Contains("Score/Count  Text \"0\""), "a score", 15);
 					Assert.Matches("Score/Count  Text \"[1-9][0-9]*\"", after);
+					Assert.Contains("Moves/Count  Text \"14\"", after);
 				}
 			}
 		}
@@ -492,15 +494,17 @@ namespace Game.Tests
 			}
 
 			/// <summary>Looks at the screen each second until it shows the text; returns that screen.</summary>
-			public string Until(string text, int seconds = 40)
+			public string Until(string text, int seconds = 40) { return Until(x => x.Contains(text), text, seconds); }
+
+			public string Until(Func<string, bool> shows, string what, int seconds = 40)
 			{
 				for (int i = 0; i < seconds; i++)
 				{
 					var screen = Ask("show");
-					if (screen.Contains(text)) return screen;
+					if (shows(screen)) return screen;
 					Send("wait 1");
 				}
-				throw new Xunit.Sdk.XunitException("the screen never showed " + text + ":\n" + All);
+				throw new Xunit.Sdk.XunitException("the screen never showed " + what + ":\n" + All);
 			}
 
 			string All { get { lock (output) return output.ToString(); } }

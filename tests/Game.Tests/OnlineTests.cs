@@ -7,6 +7,20 @@ namespace Game.Tests
 	public class OnlineTests
 	{
 		const string Connect = "tap UI/Canvas/Panel/Ui_Title/Connect";
+		/// <summary>A first start: sign up, skip the comic, close the map's first tip.</summary>
+		static readonly string[] SignUp = { "wait 12", "tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", Connect, "wait 4", "key Escape", "wait 5",
+			"tap UI/Canvas/Popup/Ui_Tip0/Body", "wait 2" };
+		/// <summary>A later start: connect, then close the daily social popup whichever it is.</summary>
+		static readonly string[] LogIn = { "wait 12", Connect, "wait 6", "tap UI/Canvas/Popup/UI_FriendRequests/Panel/Close",
+			"tap UI/Canvas/Popup/UI_InviteFriends/Panel/Close", "wait 2" };
+
+		static string[] Then(string[] start, params string[] more)
+		{
+			var all = new string[start.Length + more.Length];
+			start.CopyTo(all, 0);
+			more.CopyTo(all, start.Length);
+			return all;
+		}
 
 		[Fact]
 		public void FirstStartSignsUpThroughTheComicAndTheNextLogsInAndFetches()
@@ -54,6 +68,28 @@ namespace Game.Tests
 				Assert.Contains("Application.Quit", output);
 				System.Threading.Thread.Sleep(500);
 				lock (run.ServerLog) Assert.Matches("<- [0-9]+ 2 \\{\"UserID\"", run.ServerLog.ToString());
+			}
+		}
+	
+		[Fact]
+		public void DailySignInCreditsTodaysGiftOnce()
+		{
+			using (var run = new HostRun())
+			{
+				run.StartServer();
+				run.Play(false, SignUp);
+				const string Popup = "UI/Canvas/Popup/Ui_DailySignin/Panel/";
+				var output = run.Play(false, Then(LogIn, "tap UI/Canvas/Panel/Ui_Landing/NavBar/DailySignin", "wait 3", "show",
+					"tap " + Popup + "Sign", "wait 2", "show", "tap " + Popup + "Close", "wait 2",
+					"tap UI/Canvas/Popup/Ui_Generic/Panel/Close", "wait 2",
+					"tap UI/Canvas/Panel/Ui_Landing/NavBar/DailySignin", "wait 3", "show"));
+				Assert.Contains("Days  Text \"本周已签到0/7天\"", output);
+				var signed = output.Substring(output.IndexOf("> tap " + Popup + "Sign"));
+				Assert.Contains("Days  Text \"本周已签到1/7天\"", signed);
+				Assert.Contains("签到成功", signed);
+				var reopened = signed.Substring(signed.LastIndexOf("> show"));
+				Assert.Contains("Days  Text \"本周已签到1/7天\"", reopened);
+				Assert.DoesNotContain(Popup + "Sign  Button", reopened.Replace("(Clone)", ""));
 			}
 		}
 	}
