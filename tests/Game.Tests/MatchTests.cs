@@ -28,7 +28,7 @@ namespace Game.Tests
 		readonly LevelPrefab level;
 		readonly LevelProfile original;
 
-		static readonly string DataDir = Path.Combine(Path.GetTempPath(), "chef-matchtests-" + Environment.ProcessId);
+		static readonly string DataDir = Path.Combine(Path.GetTempPath(), "chef-matchtests");
 		static bool loggedIn;
 
 		public MatchTests()
@@ -36,8 +36,8 @@ namespace Game.Tests
 			if (!loggedIn)
 			{
 				// A fresh player, as the boot makes one offline: the win and loss screens read the user's records.
+				if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
 				Directory.CreateDirectory(DataDir);
-				AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(DataDir, true); } catch (IOException) { } };
 				Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 				Environment.SetEnvironmentVariable("GAME_ASSETS", Path.Combine(HostRun.RepoRoot, "Assets"));
 				Environment.SetEnvironmentVariable("CHEF_SERVER", "127.0.0.1:" + HostRun.FreePort());
@@ -347,10 +347,12 @@ namespace Game.Tests
 			Assert.NotNull(Popup<LosePopup>());
 			Assert.Null(Popup<WinPopup>());
 			Assert.True(Session.IsGameOver);
-			// the board takes no more swaps
-			var before = Snapshot();
-			Drag(4, 0, 5, 0);
-			Assert.Equal(before, Snapshot());
+			// the board takes no more swaps: the chips do not even trade places
+			Chip left = At(4, 0), right = At(5, 0);
+			bool traded = false;
+			Drag(4, 0, 5, 0, eachFrame: () => traded |= At(4, 0) == right);
+			Assert.False(traded);
+			Assert.Same(left, At(4, 0));
 		}
 
 		[Fact]
@@ -376,7 +378,7 @@ namespace Game.Tests
 	/// Job 9 in the host, as a player: sign in (the Play path needs the socket server), skip the comic, open the first
 	/// level from the map, read the board, and drag two neighbouring chips that make a line.
 	/// </summary>
-	public class MatchHostTests
+	public class MatchTestsInTheHost
 	{
 		[Fact]
 		public void OnTheFirstLevelADragThatMakesALineScoresAndSpendsAMove()

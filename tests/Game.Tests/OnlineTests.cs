@@ -92,5 +92,20 @@ namespace Game.Tests
 				Assert.DoesNotContain(Popup + "Sign  Button", reopened.Replace("(Clone)", ""));
 			}
 		}
+	
+		[Fact]
+		public void BoosterBoughtWithDiamondsIsDebitedByTheServer()
+		{
+			using (var run = new HostRun())
+			{
+				run.StartServer();
+				run.Play(false, SignUp);
+				var output = run.Play(false, Then(LogIn, "tap UI/Canvas/Panel/Ui_Landing/Map/Content/Panel0/Postcard/Grid/Level", "wait 3",
+					"tap UI/Canvas/Popup/Ui_StartLevel/Panel/Play", "wait 8", "tap UI/Canvas/Panel/Ui_Game/Boosters/Spatula", "wait 3",
+					"tap UI/Canvas/Popup/UI_BoosterPurchase/Panel/Slides/BoosterPurchaseSlide[0]/Buy", "wait 3", "show"));
+				Assert.Contains("Panel/Success/Label  Text \"感谢购买！\"", output);
+				lock (run.ServerLog) Assert.Matches("-> [0-9]+ 8 \\{\"Diamond\":481\\}", run.ServerLog.ToString());
+			}
+		}
 	}
 }
