@@ -107,5 +107,19 @@ namespace Game.Tests
 				lock (run.ServerLog) Assert.Matches("-> [0-9]+ 8 \\{\"Diamond\":481\\}", run.ServerLog.ToString());
 			}
 		}
+	
+		[Fact]
+		public void DiamondPacksAnswerUnpaid()
+		{
+			using (var run = new HostRun())
+			{
+				run.StartServer();
+				run.Play(false, SignUp);
+				var output = run.Play(false, Then(LogIn, "tap UI/Canvas/Panel/Ui_Landing/NavBar/Shop", "wait 3",
+					"tap UI/Canvas/Popup/UI_GlobalStore/Panel/Items/GlobalStoreItem[0]/Buy", "wait 3", "show"));
+				Assert.Contains("payment not completed", output);
+				Assert.DoesNotContain("Currency:Received", output);
+			}
+		}
 	}
 }
