@@ -121,5 +121,20 @@ namespace Game.Tests
 				Assert.DoesNotContain("Currency:Received", output);
 			}
 		}
+	
+		[Fact]
+		public void StoredAnnouncementShowsOnTheMapOnceADay()
+		{
+			using (var run = new HostRun())
+			{
+				run.StartServer();
+				var first = run.Play(false, Then(SignUp, "wait 2", "show"));
+				Assert.Contains("Ui_Announce(Clone)/Panel/Title  Text \"开服公告\"", first);
+
+				var second = run.Play(false, Then(LogIn, "show"));
+				Assert.Contains("state: LandingState", second);
+				Assert.DoesNotContain("Ui_Announce", second);
+			}
+		}
 	}
 }
