@@ -393,6 +393,8 @@ namespace Game.Tests
 					game.Until("state: ComicState");
 					game.Send("key Escape");
 					game.Until("Panel0/Postcard/Grid/Level  Button");
+					// the map's first tip, then the day's announcement
+					game.Send("tap UI/Canvas/Popup/Ui_Tip0/Body", "wait 3", "tap UI/Canvas/Popup/Ui_Announce/Panel/Close", "wait 2");
 					game.Send("tap UI/Canvas/Panel/Ui_Landing/Map/Content/Panel0/Postcard/Grid/Level");
 					game.Until("Ui_StartLevel(Clone)/Panel/Play  Button");
 					game.Send("tap UI/Canvas/Popup/Ui_StartLevel/Panel/Play");

@@ -62,9 +62,9 @@ namespace Game.Tests
 			using (var run = new HostRun())
 			{
 				run.StartServer();
-				var output = run.Play(false, "wait 12", "tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", Connect, "wait 4", "key Escape", "wait 4",
+				var output = run.Play(false, Then(SignUp, "tap UI/Canvas/Popup/Ui_Announce/Panel/Close", "wait 2",
 					"tap UI/Canvas/Panel/Ui_Landing/NavBar/Options", "wait 3", "tap UI/Canvas/Popup/Ui_Options/Panel/Connect",
-					"tap UI/Canvas/Popup/Ui_Options/Panel/Close", "wait 3", "tap UI/Canvas/Popup/Ui_Generic/Panel/Buttons/GenericButton[0]", "wait 2");
+					"tap UI/Canvas/Popup/Ui_Options/Panel/Close", "wait 3", "tap UI/Canvas/Popup/Ui_Generic/Panel/Buttons/GenericButton[0]", "wait 2"));
 				Assert.Contains("Application.Quit", output);
 				System.Threading.Thread.Sleep(500);
 				lock (run.ServerLog) Assert.Matches("<- [0-9]+ 2 \\{\"UserID\"", run.ServerLog.ToString());
