@@ -262,7 +262,7 @@ public class RestaurantItemButton : MonoBehaviour
 
         // The editor commit and patron value happen only on a successful purchase; any other
         // result leaves the preview in place.
-        Store.Purchase(_product, _currency, (PurchaseResult result, Receipt receipt) =>
+        Store.Purchase(_product, (PurchaseResult result, Receipt receipt) =>
         {
             if (result != PurchaseResult.Succeeded)
                 return;
