@@ -19,6 +19,22 @@ namespace Game.Tests
 		/// <summary>The Parse stand-in's store file, shared by every player of this run.</summary>
 		public string ParseFile { get { return Path.Combine(DataDir, "..", Path.GetFileName(DataDir) + "-parse.json"); } }
 
+		public const string Connect = "tap UI/Canvas/Panel/Ui_Title/Connect";
+		/// <summary>A first start: sign up, skip the comic, close the map's first tip.</summary>
+		public static readonly string[] SignUp = { "wait 12", "tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", Connect, "wait 4", "key Escape", "wait 5",
+			"tap UI/Canvas/Popup/Ui_Tip0/Body", "wait 2" };
+		/// <summary>A later start: connect, then close the daily social popup whichever it is.</summary>
+		public static readonly string[] LogIn = { "wait 12", Connect, "wait 6", "tap UI/Canvas/Popup/UI_FriendRequests/Panel/Close",
+			"tap UI/Canvas/Popup/UI_InviteFriends/Panel/Close", "wait 2" };
+
+		public static string[] Then(string[] start, params string[] more)
+		{
+			var all = new string[start.Length + more.Length];
+			start.CopyTo(all, 0);
+			more.CopyTo(all, start.Length);
+			return all;
+		}
+
 		public HostRun() { Directory.CreateDirectory(DataDir); }
 
 		public static string RepoRoot

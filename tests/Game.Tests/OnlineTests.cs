@@ -6,35 +6,19 @@ namespace Game.Tests
 	/// <summary>Online: the socket server stand-in runs, the Parse stand-in keeps the players. Frames run in real time.</summary>
 	public class OnlineTests
 	{
-		const string Connect = "tap UI/Canvas/Panel/Ui_Title/Connect";
-		/// <summary>A first start: sign up, skip the comic, close the map's first tip.</summary>
-		static readonly string[] SignUp = { "wait 12", "tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", Connect, "wait 4", "key Escape", "wait 5",
-			"tap UI/Canvas/Popup/Ui_Tip0/Body", "wait 2" };
-		/// <summary>A later start: connect, then close the daily social popup whichever it is.</summary>
-		static readonly string[] LogIn = { "wait 12", Connect, "wait 6", "tap UI/Canvas/Popup/UI_FriendRequests/Panel/Close",
-			"tap UI/Canvas/Popup/UI_InviteFriends/Panel/Close", "wait 2" };
-
-		static string[] Then(string[] start, params string[] more)
-		{
-			var all = new string[start.Length + more.Length];
-			start.CopyTo(all, 0);
-			more.CopyTo(all, start.Length);
-			return all;
-		}
-
 		[Fact]
 		public void FirstStartSignsUpThroughTheComicAndTheNextLogsInAndFetches()
 		{
 			using (var run = new HostRun())
 			{
 				run.StartServer();
-				var first = run.Play(false, "wait 12", "tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", Connect, "wait 4", "show", "wait 9", "show");
+				var first = run.Play(false, "wait 12", "tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", HostRun.Connect, "wait 4", "show", "wait 9", "show");
 				Assert.Contains("UserController - SignUp()", first);
 				Assert.Contains("state: ComicState", first);
 				Assert.Contains("state: LandingState", first);
 				Assert.Contains("\"_User\"", File.ReadAllText(run.ParseFile));
 
-				var second = run.Play(false, "wait 12", Connect, "wait 6", "show");
+				var second = run.Play(false, "wait 12", HostRun.Connect, "wait 6", "show");
 				Assert.Contains("UserController - FetchUserData()", second);
 				Assert.DoesNotContain("UserController - SignUp()", second);
 				Assert.DoesNotContain("state: ComicState", second);
@@ -62,7 +46,7 @@ namespace Game.Tests
 			using (var run = new HostRun())
 			{
 				run.StartServer();
-				var output = run.Play(false, Then(SignUp, "tap UI/Canvas/Popup/Ui_Announce/Panel/Close", "wait 2",
+				var output = run.Play(false, HostRun.Then(HostRun.SignUp, "tap UI/Canvas/Popup/Ui_Announce/Panel/Close", "wait 2",
 					"tap UI/Canvas/Panel/Ui_Landing/NavBar/Options", "wait 3", "tap UI/Canvas/Popup/Ui_Options/Panel/Connect",
 					"tap UI/Canvas/Popup/Ui_Options/Panel/Close", "wait 3", "tap UI/Canvas/Popup/Ui_Generic/Panel/Buttons/GenericButton[0]", "wait 2"));
 				Assert.Contains("Application.Quit", output);
@@ -77,9 +61,9 @@ namespace Game.Tests
 			using (var run = new HostRun())
 			{
 				run.StartServer();
-				run.Play(false, SignUp);
+				run.Play(false, HostRun.SignUp);
 				const string Popup = "UI/Canvas/Popup/Ui_DailySignin/Panel/";
-				var output = run.Play(false, Then(LogIn, "tap UI/Canvas/Panel/Ui_Landing/NavBar/DailySignin", "wait 3", "show",
+				var output = run.Play(false, HostRun.Then(HostRun.LogIn, "tap UI/Canvas/Panel/Ui_Landing/NavBar/DailySignin", "wait 3", "show",
 					"tap " + Popup + "Sign", "wait 2", "show", "tap " + Popup + "Close", "wait 2",
 					"tap UI/Canvas/Popup/Ui_Generic/Panel/Close", "wait 2",
 					"tap UI/Canvas/Panel/Ui_Landing/NavBar/DailySignin", "wait 3", "show"));
@@ -99,8 +83,8 @@ namespace Game.Tests
 			using (var run = new HostRun())
 			{
 				run.StartServer();
-				run.Play(false, SignUp);
-				var output = run.Play(false, Then(LogIn, "tap UI/Canvas/Panel/Ui_Landing/Map/Content/Panel0/Postcard/Grid/Level", "wait 3",
+				run.Play(false, HostRun.SignUp);
+				var output = run.Play(false, HostRun.Then(HostRun.LogIn, "tap UI/Canvas/Panel/Ui_Landing/Map/Content/Panel0/Postcard/Grid/Level", "wait 3",
 					"tap UI/Canvas/Popup/Ui_StartLevel/Panel/Play", "wait 8", "tap UI/Canvas/Panel/Ui_Game/Boosters/Spatula", "wait 3",
 					"tap UI/Canvas/Popup/UI_BoosterPurchase/Panel/Slides/BoosterPurchaseSlide[0]/Buy", "wait 3", "show"));
 				Assert.Contains("Panel/Success/Label  Text \"感谢购买！\"", output);
@@ -114,8 +98,8 @@ namespace Game.Tests
 			using (var run = new HostRun())
 			{
 				run.StartServer();
-				run.Play(false, SignUp);
-				var output = run.Play(false, Then(LogIn, "tap UI/Canvas/Panel/Ui_Landing/NavBar/Shop", "wait 3",
+				run.Play(false, HostRun.SignUp);
+				var output = run.Play(false, HostRun.Then(HostRun.LogIn, "tap UI/Canvas/Panel/Ui_Landing/NavBar/Shop", "wait 3",
 					"tap UI/Canvas/Popup/UI_GlobalStore/Panel/Items/GlobalStoreItem[0]/Buy", "wait 3", "show"));
 				Assert.Contains("payment not completed", output);
 				Assert.DoesNotContain("Currency:Received", output);
@@ -128,10 +112,10 @@ namespace Game.Tests
 			using (var run = new HostRun())
 			{
 				run.StartServer();
-				var first = run.Play(false, Then(SignUp, "wait 2", "show"));
+				var first = run.Play(false, HostRun.Then(HostRun.SignUp, "wait 2", "show"));
 				Assert.Contains("Ui_Announce(Clone)/Panel/Title  Text \"开服公告\"", first);
 
-				var second = run.Play(false, Then(LogIn, "show"));
+				var second = run.Play(false, HostRun.Then(HostRun.LogIn, "show"));
 				Assert.Contains("state: LandingState", second);
 				Assert.DoesNotContain("Ui_Announce", second);
 			}
