@@ -90,7 +90,7 @@ namespace ChefServer
 			var listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
 			Console.WriteLine($"ChefServer listening on 127.0.0.1:{port}, {_players.Count} players in {dataPath}");
-			Console.WriteLine("Commands: diamond <userId> <n> | message <userId> | announce <title> <content> | announces | maintenance | online | quit");
+			Console.WriteLine("Commands: diamond <userId> <n> | message <userId> | kick <userId> | announce <title> <content> | announces | maintenance | online | quit");
 			new Thread(() => Accept(listener)) { IsBackground = true }.Start();
 
 			string line;
@@ -396,6 +396,9 @@ namespace ChefServer
 				case "message" when w.Length == 2:
 					Push(long.Parse(w[1]), Wire.SM_RefreshMessage, null);
 					break;
+				case "kick" when w.Length == 2:
+					Push(long.Parse(w[1]), Wire.Res_Fail, new { FailCode = Wire.FailNotLoggedIn });
+					break;
 				case "announce" when w.Length >= 3:
 					foreach (var s in Sessions.Where(s => s.UserID != 0))
 						s.Send(Wire.SM_AnnounceNotice, new { Title = w[1], Content = string.Join(" ", w.Skip(2)) });
@@ -411,7 +414,7 @@ namespace ChefServer
 						Console.WriteLine(s.UserID == 0 ? "(not signed in)" : $"{s.UserID}: {_players.Find(s.UserID).Diamonds} diamonds");
 					break;
 				default:
-					Console.WriteLine("Commands: diamond <userId> <n> | message <userId> | announce <title> <content> | announces | maintenance | online | quit");
+					Console.WriteLine("Commands: diamond <userId> <n> | message <userId> | kick <userId> | announce <title> <content> | announces | maintenance | online | quit");
 					break;
 			}
 		}
