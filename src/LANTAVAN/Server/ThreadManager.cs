@@ -45,8 +45,8 @@ namespace LANTAVAN.Server
         /// <param name="action">The action to push to main thread</param>
         public static void SendToMainThread(Action action)
         {
-            // Throws if Init has not run yet, because Instance is null until then.
-            Instance._actions.Add(action);
+            // Throws if Init has not run yet, because Instance is null until then. Worker threads add while the main thread runs the list.
+            lock (Instance._actions) Instance._actions.Add(action);
         }
 
         /// <summary>
@@ -62,6 +62,7 @@ namespace LANTAVAN.Server
             }
 
             // Loop through the actions
+            lock (_actions)
             for (var i = 0; i < _actions.Count; i++)
             {
                 // Call
