@@ -137,6 +137,7 @@ namespace Purchasing
                 if (_deals.ContainsKey(AllDeals[i].Id))
                 {
                     var term = _deals[AllDeals[i].Id];
+                    AllDeals[i].ExpirationDate = term;
                     if (NetManager.Instance.ServerTimeUTC < term && !AllDeals[i].IsPurchased() &&
                         AllDeals[i].IsDownloaded())
                     {
