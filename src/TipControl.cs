@@ -37,6 +37,8 @@ public class TipControl : AnimatedPopupControl
 
 	bool _lockOnEntry = false, _lockOnExit = false;
     bool _opened = false;
+    // The swap under way when the tip opened: its own cascade does not close a next-match tip.
+    int _openSwap = -1;
 
 	public override void BeginPopup()
 	{
@@ -52,6 +54,7 @@ public class TipControl : AnimatedPopupControl
         _trigger = popup.Trigger;
         if (_trigger == CloseTrigger.NextMatch)
         {
+            _openSwap = SessionAssistant.main != null ? SessionAssistant.main.swapEvent : -1;
             MatchMediator.OnMatch += OnMatch;
         }
         else if (_trigger == CloseTrigger.StateChange)
@@ -137,6 +140,7 @@ public class TipControl : AnimatedPopupControl
 
 	private void OnMatch()
 	{
+		if (SessionAssistant.main != null && SessionAssistant.main.swapEvent == _openSwap) return;
 		MatchMediator.OnMatch -= OnMatch;
 		Close();
 	}

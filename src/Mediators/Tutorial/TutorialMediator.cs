@@ -36,6 +36,13 @@ namespace Mediators.Tutorial
 
         private static bool _hooked;
 
+        /// <summary>
+        /// The session and swap whose first match last checked the in-level steps.
+        /// </summary>
+        private static SessionAssistant _matchedSession;
+
+        private static int _matchedSwap;
+
         private static bool HasUser
         {
             get { return UserAssistant.User != null && UserAssistant.User.GameState != null; }
@@ -86,8 +93,19 @@ namespace Mediators.Tutorial
 
             if (!_hooked)
             {
-                // Steps placed in a running level wait for the player's next match.
-                MatchMediator.OnMatch += delegate { CheckForStep(GamePosition.InGame); };
+                // Steps placed in a running level wait for the player's next match; the matches
+                // that one swap sets off (its cascade) count once.
+                MatchMediator.OnMatch += delegate
+                {
+                    SessionAssistant session = SessionAssistant.main;
+                    if (session != null && session == _matchedSession && session.swapEvent == _matchedSwap)
+                    {
+                        return;
+                    }
+                    _matchedSession = session;
+                    _matchedSwap = session != null ? session.swapEvent : -1;
+                    CheckForStep(GamePosition.InGame);
+                };
                 _hooked = true;
             }
 
