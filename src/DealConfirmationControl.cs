@@ -45,7 +45,7 @@ public class DealConfirmationControl : MonoBehaviour
 			_buyingObj.SetActive(true);
 		}
 
-		Store.Purchase(_product, delegate(PurchaseResult result, Receipt receipt)
+		Store.Purchase(_product, _product.GetDefaultCurrency(), delegate(PurchaseResult result, Receipt receipt)
 		{
 			_buying = false;
 			if (this == null)

@@ -332,9 +332,10 @@ namespace Game.Tests
 					Assert.Matches("<- [0-9]+ 9 \\{\"UserID\":[0-9]+,\"ProductID\":50001,\"Num\":1\\}", log);
 					Assert.Matches("-> [0-9]+ 8 \\{\"Diamond\":480\\}", log);
 					Assert.Matches("-> [0-9]+ 8 \\{\"Diamond\":411\\}", log);
-					// the deal is real money: the diamond mall refuses it and nothing is credited
-					Assert.Matches("ProductID\":90001,\"Num\":2147483647\\}\\r?\\n-> [0-9]+ 2 \\{\"FailCode\":2\\}", log);
+					// the deal is real money: it goes to the platform's billing, which has not paid it, not to the diamond mall
+					Assert.DoesNotContain("\"Num\":2147483647", log);
 				}
+				Assert.Contains("Purchase:Fiat-Failed:hb.comp.starterpacksmall", first);
 				var shown = MapRun.After(first, "show " + MapRun.Deal);
 				Assert.Contains("Name  [Text \"新手礼包\"]", shown);
 				var left = TimeSpan.Parse(Regex.Match(shown, "TimeLeft  \\[Text \"([0-9:]+)\"").Groups[1].Value.Replace("47:", "1.23:"));
