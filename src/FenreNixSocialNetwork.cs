@@ -153,14 +153,22 @@ public class FenreNixSocialNetwork : SocialModule.IAuthenticate, SocialModule.Ne
         }
     }
     /// <summary>
-    /// Always returns an empty friends list.
+    /// The SDK's friend list; like the player, each friend's name is their user id.
     /// </summary>
     public void RetrieveFriends(Action<SocialModule.Result, System.Collections.Generic.List<SocialModule.ISocialUser>> callback)
     {
-        if (callback != null)
+        FenreNix.GetInstance().GetFriends(delegate (int code, string msg, System.Collections.Specialized.NameValueCollection data)
         {
-            callback(new SocialModule.Result(), new System.Collections.Generic.List<SocialModule.ISocialUser>());
-        }
+            var friends = new System.Collections.Generic.List<SocialModule.ISocialUser>();
+            foreach (string id in data.GetValues("userid") ?? new string[0])
+            {
+                friends.Add(new SocialModule.SocialUser(id, id, NetworkName));
+            }
+            if (callback != null)
+            {
+                callback(code == 0 ? new SocialModule.Result() : new SocialModule.Result(msg), friends);
+            }
+        });
     }
 
     public string Birthday { get; private set; }

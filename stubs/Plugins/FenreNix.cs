@@ -1,9 +1,11 @@
-// Stand-in for the FenreNix channel SDK and its ChefSDK facade: sign-in of a local player kept in persistentDataPath; pay always answers unpaid.
+// Stand-in for the FenreNix channel SDK and its ChefSDK facade: sign-in of a local player kept in persistentDataPath, the channel's friend list; pay always answers unpaid.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -13,7 +15,9 @@ public delegate void FenreNixCallback(int code, string msg, NameValueCollection 
 /// <summary>
 /// The channel SDK. Its answers come back on a later frame, on the main thread, as the native SDK's do. The player is the
 /// one in persistentDataPath/FenreNixPlayer.json (a numeric user id and a ticket), made at the first login and kept, so
-/// the same player comes back.
+/// the same player comes back. The channel knows every player who signed in beside the same game store (the file PARSE_DATA
+/// names, which the players on this machine share): its list of user ids is kept next to that file, and each player's
+/// friends are the channel's other players.
 /// </summary>
 public class FenreNix
 {
@@ -36,6 +40,7 @@ public class FenreNix
 	{
 		JObject player = LocalPlayer();
 		var data = new NameValueCollection { { "userid", (string)player["userid"] }, { "ticket", (string)player["ticket"] } };
+		ChannelPlayers(data["userid"]);
 		Debug.Log("[FenreNix SDK] signed in player " + data["userid"]);
 		FenreNixDispatcher.Post(() => callback(0, "success", data));
 	}
@@ -68,6 +73,43 @@ public class FenreNix
 		Debug.Log("[FenreNix SDK] pay for " + productId + " (order " + orderId + ", area " + areaId + "): not paid");
 		var data = new NameValueCollection { { "orderId", orderId }, { "productId", productId } };
 		FenreNixDispatcher.Post(() => callback(PayNotCompleted, "payment not completed", data));
+	}
+
+	/// <summary>The signed-in player's friends: data holds a "userid" value for each of the channel's other players.</summary>
+	public void GetFriends(FenreNixCallback callback)
+	{
+		string self = (string)LocalPlayer()["userid"];
+		var data = new NameValueCollection();
+		foreach (string id in ChannelPlayers(null).Where(id => id != self)) data.Add("userid", id);
+		FenreNixDispatcher.Post(() => callback(0, "success", data));
+	}
+
+	/// <summary>The channel's user ids, adding newId if it is new; the file is held shut while it is read and written.</summary>
+	static List<string> ChannelPlayers(string newId)
+	{
+		string store = Environment.GetEnvironmentVariable("PARSE_DATA");
+		if (string.IsNullOrEmpty(store)) store = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".chef-parse", "parse-data.json");
+		string path = Path.GetFullPath(store) + ".fenrenix";
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		for (int tries = 0; ; tries++)
+		{
+			try
+			{
+				using (var file = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None))
+				{
+					var ids = new StreamReader(file).ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries).ToList();
+					if (newId != null && !ids.Contains(newId))
+					{
+						ids.Add(newId);
+						var writer = new StreamWriter(file);
+						writer.Write(newId + "\n");
+						writer.Flush();
+					}
+					return ids;
+				}
+			}
+			catch (IOException) when (tries < 100) { Thread.Sleep(20); }
+		}
 	}
 
 	static JObject LocalPlayer()

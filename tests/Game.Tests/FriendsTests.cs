@@ -1,0 +1,415 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BraleTix.Net;
+using LANTAVAN.Server;
+using LANTAVAN.Server.Core.LocalData;
+using SocialModule;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Friends and messages: two players in the host sharing one store and one socket server.</summary>
+	public class FriendsTests
+	{
+		const string Requests = "UI/Canvas/Popup/UI_FriendRequests/Panel/";
+		const string Inbox = "UI/Canvas/Popup/Ui_Messages/Panel/";
+		const string LivesAmount = "CurrencyBar/Bar/Lives/Life/Amount  Text ";
+
+		/// <summary>
+		/// The two players, jobs 27 and 30: A and B share the store and the socket server, so the channel makes them
+		/// friends. B asks A for a life (then starts a level, which takes one of B's lives); A's inbox shows the request, and
+		/// claiming it deletes it and sends B a life back; B's inbox shows that life, and claiming it gives B the life back.
+		/// </summary>
+		[Fact]
+		public void AFriendAskedForALifeSendsOneBackAndClaimingItRaisesTheLives()
+		{
+			using (var run = new HostRun())
+			{
+				run.StartServer();
+				string dirB = run.DataDir + "-b";
+				try
+				{
+					string idA, idB;
+					using (var a = new Player(run, run.DataDir))
+						idA = a.SignUp();
+					using (var b = new Player(run, dirB))
+					{
+						idB = b.SignUp();
+						b.Send("tap UI/Canvas/Overlay/CurrencyBar/Bar/Lives");
+						b.Until("UI_GetLife(Clone)/Panel/AskFriends  Button");
+						b.Send("wait 1", "tap UI/Canvas/Popup/UI_GetLife/Panel/AskFriends");
+						var popup = b.Until("/Name  Text \"" + idA + "\"");
+						Assert.Contains("UI_FriendRequests(Clone)/Panel/Title  Text \"求爱心\"", popup);
+						b.Send("tap " + Slide(popup, idA), "wait 1", "tap " + Requests + "Send");
+						b.Until("Ui_Generic(Clone)/Panel/Title  Text \"Success\"");
+						// a level started takes a life; the back button skips its tutorial, which saves the player
+						b.Send("tap UI/Canvas/Popup/Ui_Generic/Panel/Close", "tap UI/Canvas/Popup/UI_FriendRequests/Panel/Close",
+							"tap UI/Canvas/Popup/UI_GetLife/Panel/Close", "wait 3", "tap UI/Canvas/Panel/Ui_Landing/Map/Content/Panel0/Postcard/Grid/Level");
+						b.Until("Ui_StartLevel(Clone)/Panel/Play  Button");
+						b.Send("wait 2", "tap UI/Canvas/Popup/Ui_StartLevel/Panel/Play");
+						b.Until(x => x.Contains("state: GameState") && x.Contains(LivesAmount + "\"4\""), "the level, a life down");
+						for (int i = 0; i < 15 && b.All.IndexOf("UserAssistant - Save()", b.All.IndexOf("Level:Start")) < 0; i++) { b.Ask("key Escape"); b.Ask("wait 2"); }
+						Assert.True(b.All.IndexOf("UserAssistant - Save()", b.All.IndexOf("Level:Start")) >= 0, "the player should be saved a life down:\n" + b.All);
+					}
+					using (var a = new Player(run, run.DataDir))
+					{
+						a.LogIn();
+						a.Send("tap UI/Canvas/Panel/Ui_Landing/NavBar/Messages");
+						var inbox = a.Until("Ui_Messages(Clone)/Panel/Claim  Button");
+						Assert.Contains("MessagesSlide(Clone)/Body  Text \"" + idB + "向你请求一颗爱心。\"", inbox);
+						a.Send("wait 1", "tap " + Inbox + "Claim");
+						a.Until(x => a.All.Contains("Message type Life sent to 1 people: succeeded"), "the life sent back");
+						Assert.DoesNotContain("MessagesSlide", a.Ask("show"));
+					}
+					using (var b = new Player(run, dirB))
+					{
+						var map = b.LogIn();
+						Assert.Contains(LivesAmount + "\"4\"", map);
+						b.Send("tap UI/Canvas/Panel/Ui_Landing/NavBar/Messages");
+						var inbox = b.Until("Ui_Messages(Clone)/Panel/Claim  Button");
+						Assert.Contains("MessagesSlide(Clone)/Body  Text \"" + idA + "送给你一颗爱心。\"", inbox);
+						b.Send("wait 1", "tap " + Inbox + "Claim");
+						var after = b.Until(x => x.Contains(LivesAmount + "\"5\""), "the life claimed", 10);
+						Assert.DoesNotContain("MessagesSlide", after);
+					}
+				}
+				finally
+				{
+					try { Directory.Delete(dirB, true); } catch (IOException) { }
+					File.Delete(Path.GetFullPath(run.ParseFile) + ".fenrenix");
+				}
+			}
+		}
+
+		/// <summary>The path of the friend request slide that shows this name.</summary>
+		static string Slide(string screen, string name)
+		{
+			var m = System.Text.RegularExpressions.Regex.Match(screen, "(UI/Canvas/Popup/UI_FriendRequests\\(Clone\\)/\\S*)/Name  Text \"" + name + "\"");
+			Assert.True(m.Success, "no slide shows " + name + ":\n" + screen);
+			return m.Groups[1].Value.Replace("(Clone)/", "/").Replace("UI_FriendRequests(Clone)", "UI_FriendRequests");
+		}
+
+		/// <summary>
+		/// One player's host in real time, driven a command at a time: its own data folder, the run's Parse store and socket
+		/// server (the settings HostRun gives its host, but the data folder may be another player's).
+		/// </summary>
+		sealed class Player : IDisposable
+		{
+			readonly System.Diagnostics.Process process;
+			readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
+			int marks;
+
+			public Player(HostRun run, string dataDir)
+			{
+				Directory.CreateDirectory(dataDir);
+				var psi = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+				{
+					RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+					UseShellExecute = false, WorkingDirectory = dataDir,
+				};
+				psi.Environment["GAME_DATA_DIR"] = dataDir;
+				psi.Environment["PARSE_DATA"] = run.ParseFile;
+				psi.Environment["GAME_ASSETS"] = Path.Combine(HostRun.RepoRoot, "Assets");
+				psi.Environment["CHEF_SERVER"] = run.ChefServer;
+				process = System.Diagnostics.Process.Start(psi);
+				process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+				process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+				process.BeginOutputReadLine();
+				process.BeginErrorReadLine();
+			}
+
+			public void Send(params string[] commands)
+			{
+				foreach (var c in commands) process.StandardInput.WriteLine(c);
+				process.StandardInput.Flush();
+			}
+
+			/// <summary>Runs a command and returns what it printed.</summary>
+			public string Ask(string command)
+			{
+				var mark = "MARK" + (++marks);
+				int from;
+				lock (output) from = output.Length;
+				Send(command, "show " + mark);
+				var end = "no active object at " + mark;
+				var clock = System.Diagnostics.Stopwatch.StartNew();
+				while (clock.Elapsed.TotalSeconds < 60)
+				{
+					lock (output)
+					{
+						var text = output.ToString(from, output.Length - from);
+						int i = text.IndexOf(end, StringComparison.Ordinal);
+						if (i >= 0) return text.Substring(0, i);
+					}
+					System.Threading.Thread.Sleep(100);
+				}
+				throw new TimeoutException("the host did not answer " + command + ":\n" + All);
+			}
+
+			/// <summary>Looks at the screen each second of game time until it shows the text; returns that screen.</summary>
+			public string Until(string text, int seconds = 40) { return Until(x => x.Contains(text), text, seconds); }
+
+			public string Until(Func<string, bool> shows, string what, int seconds = 40)
+			{
+				for (int i = 0; i < seconds; i++)
+				{
+					var screen = Ask("show");
+					if (shows(screen)) return screen;
+					Ask("wait 1");
+				}
+				throw new Xunit.Sdk.XunitException("the screen never showed " + what + ":\n" + All);
+			}
+
+			/// <summary>A first start: sign up, skip the comic, close the map's first tip and the day's announcement; answers the player's id.</summary>
+			public string SignUp()
+			{
+				Until("Ui_Tip40(Clone)/NoThanks  Button");
+				Send("tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", HostRun.Connect);
+				Until("state: ComicState");
+				Send("key Escape");
+				Close("Ui_Tip0", "Body");
+				Close("Ui_Announce", "Panel/Close");
+				Until(x => x.Contains("popups: none"), "the map with no popup");
+				return System.Text.RegularExpressions.Regex.Match(All, "signed in player ([0-9]+)").Groups[1].Value;
+			}
+
+			/// <summary>A later start: connect and reach the map (the day's first later start shows no daily popup); answers the map.</summary>
+			public string LogIn()
+			{
+				Until("Ui_Title(Clone)/Connect  Button");
+				Send(HostRun.Connect);
+				return Until(x => x.Contains("state: LandingState") && x.Contains("popups: none"), "the map with no popup");
+			}
+
+			/// <summary>Waits for the popup, then taps its button until it has gone.</summary>
+			public void Close(string popup, string button)
+			{
+				Until(popup + "(Clone)/" + button);
+				for (int i = 0; i < 20 && Ask("show").Contains(popup + "(Clone)/" + button); i++) Send("tap UI/Canvas/Popup/" + popup + "/" + button, "wait 1");
+			}
+
+			public string All { get { lock (output) return output.ToString(); } }
+
+			public void Dispose()
+			{
+				try { Send("quit"); process.StandardInput.Close(); } catch (IOException) { }
+				if (!process.WaitForExit(20000)) process.Kill(true);
+				process.WaitForExit();
+				process.Dispose();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The rules the social jobs rest on, in-process and offline: the bot network's friends with game data from a server this
+	/// test answers for; the order of scores, the daily gate on messages, each message type's shell.
+	/// </summary>
+	[Collection("Engine")]
+	public class FriendRulesTests
+	{
+		readonly Server server = new Server();
+
+		public FriendRulesTests()
+		{
+			if (UserAssistant.User == null)
+			{
+				// a player as the boot makes one offline (as MatchTests does, if it has not run first)
+				string dir = Path.Combine(Path.GetTempPath(), "chef-friendrules");
+				Directory.CreateDirectory(dir);
+				Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+				Environment.SetEnvironmentVariable("GAME_ASSETS", Path.Combine(HostRun.RepoRoot, "Assets"));
+				Environment.SetEnvironmentVariable("CHEF_SERVER", "127.0.0.1:" + HostRun.FreePort());
+				var reachability = new UnityEngine.GameObject("Reachability");
+				reachability.AddComponent(UnityEngine.Internal.PrefabLoader.FindType("InternetReachabilityVerifier"));
+				reachability.AddComponent<LANTAVAN.Utilities.Reachability>();
+				UserAssistant.Login(null);
+			}
+			SocialMediator.Init(null);
+			SocialMediator.PrimaryServer = server;
+		}
+
+		/// <summary>A social server that answers at once: each friend's data as the test sets it, sends that succeed or fail.</summary>
+		sealed class Server : ISocialServer
+		{
+			public Dictionary<string, SocialData> Data = new Dictionary<string, SocialData>();
+			public bool Up = true;
+			public readonly List<string> Sent = new List<string>();
+
+			public void RetrieveFriendData(List<string> ids, Action<Result, List<SocialData>> callback)
+			{
+				callback(new Result(), ids.ConvertAll(id => Data.TryGetValue(id, out var d) ? d : new SocialData()));
+			}
+
+			public void RetrieveMessages(Action<Result, List<Message>> callback) { callback(new Result(), new List<Message>()); }
+
+			public void SendMessage(List<string> recipients, Message message, Action<Result> callback)
+			{
+				if (Up) Sent.AddRange(recipients.Select(r => r + ":" + message.type));
+				callback(Up ? new Result() : new Result("server down"));
+			}
+		}
+
+		static List<SocialPlayer> Friends()
+		{
+			List<SocialPlayer> friends = null;
+			FriendMediator.RetrieveFriends((result, f) => friends = f);
+			Assert.True(friends != null && friends.Count > 10, "the bot network should have friends");
+			return friends;
+		}
+
+		static SocialData Scored(int score, int value = 0, bool built = true)
+		{
+			return new SocialData { Scores = new List<int> { score }, Restaurant = new GameState.Restaurant(2, value, built ? new List<string> { "1" } : new List<string>(), new List<int>(), new List<int>()) };
+		}
+
+		[Fact]
+		public void ScoresRankFriendsAndThePlayerFromTheHighestAndRestaurantsByValue()
+		{
+			var f = Friends();
+			string Id(int i) => f[i].User.Id;
+			server.Data[Id(0)] = Scored(100, 50);
+			server.Data[Id(1)] = Scored(400, 90);
+			server.Data[Id(2)] = Scored(0, 999, built: false);
+			server.Data[Id(3)] = Scored(250, 10);
+			server.Data[Id(4)] = Scored(500, 70);
+			var scores = GameStateAssistant.Scores;
+			GameStateAssistant.Scores = new List<int> { 300 };
+			try
+			{
+				List<FriendMediator.OrderedPlayer> ranked = null;
+				FriendMediator.RetrieveHighscoresForLevel(0, (result, r) => ranked = r);
+				Assert.Equal(new[] { Id(4), Id(1), SocialMediator.PrimaryNetwork.UserId, Id(3), Id(0) }, ranked.Select(p => p.person.User.Id));
+				Assert.Equal(new[] { 1, 2, 3, 4, 5 }, ranked.Select(p => p.position));
+
+				List<SocialPlayer> ordered = null;
+				FriendMediator.RetreieveFriendsOrderedByScore(0, (result, o) => ordered = o);
+				Assert.Equal(new[] { Id(4), Id(1), Id(3), Id(0) }, ordered.Take(4).Select(p => p.User.Id));
+				Assert.Equal(f.Count, ordered.Count);
+
+				var target = default(LevelTarget);
+				FriendMediator.GetScoreTarget(0, (result, t) => target = t);
+				Assert.Equal(400, target.score);
+				Assert.Equal(Id(1), target.person);
+
+				List<SocialPlayer> restaurants = null;
+				FriendMediator.RetrieveTopRestaurants((result, r) => restaurants = r);
+				Assert.Equal(new[] { Id(1), Id(4), Id(0), Id(3) }, restaurants.Select(p => p.User.Id));
+			}
+			finally { GameStateAssistant.Scores = scores; }
+		}
+
+		[Fact]
+		public void AMessageTypeGoesToEachFriendOnceIn24HoursOnlyOnceTheServerHasIt()
+		{
+			MessageTimeGating.ClearMessageGating();
+			var clock = NetManager.Instance;
+			var now = clock.ServerTimeUTC;
+			try
+			{
+				var answer = new Result("not answered");
+				MessageMediator.SendGroupMessage(new[] { "a", "b" }, new LifeMessageShell(), r => answer = r);
+				Assert.True(answer.Succeeded);
+				Assert.Equal(new[] { "a:Life", "b:Life" }, server.Sent);
+				Assert.False(MessageTimeGating.CanSendMessage("a", "Life"));
+				Assert.False(MessageTimeGating.CanSendMessage("b", "Life"));
+				Assert.True(MessageTimeGating.CanSendMessage("a", "Moves"));
+				Assert.True(MessageTimeGating.CanSendMessage("c", "Life"));
+
+				server.Up = false;
+				MessageMediator.SendMessage("c", new LifeRequestMessageShell(), r => answer = r);
+				Assert.False(answer.Succeeded);
+				Assert.True(MessageTimeGating.CanSendMessage("c", "LifeRequest"));
+
+				SetClock(now.AddHours(23));
+				Assert.False(MessageTimeGating.CanSendMessage("a", "Life"));
+				SetClock(now.AddHours(25));
+				Assert.True(MessageTimeGating.CanSendMessage("a", "Life"));
+			}
+			finally
+			{
+				SetClock(now);
+				MessageTimeGating.ClearMessageGating();
+			}
+		}
+
+		/// <summary>Sets the game's server clock, which a thread moves on each second.</summary>
+		static void SetClock(DateTime time)
+		{
+			do NetManager.Instance.ServerTimeUTC = time;
+			while (Math.Abs((NetManager.Instance.ServerTimeUTC - time).TotalSeconds) > 2);
+		}
+
+		[Fact]
+		public void TheDailyPopupIsNoneOnTheFirstRunThenEachDueTrackerOnceADay()
+		{
+			var trackers = (IEnumerable<DailyPopupTracker>)typeof(DailyPopupVendor)
+				.GetProperty("DailyPopups", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+			foreach (var tracker in trackers) tracker.lastReveal = default(DateTime);
+			UnityEngine.PlayerPrefs.SetInt("showDailyBefore", 0);
+			var now = NetManager.Instance.ServerTimeUTC;
+			try
+			{
+				Assert.Null(DailyPopupVendor.GetDailyPopup());
+				// offline there is no invite (it needs a login): the two others, each once, in either order, then none that day
+				var shown = new[] { DailyPopupVendor.GetDailyPopup(), DailyPopupVendor.GetDailyPopup() }.Select(p => p.GetType().Name).OrderBy(n => n);
+				Assert.Equal(new[] { "SendLifePopup", "SendMovesPopup" }, shown);
+				Assert.Null(DailyPopupVendor.GetDailyPopup());
+				SetClock(now.AddHours(23));
+				Assert.Null(DailyPopupVendor.GetDailyPopup());
+				SetClock(now.AddHours(25));
+				Assert.NotNull(DailyPopupVendor.GetDailyPopup());
+			}
+			finally { SetClock(now); }
+		}
+
+		[Fact]
+		public void EachMessageTypeHasItsShellItsGrantAndItsReply()
+		{
+			var friend = Friends()[0].User;
+			Func<string, MessageShell> shell = type => MessageTools.Encapsuate(new Message(type) { senderId = friend.Id });
+			var tracker = LifeTracker.Instance;
+			int lives = tracker.Life;
+			try
+			{
+				var life = shell("Life");
+				Assert.IsType<LifeMessageShell>(life);
+				Assert.Contains(friend.Name, life.GetReceptionBody());
+				Assert.Null(life.MessageToSend());
+				tracker.Life = 2;
+				life.Apply();
+				Assert.Equal(3, tracker.Life);
+				tracker.Life = LifeTracker.MaxLives;
+				life.Apply();
+				Assert.Equal(LifeTracker.MaxLives, tracker.Life);
+
+				var request = shell("LifeRequest");
+				Assert.IsType<LifeRequestMessageShell>(request);
+				Assert.Contains(friend.Name, request.GetReceptionBody());
+				tracker.Life = 2;
+				request.Apply();
+				Assert.Equal(2, tracker.Life);
+				Assert.IsType<LifeMessageShell>(request.MessageToSend());
+
+				MatchMediator.MoreMovesFromMSG = false;
+				var moves = shell("Moves");
+				Assert.IsType<MovesMessageShell>(moves);
+				moves.Apply();
+				Assert.True(MatchMediator.MoreMovesFromMSG);
+
+				Assert.IsType<SupportMessageShell>(shell("Support"));
+				Assert.IsType<SystemMessageShell>(shell("System"));
+				Assert.IsType<CDKeyMessageShell>(shell("CDKey"));
+				var unknown = shell("Postcard");
+				Assert.Equal("Postcard", unknown.GetReceptionTitle());
+				Assert.Null(unknown.MessageToSend());
+			}
+			finally
+			{
+				tracker.Life = lives;
+				MatchMediator.MoreMovesFromMSG = false;
+			}
+		}
+	}
+}
