@@ -110,7 +110,7 @@ namespace Game.Tests
 		{
 			if (server != null && !server.HasExited) { server.Kill(true); server.WaitForExit(); }
 			try { Directory.Delete(DataDir, true); } catch (IOException) { }
-			foreach (var f in new[] { ParseFile, DataDir + "-chef.json" }) File.Delete(f);
+			foreach (var f in new[] { ParseFile, ParseFile + ".lock", ParseFile + ".fenrenix", DataDir + "-chef.json" }) File.Delete(f);
 		}
 	}
 }
