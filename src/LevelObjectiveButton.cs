@@ -38,7 +38,7 @@ public class LevelObjectiveButton : AppearenceSetter {
 	{
         PopupMachine.Spawn(new GenericPopup("infoTitle", "info" + _type + "Desc", CloseTrigger.HandleSelf)
         .AddHeader("info" + _type)
-        .AddImage(Resources.Load<Sprite>(_resourceName)));
+        .AddImage(Resources.Load<Sprite>(_resourceName)), true);
 		AnalyticsMediator.FireEvent ("General:Buttons:LevelInfo-" + _type);
 	}
 

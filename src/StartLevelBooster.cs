@@ -134,7 +134,7 @@ public abstract class StartLevelBooster : MonoBehaviour
     {
         Sprite icon = Resources.Load<Sprite>(IconResource);
         var popup = new BoosterPurchasePopup(icon, BoosterNameTag, BoosterDescriptionTag, Products, OnPurchased);
-        UserInterface.System.PopupMachine.Spawn(popup);
+        UserInterface.System.PopupMachine.Spawn(popup, true);
     }
 
     private void OnPurchased()

@@ -483,7 +483,7 @@ namespace UnityEngine.Internal
 			if ((object)obj == null || obj.m_destroyed) return;
 			if (obj is Transform) { Debug.LogError("Destroying the transform component is not permitted; destroy the game object instead."); return; }
 			var go = obj as GameObject ?? (obj as Component)?.m_gameObject;
-			if (go != null && go.m_isAsset && !immediate) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
+			if (go != null && go.m_isAsset) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
 			if (immediate) DoDestroy(obj);
 			else if (!s_destroyQueue.Contains(obj)) s_destroyQueue.Add(obj);
 		}

@@ -59,10 +59,12 @@ namespace UserInterface.Popups {
         public static event Action<LevelType> OnPanelSet;
 
         public void ButtonStartLevel() {
+            // Close is ignored while the panel animates, so the start is too: the panel would stay open over the level.
+            if (IsAnimating) return;
             // Uses up a life before anything else; without one, the get-life popup shows and the
             // level does not start.
             if (!LifeTracker.Instance.AttemptTakeLife()) {
-                PopupMachine.Spawn(new GetLifePopup());
+                PopupMachine.Spawn(new GetLifePopup(), true);
                 return;
             }
 
@@ -206,11 +208,11 @@ namespace UserInterface.Popups {
 
         public void ShowLockedBooster() {
             PopupMachine.Spawn(new GenericPopup("startLevelLockedTitle", "startLevelLockedBooster", CloseTrigger.HandleSelf)
-            .AddButton("startLevelOkay", ButtonStyle.Confirm, null));
+            .AddButton("startLevelOkay", ButtonStyle.Confirm, null), true);
         }
 
         public void OpenBoosterHelp() {
-            PopupMachine.Spawn(new BoosterHelpPopup(_matchboxBooster.activeSelf, _fireworkBooster.activeSelf));
+            PopupMachine.Spawn(new BoosterHelpPopup(_matchboxBooster.activeSelf, _fireworkBooster.activeSelf), true);
         }
 
         [ContextMenu("Set Quest Style On")]
