@@ -226,6 +226,10 @@ namespace Game.Tests
 				reachability.AddComponent<LANTAVAN.Utilities.Reachability>();
 				UserAssistant.Login(null);
 			}
+			// the boot's first steps: the store's contract, which the biller binds to (Store is internal to the game), and the sounds
+			var store = typeof(Purchasing.ProductList).Assembly.GetType("Purchasing.Store");
+			if (store.GetProperty("Contract").GetValue(null) == null) store.GetMethod("Init").Invoke(null, new object[] { new Purchasing.PurchaseContract() });
+			AudioController.Instance.Init();
 			SocialMediator.Init(null);
 			SocialMediator.PrimaryServer = server;
 		}
@@ -264,16 +268,23 @@ namespace Game.Tests
 			return new SocialData { Scores = new List<int> { score }, Restaurant = new GameState.Restaurant(2, value, built ? new List<string> { "1" } : new List<string>(), new List<int>(), new List<int>()) };
 		}
 
+		/// <summary>Five friends' scores on level 0: 100, 400, none (an unbuilt restaurant of the top value), 250, 500.</summary>
+		List<SocialPlayer> ScoredFriends()
+		{
+			var f = Friends();
+			server.Data[f[0].User.Id] = Scored(100, 50);
+			server.Data[f[1].User.Id] = Scored(400, 90);
+			server.Data[f[2].User.Id] = Scored(0, 999, built: false);
+			server.Data[f[3].User.Id] = Scored(250, 10);
+			server.Data[f[4].User.Id] = Scored(500, 70);
+			return f;
+		}
+
 		[Fact]
 		public void ScoresRankFriendsAndThePlayerFromTheHighestAndRestaurantsByValue()
 		{
-			var f = Friends();
+			var f = ScoredFriends();
 			string Id(int i) => f[i].User.Id;
-			server.Data[Id(0)] = Scored(100, 50);
-			server.Data[Id(1)] = Scored(400, 90);
-			server.Data[Id(2)] = Scored(0, 999, built: false);
-			server.Data[Id(3)] = Scored(250, 10);
-			server.Data[Id(4)] = Scored(500, 70);
 			var scores = GameStateAssistant.Scores;
 			GameStateAssistant.Scores = new List<int> { 300 };
 			try
@@ -296,6 +307,44 @@ namespace Game.Tests
 				List<SocialPlayer> restaurants = null;
 				FriendMediator.RetrieveTopRestaurants((result, r) => restaurants = r);
 				Assert.Equal(new[] { Id(1), Id(4), Id(0), Id(3) }, restaurants.Select(p => p.User.Id));
+			}
+			finally { GameStateAssistant.Scores = scores; }
+		}
+
+		/// <summary>
+		/// Job 26: the start popup's social panel lists the scored friends and the player by score, numbered; the level
+		/// leaderboard after a win lists them too, the player first last, then climbing to its place.
+		/// </summary>
+		[Fact]
+		public void TheSocialPanelAndTheLevelLeaderboardListFriendsByScoreWithThePlayer()
+		{
+			var f = ScoredFriends();
+			string Name(int i) => f[i].User.Name.Split(' ')[0];
+			var scores = GameStateAssistant.Scores;
+			GameStateAssistant.Scores = new List<int> { 300 };
+			try
+			{
+				var social = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>("UiParts/SocialPanel")).GetComponent<SocialPanel>();
+				social.Setup(0);
+				UnityEngine.Internal.EngineLoop.Run(1f);
+				var rows = social.contentParent.GetComponentsInChildren<FriendPanel>();
+				Assert.Equal(new[] { Name(4), Name(1), "我", Name(3), Name(0) }, rows.Select(r => r.nameTxt.text));
+				Assert.Equal(new[] { "500", "400", "300", "250", "100" }, rows.Select(r => r.scoreTxt.text));
+				Assert.Equal(new[] { "1.", "2.", "3.", "4.", "5." }, rows.Select(r => r.positionTxt.text));
+				UnityEngine.Object.Destroy(social.gameObject);
+
+				UserInterface.System.PopupMachine.Spawn(new LevelLeaderboardPopup(0));
+				UnityEngine.Internal.EngineLoop.Run(10f);
+				var board = UnityEngine.Object.FindObjectOfType<LevelLeaderboardControl>();
+				var people = board.contentParent.GetComponentsInChildren<PersonPanel>();
+				Assert.Equal(new[] { Name(4), Name(1), Name(3), Name(0), "我" }, people.Select(p => p.nameText.text));
+				Assert.Equal(new[] { "500", "400", "250", "100", "300" }, people.Select(p => p.scoreText.text));
+				// climbed past 100 and 250 to third place (a medal), each of them one place down
+				Assert.True(people[4].medals[2].activeSelf);
+				Assert.Equal("4.", people[2].placeText.text);
+				Assert.Equal("5.", people[3].placeText.text);
+				board.Close();
+				UnityEngine.Internal.EngineLoop.Run(2f);
 			}
 			finally { GameStateAssistant.Scores = scores; }
 		}
@@ -410,6 +459,31 @@ namespace Game.Tests
 				tracker.Life = lives;
 				MatchMediator.MoreMovesFromMSG = false;
 			}
+		}
+
+		/// <summary>Job 30's support message: claiming it applies the product it names, from the game's shipped product lists.</summary>
+		[Fact]
+		public void ClaimingASupportMessageAppliesItsProduct()
+		{
+			Purchasing.ProductList.Init(ProductAssistant.ConsumableProductInfo.info, ProductAssistant.DurableProductInfo.info,
+				ProductAssistant.CompositeProductInfo.info, ProductAssistant.RestaurantProductInfo.info);
+			var tracker = LifeTracker.Instance;
+			int lives = tracker.Life;
+			try
+			{
+				var support = MessageTools.Encapsuate(new Message("Support") { payload = "hb.lives.refill" });
+				Assert.Contains(Purchasing.ProductList.GetProduct("hb.lives.refill").GetDisplayName(), support.GetReceptionBody());
+				tracker.Life = 2;
+				support.Apply();
+				Assert.True(tracker.Life > 2, "the refill should have given lives");
+
+				var unknown = MessageTools.Encapsuate(new Message("Support") { payload = "no.such.product" });
+				Assert.Contains("no.such.product", unknown.GetReceptionBody());
+				tracker.Life = 2;
+				unknown.Apply();
+				Assert.Equal(2, tracker.Life);
+			}
+			finally { tracker.Life = lives; }
 		}
 	}
 }
