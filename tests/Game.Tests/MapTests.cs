@@ -29,16 +29,10 @@ namespace Game.Tests
 			if (UserAssistant.User == null)
 			{
 				// A fresh offline player, as the boot makes one (the match tests may have made one already).
-				if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
-				Directory.CreateDirectory(DataDir);
-				Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-				Environment.SetEnvironmentVariable("GAME_ASSETS", Path.Combine(HostRun.RepoRoot, "Assets"));
-				Environment.SetEnvironmentVariable("CHEF_SERVER", "127.0.0.1:" + HostRun.FreePort());
+				InProcess.OfflineData(DataDir);
 				UserAssistant.Login(null);
 			}
-			// the boot's first step: the store's contract, which the biller binds to (Store is internal to the game)
-			var store = typeof(ProductList).Assembly.GetType("Purchasing.Store");
-			if (store.GetProperty("Contract").GetValue(null) == null) store.GetMethod("Init").Invoke(null, new object[] { new PurchaseContract() });
+			InProcess.StoreContract();
 			EngineLoop.Reset();
 			lives = GameStateAssistant.Lives;
 			NetManager.Instance.ServerTimeUTC = DateTime.UtcNow;
@@ -270,6 +264,8 @@ namespace Game.Tests
 				Assert.Contains("popups: RegionIntroPopup", intro);
 				Assert.Contains("Ui_RegionIntro(Clone)/Panel/Tip  Text \"欢迎来到北京！\"", intro);
 				Assert.Contains("Panel1/Postcard/Chapter  Text \"第2章\"", intro);
+				Assert.Contains("Panel1/Postcard/Grid/Level/Number  Text \"31\"", intro);
+				Assert.DoesNotContain("Exception", output);
 			}
 		}
 	}
