@@ -32,9 +32,9 @@ namespace Game.Tests
 				try
 				{
 					string idA, idB;
-					using (var a = new Player(run, run.DataDir))
+					using (var a = new LiveHost(run))
 						idA = a.SignUp();
-					using (var b = new Player(run, dirB))
+					using (var b = new LiveHost(run, dirB))
 					{
 						idB = b.SignUp();
 						b.Send("tap UI/Canvas/Overlay/CurrencyBar/Bar/Lives");
@@ -53,7 +53,7 @@ namespace Game.Tests
 						for (int i = 0; i < 15 && b.All.IndexOf("UserAssistant - Save()", b.All.IndexOf("Level:Start")) < 0; i++) { b.Ask("key Escape"); b.Ask("wait 2"); }
 						Assert.True(b.All.IndexOf("UserAssistant - Save()", b.All.IndexOf("Level:Start")) >= 0, "the player should be saved a life down:\n" + b.All);
 					}
-					using (var a = new Player(run, run.DataDir))
+					using (var a = new LiveHost(run))
 					{
 						a.LogIn();
 						a.Send("tap UI/Canvas/Panel/Ui_Landing/NavBar/Messages");
@@ -63,7 +63,7 @@ namespace Game.Tests
 						a.Until(x => a.All.Contains("Message type Life sent to 1 people: succeeded"), "the life sent back");
 						Assert.DoesNotContain("MessagesSlide", a.Ask("show"));
 					}
-					using (var b = new Player(run, dirB))
+					using (var b = new LiveHost(run, dirB))
 					{
 						var map = b.LogIn();
 						Assert.Contains(LivesAmount + "\"4\"", map);
@@ -90,116 +90,6 @@ namespace Game.Tests
 			Assert.True(m.Success, "no slide shows " + name + ":\n" + screen);
 			return m.Groups[1].Value.Replace("(Clone)/", "/").Replace("UI_FriendRequests(Clone)", "UI_FriendRequests");
 		}
-
-		/// <summary>
-		/// One player's host in real time, driven a command at a time: its own data folder, the run's Parse store and socket
-		/// server (the settings HostRun gives its host, but the data folder may be another player's).
-		/// </summary>
-		sealed class Player : IDisposable
-		{
-			readonly System.Diagnostics.Process process;
-			readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
-			int marks;
-
-			public Player(HostRun run, string dataDir)
-			{
-				Directory.CreateDirectory(dataDir);
-				var psi = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
-				{
-					RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-					UseShellExecute = false, WorkingDirectory = dataDir,
-				};
-				psi.Environment["GAME_DATA_DIR"] = dataDir;
-				psi.Environment["PARSE_DATA"] = run.ParseFile;
-				psi.Environment["GAME_ASSETS"] = Path.Combine(HostRun.RepoRoot, "Assets");
-				psi.Environment["CHEF_SERVER"] = run.ChefServer;
-				process = System.Diagnostics.Process.Start(psi);
-				process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-				process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-				process.BeginOutputReadLine();
-				process.BeginErrorReadLine();
-			}
-
-			public void Send(params string[] commands)
-			{
-				foreach (var c in commands) process.StandardInput.WriteLine(c);
-				process.StandardInput.Flush();
-			}
-
-			/// <summary>Runs a command and returns what it printed.</summary>
-			public string Ask(string command)
-			{
-				var mark = "MARK" + (++marks);
-				int from;
-				lock (output) from = output.Length;
-				Send(command, "show " + mark);
-				var end = "no active object at " + mark;
-				var clock = System.Diagnostics.Stopwatch.StartNew();
-				while (clock.Elapsed.TotalSeconds < 60)
-				{
-					lock (output)
-					{
-						var text = output.ToString(from, output.Length - from);
-						int i = text.IndexOf(end, StringComparison.Ordinal);
-						if (i >= 0) return text.Substring(0, i);
-					}
-					System.Threading.Thread.Sleep(100);
-				}
-				throw new TimeoutException("the host did not answer " + command + ":\n" + All);
-			}
-
-			/// <summary>Looks at the screen each second of game time until it shows the text; returns that screen.</summary>
-			public string Until(string text, int seconds = 40) { return Until(x => x.Contains(text), text, seconds); }
-
-			public string Until(Func<string, bool> shows, string what, int seconds = 40)
-			{
-				for (int i = 0; i < seconds; i++)
-				{
-					var screen = Ask("show");
-					if (shows(screen)) return screen;
-					Ask("wait 1");
-				}
-				throw new Xunit.Sdk.XunitException("the screen never showed " + what + ":\n" + All);
-			}
-
-			/// <summary>A first start: sign up, skip the comic, close the map's first tip and the day's announcement; answers the player's id.</summary>
-			public string SignUp()
-			{
-				Until("Ui_Tip40(Clone)/NoThanks  Button");
-				Send("tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", HostRun.Connect);
-				Until("state: ComicState");
-				Send("key Escape");
-				Close("Ui_Tip0", "Body");
-				Close("Ui_Announce", "Panel/Close");
-				Until(x => x.Contains("popups: none"), "the map with no popup");
-				return System.Text.RegularExpressions.Regex.Match(All, "signed in player ([0-9]+)").Groups[1].Value;
-			}
-
-			/// <summary>A later start: connect and reach the map (the day's first later start shows no daily popup); answers the map.</summary>
-			public string LogIn()
-			{
-				Until("Ui_Title(Clone)/Connect  Button");
-				Send(HostRun.Connect);
-				return Until(x => x.Contains("state: LandingState") && x.Contains("popups: none"), "the map with no popup");
-			}
-
-			/// <summary>Waits for the popup, then taps its button until it has gone.</summary>
-			public void Close(string popup, string button)
-			{
-				Until(popup + "(Clone)/" + button);
-				for (int i = 0; i < 20 && Ask("show").Contains(popup + "(Clone)/" + button); i++) Send("tap UI/Canvas/Popup/" + popup + "/" + button, "wait 1");
-			}
-
-			public string All { get { lock (output) return output.ToString(); } }
-
-			public void Dispose()
-			{
-				try { Send("quit"); process.StandardInput.Close(); } catch (IOException) { }
-				if (!process.WaitForExit(20000)) process.Kill(true);
-				process.WaitForExit();
-				process.Dispose();
-			}
-		}
 	}
 
 	/// <summary>
@@ -213,22 +103,14 @@ namespace Game.Tests
 
 		public FriendRulesTests()
 		{
-			if (UserAssistant.User == null)
-			{
-				// a player as the boot makes one offline (as MatchTests does, if it has not run first)
-				string dir = Path.Combine(Path.GetTempPath(), "chef-friendrules");
-				Directory.CreateDirectory(dir);
-				Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-				Environment.SetEnvironmentVariable("GAME_ASSETS", Path.Combine(HostRun.RepoRoot, "Assets"));
-				Environment.SetEnvironmentVariable("CHEF_SERVER", "127.0.0.1:" + HostRun.FreePort());
-				var reachability = new UnityEngine.GameObject("Reachability");
-				reachability.AddComponent(UnityEngine.Internal.PrefabLoader.FindType("InternetReachabilityVerifier"));
-				reachability.AddComponent<LANTAVAN.Utilities.Reachability>();
-				UserAssistant.Login(null);
-			}
-			// the boot's first steps: the store's contract, which the biller binds to (Store is internal to the game), and the sounds
-			var store = typeof(Purchasing.ProductList).Assembly.GetType("Purchasing.Store");
-			if (store.GetProperty("Contract").GetValue(null) == null) store.GetMethod("Init").Invoke(null, new object[] { new Purchasing.PurchaseContract() });
+			// a player as the boot makes one offline (as MatchTests does, if it has not run first), in an empty scene
+			InProcess.FreshScene();
+			bool fresh = UserAssistant.User == null;
+			if (fresh) InProcess.OfflineData(Path.Combine(Path.GetTempPath(), "chef-friendrules"));
+			InProcess.Reachability();
+			if (fresh) UserAssistant.Login(null);
+			// the boot's first steps: the store's contract and the sounds
+			InProcess.StoreContract();
 			AudioController.Instance.Init();
 			SocialMediator.Init(null);
 			SocialMediator.PrimaryServer = server;

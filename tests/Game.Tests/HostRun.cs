@@ -56,7 +56,7 @@ namespace Game.Tests
 			return port;
 		}
 
-		static ProcessStartInfo Start(string dll, string args, string dataDir)
+		internal static ProcessStartInfo Start(string dll, string args, string dataDir)
 		{
 			var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, dll) + "\" " + args)
 			{

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -54,7 +52,7 @@ namespace Game.Tests
 		static string Move(LiveHost game, string scoreBefore)
 		{
 			var board = game.Ask("show MatchThree/Field");
-			var move = FindMove(board);
+			var move = LiveHost.FindMove(board);
 			Assert.True(move != null, "the board should have a move:\n" + board);
 			game.Send("drag MatchThree/Field/Slot_" + move[0] + " MatchThree/Field/Slot_" + move[1]);
 			return game.Until(x => !x.Contains("Score/Count  Text \"" + scoreBefore + "\""), "a score above " + scoreBefore, 15);
@@ -71,7 +69,7 @@ namespace Game.Tests
 				var tip = Regex.Match(screen, @"(UI/Canvas/Popup/Ui_Tip[0-9]+)\(Clone\)/Body");
 				if (tip.Success && screen == last) game.Send("tap " + tip.Groups[1].Value + "/Body");
 				var board = game.Ask("show MatchThree/Field");
-				var move = (onJelly ? null : FindMove(board, false)) ?? FindMove(board);
+				var move = (onJelly ? null : LiveHost.FindMove(board, false)) ?? LiveHost.FindMove(board);
 				if (move != null) game.Send("drag MatchThree/Field/Slot_" + move[0] + " MatchThree/Field/Slot_" + move[1]);
 				game.Ask("wait 1.5");
 				last = screen;
@@ -203,115 +201,6 @@ namespace Game.Tests
 				Assert.True(bought > 0, more);
 				Assert.True(Diamonds(run).Last() < diamonds, "the server debits the moves");
 				PlayUntil(game, "Moves/Count  Text \"" + (bought - 1) + "\"", 3);
-			}
-		}
-
-		/// <summary>Two neighbouring slots ("x_y") whose plain chips (on jelly, unless not asked), traded, make a line of three; null if none.</summary>
-		static string[] FindMove(string board, bool onJelly = true)
-		{
-			var colors = new Dictionary<(int, int), string>();
-			foreach (Match m in Regex.Matches(board, @"Slot_(\d+)_(\d+)  \[Slot, SlotForChip\]\r?\n( +Jelly  \[.*\]\r?\n)? +(\w+)  \[Chip"))
-				if (onJelly || !m.Groups[3].Success)
-					colors[(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value))] = m.Groups[4].Value;
-			Func<Dictionary<(int, int), string>, int, int, bool> line = (b, x, y) =>
-			{
-				foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
-				{
-					int n = 1;
-					for (int i = 1; b.TryGetValue((x + dx * i, y + dy * i), out var c) && c == b[(x, y)]; i++) n++;
-					for (int i = 1; b.TryGetValue((x - dx * i, y - dy * i), out var c) && c == b[(x, y)]; i++) n++;
-					if (n >= 3) return true;
-				}
-				return false;
-			};
-			foreach (var a in colors.Keys.ToList())
-				foreach (var b in new[] { (a.Item1 + 1, a.Item2), (a.Item1, a.Item2 + 1) })
-				{
-					if (!colors.ContainsKey(b)) continue;
-					var t = new Dictionary<(int, int), string>(colors) { [a] = colors[b], [b] = colors[a] };
-					if (line(t, a.Item1, a.Item2) || line(t, b.Item1, b.Item2))
-						return new[] { a.Item1 + "_" + a.Item2, b.Item1 + "_" + b.Item2 };
-				}
-			return null;
-		}
-
-		/// <summary>The host in real time (as the server's replies need), driven a command at a time while it runs.</summary>
-		sealed class LiveHost : IDisposable
-		{
-			readonly System.Diagnostics.Process process;
-			readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
-			int marks;
-
-			public LiveHost(HostRun run)
-			{
-				var psi = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
-				{
-					RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-					UseShellExecute = false, WorkingDirectory = run.DataDir,
-				};
-				// the same settings as HostRun gives the host
-				psi.Environment["GAME_DATA_DIR"] = run.DataDir;
-				psi.Environment["PARSE_DATA"] = run.ParseFile;
-				psi.Environment["CHEF_SERVER_DATA"] = Path.Combine(run.DataDir, "..", Path.GetFileName(run.DataDir) + "-chef.json");
-				psi.Environment["GAME_ASSETS"] = Path.Combine(HostRun.RepoRoot, "Assets");
-				psi.Environment["CHEF_SERVER"] = run.ChefServer;
-				process = System.Diagnostics.Process.Start(psi);
-				process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-				process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-				process.BeginOutputReadLine();
-				process.BeginErrorReadLine();
-			}
-
-			public void Send(params string[] commands)
-			{
-				foreach (var c in commands) process.StandardInput.WriteLine(c);
-				process.StandardInput.Flush();
-			}
-
-			/// <summary>Runs a command and returns what it printed.</summary>
-			public string Ask(string command)
-			{
-				var mark = "MARK" + (++marks);
-				int from;
-				lock (output) from = output.Length;
-				Send(command, "show " + mark);
-				var end = "no active object at " + mark;
-				var clock = System.Diagnostics.Stopwatch.StartNew();
-				while (clock.Elapsed.TotalSeconds < 60)
-				{
-					lock (output)
-					{
-						var text = output.ToString(from, output.Length - from);
-						int i = text.IndexOf(end, StringComparison.Ordinal);
-						if (i >= 0) return text.Substring(0, i);
-					}
-					System.Threading.Thread.Sleep(100);
-				}
-				throw new TimeoutException("the host did not answer " + command + ":\n" + All);
-			}
-
-			/// <summary>Looks at the screen each second of game time until it shows the text; returns that screen.</summary>
-			public string Until(string text, int seconds = 40) { return Until(x => x.Contains(text), text, seconds); }
-
-			public string Until(Func<string, bool> shows, string what, int seconds = 40)
-			{
-				for (int i = 0; i < seconds; i++)
-				{
-					var screen = Ask("show");
-					if (shows(screen)) return screen;
-					Ask("wait 1");
-				}
-				throw new Xunit.Sdk.XunitException("the screen never showed " + what + ":\n" + All);
-			}
-
-			public string All { get { lock (output) return output.ToString(); } }
-
-			public void Dispose()
-			{
-				try { Send("quit"); process.StandardInput.Close(); } catch (IOException) { }
-				if (!process.WaitForExit(20000)) process.Kill(true);
-				process.WaitForExit();
-				process.Dispose();
 			}
 		}
 	}

@@ -198,14 +198,7 @@ namespace Game.Tests
 		public RestaurantRuleTests()
 		{
 			if (Environment.GetEnvironmentVariable("GAME_DATA_DIR") == null)
-			{
-				var dir = Path.Combine(Path.GetTempPath(), "chef-restaurantrules");
-				if (Directory.Exists(dir)) Directory.Delete(dir, true);
-				Directory.CreateDirectory(dir);
-				Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-				Environment.SetEnvironmentVariable("GAME_ASSETS", Path.Combine(HostRun.RepoRoot, "Assets"));
-				Environment.SetEnvironmentVariable("CHEF_SERVER", "127.0.0.1:" + HostRun.FreePort());
-			}
+				InProcess.OfflineData(Path.Combine(Path.GetTempPath(), "chef-restaurantrules"));
 			if (Environment.GetEnvironmentVariable("PARSE_DATA") == null)
 				Environment.SetEnvironmentVariable("PARSE_DATA", Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "parse.json"));
 			if (UserAssistant.User == null) UserAssistant.Login(null);
@@ -213,9 +206,7 @@ namespace Game.Tests
 			{
 				// the restaurant's pieces and icons come in the bundles the game copies out of its resources at boot
 				UnityEngine.Internal.EngineLoop.Reset();
-				var reachability = new UnityEngine.GameObject("Reachability");
-				reachability.AddComponent(UnityEngine.Internal.PrefabLoader.FindType("InternetReachabilityVerifier"));
-				reachability.AddComponent<LANTAVAN.Utilities.Reachability>();
+				InProcess.Reachability();
 				bool ready = false;
 				LANTAVAN.AssetLibrary.AssetLibraryAssistant.Initialize(() => ready = true);
 				for (int i = 0; i < 3000 && !ready; i++) UnityEngine.Internal.EngineLoop.Step();

@@ -1,11 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Text;
-using System.Text.RegularExpressions;
 using LANTAVAN.Server;
 using Mediators.Tutorial;
 using Purchasing;
@@ -25,7 +22,7 @@ namespace Game.Tests
 			using (var run = new HostRun())
 			{
 				run.StartServer();
-				using (var game = new Live(run))
+				using (var game = new LiveHost(run))
 				{
 					Assert.Contains("state: TitleState", game.Until("Ui_Tip40(Clone)/NoThanks  Button"));
 					game.Send("tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", HostRun.Connect);
@@ -84,113 +81,6 @@ namespace Game.Tests
 				Assert.Contains("ChefTitle/Scroller/Content/item1/Title  Text", titles);
 			}
 		}
-
-		/// <summary>The host in real time, fed a command at a time, so a move can be read off the board it shows.</summary>
-		sealed class Live : IDisposable
-		{
-			readonly Process process;
-			readonly StringBuilder output = new StringBuilder();
-			int marks;
-
-			public Live(HostRun run)
-			{
-				var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
-				{ RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = run.DataDir };
-				psi.Environment["GAME_DATA_DIR"] = run.DataDir;
-				psi.Environment["PARSE_DATA"] = run.ParseFile;
-				psi.Environment["CHEF_SERVER_DATA"] = Path.Combine(run.DataDir, "..", Path.GetFileName(run.DataDir) + "-chef.json");
-				psi.Environment["GAME_ASSETS"] = Path.Combine(HostRun.RepoRoot, "Assets");
-				psi.Environment["CHEF_SERVER"] = run.ChefServer;
-				process = Process.Start(psi);
-				process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.Append(e.Data).Append('\n'); };
-				process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.Append(e.Data).Append('\n'); };
-				process.BeginOutputReadLine();
-				process.BeginErrorReadLine();
-			}
-
-			public string All { get { lock (output) return output.ToString(); } }
-
-			public void Send(params string[] commands)
-			{
-				foreach (var c in commands) process.StandardInput.WriteLine(c);
-				process.StandardInput.Flush();
-			}
-
-			/// <summary>Runs a command and returns what it printed (up to an echo of a path no object has).</summary>
-			string Ask(string command)
-			{
-				var end = "no active object at MARK" + (++marks);
-				int from;
-				lock (output) from = output.Length;
-				Send(command, "show MARK" + marks);
-				for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 60; System.Threading.Thread.Sleep(100))
-				{
-					var text = All.Substring(from);
-					int i = text.IndexOf(end, StringComparison.Ordinal);
-					if (i >= 0) return text.Substring(0, i);
-				}
-				throw new TimeoutException("the host did not answer " + command + ":\n" + All);
-			}
-
-			/// <summary>Shows the screen each second of game time until it holds the text; returns that screen.</summary>
-			public string Until(string text, int seconds = 40)
-			{
-				for (int i = 0; i < seconds; i++)
-				{
-					var screen = Ask("show");
-					if (screen.Contains(text)) return screen;
-					Ask("wait 1");
-				}
-				throw new Xunit.Sdk.XunitException("the screen never showed " + text + ":\n" + All);
-			}
-
-			public void UntilLogged(string text, int seconds = 20)
-			{
-				for (int i = 0; i < seconds && !All.Contains(text); i++) Ask("wait 1");
-				Assert.True(All.Contains(text), "the host never logged " + text + ":\n" + All);
-			}
-
-			/// <summary>Drags two neighbouring chips that, traded, make a line of three.</summary>
-			public void Match()
-			{
-				Ask("wait 1");
-				var colors = new Dictionary<(int, int), string>();
-				foreach (Match m in Regex.Matches(Ask("show MatchThree/Field"), @"Slot_(\d+)_(\d+)  \[Slot, SlotForChip\]\r?\n +(\w+)  \[Chip"))
-					colors[(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value))] = m.Groups[3].Value;
-				foreach (var a in colors.Keys.ToList())
-					foreach (var b in new[] { (a.Item1 + 1, a.Item2), (a.Item1, a.Item2 + 1) })
-					{
-						if (!colors.ContainsKey(b)) continue;
-						var t = new Dictionary<(int, int), string>(colors) { [a] = colors[b], [b] = colors[a] };
-						if (Line(t, a) || Line(t, b))
-						{
-							Send("drag MatchThree/Field/Slot_" + a.Item1 + "_" + a.Item2 + " MatchThree/Field/Slot_" + b.Item1 + "_" + b.Item2);
-							return;
-						}
-					}
-				throw new Xunit.Sdk.XunitException("no move on the board:\n" + All);
-			}
-
-			static bool Line(Dictionary<(int, int), string> board, (int, int) at)
-			{
-				foreach (var (dx, dy) in new[] { (1, 0), (0, 1) })
-				{
-					int n = 1;
-					for (int i = 1; board.TryGetValue((at.Item1 + dx * i, at.Item2 + dy * i), out var c) && c == board[at]; i++) n++;
-					for (int i = 1; board.TryGetValue((at.Item1 - dx * i, at.Item2 - dy * i), out var c) && c == board[at]; i++) n++;
-					if (n >= 3) return true;
-				}
-				return false;
-			}
-
-			public void Dispose()
-			{
-				try { Send("quit"); process.StandardInput.Close(); } catch (IOException) { }
-				if (!process.WaitForExit(20000)) process.Kill(true);
-				process.WaitForExit();
-				process.Dispose();
-			}
-		}
 	}
 
 	/// <summary>
@@ -209,28 +99,11 @@ namespace Game.Tests
 
 		static void FreshPlayer()
 		{
-			if (UserAssistant.User == null)
-			{
-				if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
-				Directory.CreateDirectory(DataDir);
-				Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-				Environment.SetEnvironmentVariable("GAME_ASSETS", Path.Combine(HostRun.RepoRoot, "Assets"));
-				Environment.SetEnvironmentVariable("CHEF_SERVER", "127.0.0.1:" + HostRun.FreePort());
-			}
-			// the boot's first step: the store's contract, which the bank's accounts come from (Store is internal to the game)
-			var store = typeof(ProductList).Assembly.GetType("Purchasing.Store");
-			if (store.GetProperty("Contract").GetValue(null) == null) store.GetMethod("Init").Invoke(null, new object[] { new PurchaseContract() });
-			EngineLoop.Reset();
-			typeof(PopupMachine).Assembly.GetType("UserInterface.System.MainCanvas").GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			if (UserAssistant.User == null) InProcess.OfflineData(DataDir);
+			InProcess.StoreContract();
+			InProcess.FreshScene();
 			AudioController.Instance.Init();
-			var reachability = new GameObject("Reachability");
-			reachability.AddComponent(PrefabLoader.FindType("InternetReachabilityVerifier"));
-			reachability.AddComponent<LANTAVAN.Utilities.Reachability>();
-			foreach (var name in new[] { "_popupBuffer", "_concurrentBuffer", "_activePopups" })
-			{
-				var list = typeof(PopupMachine).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-				list.GetType().GetMethod("Clear").Invoke(list, null);
-			}
+			InProcess.Reachability();
 			File.Delete(Path.Combine(Application.persistentDataPath, "LocalUser"));
 			UserAssistant.Login(null);
 			TutorialMediator.Reset();
