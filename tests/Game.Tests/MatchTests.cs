@@ -372,5 +372,126 @@ namespace Game.Tests
 			Assert.Equal(MatchScore.CHIP3_SCORE, win.ScoreAmount);
 			Assert.Equal(2, win.StarAmount);
 		}
+
+		// ---- boosters ----
+
+		static int Stock(LANTAVAN.Server.BoosterType type) { return LANTAVAN.Server.GameStateAssistant.GetBoosterCount(type); }
+
+		/// <summary>A press and release on an object, as the host's tap sends them; then the frames run.</summary>
+		static void Tap(GameObject go, float settle = 0.5f)
+		{
+			var p = EngineLoop.ScreenPointOf(go);
+			Input.QueuePointer(p, true, go);
+			Input.QueuePointer(p, false, go);
+			EngineLoop.Run(settle);
+		}
+
+		/// <summary>The cells of the chips in before that are no longer on the board.</summary>
+		static HashSet<(int, int)> Gone(Dictionary<Chip, (int x, int y)> before)
+		{
+			var now = new HashSet<Chip>(Field.GetAllChips());
+			return Cells(before.Where(e => !now.Contains(e.Key)).Select(e => e.Value));
+		}
+
+		static (int x, int y) CellOf(Chip c) { return (c.parentSlot.slot.x, c.parentSlot.slot.y); }
+
+		[Fact]
+		public void EachBoardBoosterTappedOnTheGameScreenDoesItsEffectAndSpendsOneFromStock()
+		{
+			// the booster buttons of the game screen, wired as its prefab wires them
+			var ui = Resources.Load<GameObject>("Ui_Game");
+			var boosters = UnityEngine.Object.Instantiate(ui.transform.Find("Boosters").gameObject);
+			Action<string, LANTAVAN.Server.BoosterType> use = (button, type) =>
+			{
+				LANTAVAN.Server.GameStateAssistant.UpdateVirtualGoods(type, 1);
+				int stock = Stock(type);
+				Tap(boosters.transform.Find(button).gameObject);
+				Assert.Equal(stock - 1, Stock(type));
+			};
+
+			// spatula: the chip pressed next is slapped off the board, the jelly under it crushed, and it scores
+			var p = Profile("BBPB");
+			p.SetJelly(5, Row(5), 1);
+			Play(p);
+			var chip = At(5, 5);
+			use("Spatula", LANTAVAN.Server.BoosterType.Spatula);
+			Tap(SlotObject(5, 5), 2f);
+			Assert.Null(At(5, 5));
+			Assert.DoesNotContain(chip, Field.GetAllChips());
+			Assert.Equal(0, Field.GetJellyCount());
+			Assert.True(Session.score >= MatchScore.CHIP3_SCORE, Dump());
+			Assert.Equal(5, Session.MovesRemaining);
+
+			// airdrop: three swirl bombs dropped on plain chips, then set off together, each clearing its square
+			Play(Profile("BBPB"));
+			var before = Snapshot();
+			var dropped = new HashSet<(int x, int y)>();
+			use("Airdrop", LANTAVAN.Server.BoosterType.Airdrop);
+			for (int i = 0; i < 10 / EngineLoop.FrameTime; i++)
+			{
+				EngineLoop.Step();
+				foreach (var c in Field.GetAllChips().Where(c => c.Destroyable is SimpleBomb)) dropped.Add(CellOf(c));
+			}
+			Assert.Equal(3, dropped.Count);
+			Assert.DoesNotContain(Field.GetAllChips(), c => c.Destroyable is BaseBomb);
+			var squares = from d in dropped from x in Enumerable.Range(d.x - 1, 3) from y in Enumerable.Range(d.y - 1, 3)
+						  where x >= 0 && x < 6 && y >= 0 && y < 6 select (x, y);
+			Assert.Subset(Gone(before), Cells(squares));
+			Assert.True(Session.CanIWait(), Dump());
+
+			// swap: the next swap stands though it makes no line, and gives its move back; the one after goes back
+			Play(Profile("BBPB"));
+			use("Switch", LANTAVAN.Server.BoosterType.Swap);
+			Chip left = At(4, 0), right = At(5, 0);
+			Drag(4, 0, 5, 0);
+			Assert.Same(right, At(4, 0));
+			Assert.Same(left, At(5, 0));
+			Assert.Equal(5, Session.MovesRemaining);
+			left = At(0, 1);
+			Drag(0, 1, 1, 1);
+			Assert.Same(left, At(0, 1));
+
+			// blowtorch: a chip swiped across becomes a rocket along the swipe, in its colour; nothing is swapped
+			Play(Profile("BBPB"));
+			use("Blowtorch", LANTAVAN.Server.BoosterType.Blowtorch);
+			chip = At(1, 2);
+			var next = At(2, 2);
+			Drag(1, 2, 2, 2, 4f);
+			Assert.IsType<HorizontalBomb>(At(1, 2).Destroyable);
+			Assert.Equal(chip.id, At(1, 2).id);
+			Assert.Same(next, At(2, 2));
+			Assert.Equal(5, Session.MovesRemaining);
+
+			// cross: the chip pressed next becomes a bomb (its button keeps no stock, so it has none to spend)
+			Play(Profile("BBPB"));
+			Booster<BoosterFinger>.Instance.Apply();
+			EngineLoop.Run(0.5f);
+			Tap(SlotObject(3, 3), 1f);
+			Assert.IsAssignableFrom<BaseBomb>(At(3, 3).Destroyable);
+			Assert.Equal(5, Session.MovesRemaining);
+		}
+
+		[Fact]
+		public void ThePreLevelBoostersChosenPutTheirBombsOnTheBoardAtTheStartAndSpendOneEach()
+		{
+			var types = new[] { LANTAVAN.Server.BoosterType.Firework, LANTAVAN.Server.BoosterType.Matchbox, LANTAVAN.Server.BoosterType.Pot, LANTAVAN.Server.BoosterType.Multi };
+			PassiveFirework.Active = PassiveMatchbox.Active = PassiveWild.Active = PassiveBombs.Active = true;
+			try
+			{
+				foreach (var t in types) LANTAVAN.Server.GameStateAssistant.UpdateVirtualGoods(t, 1);
+				var stock = types.Select(Stock).ToArray();
+				Play(Profile("BBPB"));
+				var bombs = Field.GetAllChips().Where(c => c.Destroyable is BaseBomb).Select(c => c.Destroyable.GetType().Name).OrderBy(n => n);
+				Assert.Equal(new[] { "CoconutBomb", "HorizontalBomb", "SimpleBomb", "StrikeBomb", "VerticalBomb", "WildBomb" }, bombs);
+				Assert.Equal(stock.Select(n => n - 1), types.Select(Stock));
+
+				// chosen with none in stock: nothing is placed and the stock stays at zero
+				foreach (var t in types) LANTAVAN.Server.GameStateAssistant.UpdateVirtualGoods(t, -Stock(t));
+				Play(Profile("BBPB"));
+				Assert.DoesNotContain(Field.GetAllChips(), c => c.Destroyable is BaseBomb);
+				Assert.All(types, t => Assert.Equal(0, Stock(t)));
+			}
+			finally { PassiveFirework.Active = PassiveMatchbox.Active = PassiveWild.Active = PassiveBombs.Active = false; }
+		}
 	}
 }
