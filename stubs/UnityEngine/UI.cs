@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 	public class VertexHelper : IDisposable
 	{
 		readonly List<UIVertex> m_verts = new List<UIVertex>();
-		public int currentVertCount { get { return m_verts.Count; } }
 		public void Clear() { m_verts.Clear(); }
 		public void AddVert(UIVertex v) { m_verts.Add(v); }
 		public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(m_verts); }
@@ -157,11 +156,6 @@ namespace UnityEngine.UI
 				m_OnValueChanged.Invoke(v);
 			}
 		}
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); }
-			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-		}
 	}
 
 	public class InputField : Selectable
@@ -242,7 +236,6 @@ namespace UnityEngine.UI
 
 	public abstract class BaseMeshEffect : UIBehaviour
 	{
-		protected Graphic graphic { get { return GetComponent<Graphic>(); } }
 		public abstract void ModifyMesh(VertexHelper vh);
 	}
 	public class Shadow : BaseMeshEffect
