@@ -43,7 +43,12 @@ namespace Game.Tests
 			game.Until("Ui_StartLevel(Clone)/Panel/Play  Button");
 			// the panel takes the tap once it has opened
 			game.Send("wait 1", "tap " + Start + "Play");
-			// the board takes swaps once the start panel and the opening strip have gone
+			return Board(game);
+		}
+
+		/// <summary>Waits until the board takes swaps: the start panel and the opening strip have gone.</summary>
+		static string Board(LiveHost game)
+		{
 			return game.Until(x => x.Contains("state: GameState") && x.Contains("Ui_Game(Clone)/Moves/Count") && !x.Contains("StartLevelPopup") && !x.Contains("WinStripPopup"),
 				"the level with the start panel and the opening strip gone");
 		}
@@ -58,14 +63,15 @@ namespace Game.Tests
 			return game.Until(x => !x.Contains("Score/Count  Text \"" + scoreBefore + "\""), "a score above " + scoreBefore, 15);
 		}
 
-		/// <summary>Plays moves (tapping away a tutorial tip that stays) until the screen shows the text; returns that screen.</summary>
-		static string PlayUntil(LiveHost game, string text, int moves, bool onJelly = true)
+		/// <summary>Plays moves (tapping away a tutorial tip that stays) until the screen shows the text, or the other one; returns that screen.</summary>
+		static string PlayUntil(LiveHost game, string text, int moves, bool onJelly = true, string other = null)
 		{
+			Func<string, bool> shows = x => x.Contains(text) || (other != null && x.Contains(other));
 			string last = null;
 			for (int i = 0; i < moves; i++)
 			{
 				var screen = game.Ask("show");
-				if (screen.Contains(text)) return screen;
+				if (shows(screen)) return screen;
 				var tip = Regex.Match(screen, @"(UI/Canvas/Popup/Ui_Tip[0-9]+)\(Clone\)/Body");
 				if (tip.Success && screen == last) game.Send("tap " + tip.Groups[1].Value + "/Body");
 				var board = game.Ask("show MatchThree/Field");
@@ -74,7 +80,7 @@ namespace Game.Tests
 				game.Ask("wait 1.5");
 				last = screen;
 			}
-			return game.Until(text, 20);
+			return game.Until(shows, text, 20);
 		}
 
 		/// <summary>The player's diamonds after each of the server's mall-buy answers.</summary>
@@ -192,7 +198,13 @@ namespace Game.Tests
 				game.Until(x => !x.Contains("RateRequestPopup"), "the rating request closed");
 
 				Play(game, "Level(Clone)[0]");
-				var lost = PlayUntil(game, "Ui_Lose(Clone)/Panel/Standard/Offer  Button", 40, false);
+				// falling chips may still clear all the jelly: a won round is played again
+				string lost = null;
+				for (int round = 0; round < 3 && (lost == null || !lost.Contains("LosePopup")); round++)
+				{
+					if (lost != null) { game.Send("wait 1", "tap UI/Canvas/Popup/Ui_Win/Panel/Retry"); Board(game); }
+					lost = PlayUntil(game, "Ui_Lose(Clone)/Panel/Standard/Offer  Button", 40, false, "Ui_Win(Clone)/Panel/Retry  Button");
+				}
 				Assert.Contains("Moves/Count  Text \"0\"", lost);
 				int diamonds = Diamonds(run).Last();
 				game.Send("wait 1", "tap UI/Canvas/Popup/Ui_Lose/Panel/Standard/Offer");
