@@ -57,6 +57,11 @@ public class BombMixEffect : MonoBehaviour
             List<Chip> made = new List<Chip>();
             foreach (Chip c in field.GetChipsOfColor(color))
             {
+                // another blast may have taken it (and the pool handed it on) during the waits
+                if (c.destroying || c.parentSlot == null || c.id != color)
+                {
+                    continue;
+                }
                 Slot s = c.parentSlot.slot;
                 Chip bomb = field.AddPowerup(s.x, s.y, KindOf(other.chipType));
                 if (bomb != null)

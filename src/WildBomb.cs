@@ -72,6 +72,11 @@ public class WildBomb : BaseBomb
         for (int i = 0; i < targets.Count; i++)
         {
             Chip c = targets[i];
+            // another blast may have taken it (and the pool handed it on) during the waits
+            if (c.destroying || c.parentSlot == null || c.id != color)
+            {
+                continue;
+            }
             Lightning lightning = MatchResources.Effect != null ? MatchResources.Effect.GetLightning() : null;
             if (lightning != null)
             {

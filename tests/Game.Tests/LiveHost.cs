@@ -121,12 +121,12 @@ namespace Game.Tests
 
 		public string All { get { lock (output) return output.ToString(); } }
 
-		/// <summary>Two neighbouring slots ("x_y") whose chips (a bomb by its colour; on jelly, unless not asked), traded, make a line of three; null if none.</summary>
+		/// <summary>Two neighbouring slots ("x_y") whose chips (on jelly and bombs by their colour, unless not asked), traded, make a line of three; null if none.</summary>
 		public static string[] FindMove(string board, bool onJelly = true)
 		{
 			var colors = new Dictionary<(int, int), string>();
-			foreach (System.Text.RegularExpressions.Match m in Regex.Matches(board, @"Slot_(\d+)_(\d+)  \[Slot, SlotForChip\]\r?\n( +Jelly  \[.*\]\r?\n)? +([A-Za-z]+)\w*  \[Chip"))
-				if (onJelly || !m.Groups[3].Success)
+			foreach (System.Text.RegularExpressions.Match m in Regex.Matches(board, @"Slot_(\d+)_(\d+)  \[Slot, SlotForChip\]\r?\n( +Jelly  \[.*\]\r?\n)? +([A-Za-z]+)(\w*)  \[Chip"))
+				if (onJelly || (!m.Groups[3].Success && m.Groups[5].Length == 0))
 					colors[(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value))] = m.Groups[4].Value;
 			Func<Dictionary<(int, int), string>, int, int, bool> line = (b, x, y) =>
 			{

@@ -306,7 +306,17 @@ namespace Game.Tests
 			var blues = Snapshot().Where(e => e.Key.id == Blue).Select(e => e.Value).ToList();
 			Assert.Equal(5, blues.Count);
 			var before = Snapshot();
-			Drag(0, 0, 1, 0);
+			// while its strikes wait, another blast takes one of the blues: the bomb goes on without it
+			var bomb = At(0, 0);
+			float since = 0;
+			bool taken = false;
+			Drag(0, 0, 1, 0, 3f, () =>
+			{
+				if (taken || bomb.parentSlot != null || (since += EngineLoop.FrameTime) < 0.21f) return;
+				Field.GetAllChips().Last(c => c.id == Blue && !c.destroying).DestroyChip();
+				taken = true;
+			});
+			Assert.True(taken);
 			Assert.Equal(Cells(blues.Concat(new[] { (0, 0) })), Gone(before, (0, 0), (1, 0)));
 			Assert.Equal(4, Session.MovesRemaining);
 		}
