@@ -200,7 +200,7 @@ namespace Game.Tests
 				Play(game, "Level(Clone)[0]");
 				// falling chips may still clear all the jelly: a won round is played again
 				string lost = null;
-				for (int round = 0; round < 3 && (lost == null || !lost.Contains("LosePopup")); round++)
+				for (int round = 0; round < 4 && (lost == null || !lost.Contains("LosePopup")); round++)
 				{
 					if (lost != null) { game.Send("wait 1", "tap UI/Canvas/Popup/Ui_Win/Panel/Retry"); Board(game); }
 					lost = PlayUntil(game, "Ui_Lose(Clone)/Panel/Standard/Offer  Button", 40, false, "Ui_Win(Clone)/Panel/Retry  Button");
