@@ -77,7 +77,7 @@ namespace Game.Tests
 		// ---- the board ----
 
 		/// <summary>A 6x6 profile: the background with these rows written over it from the bottom row up ('.' keeps the background).</summary>
-		static LevelProfile Profile(params string[] bottomUp)
+		internal static LevelProfile Profile(params string[] bottomUp)
 		{
 			var p = new LevelProfile { width = 6, height = 6, chipCount = 6, target = FieldTarget.Score, limitation = Limitation.Moves, moveCount = 5 };
 			for (int x = 0; x < 12; x++) p.SetGenerator(x, 0, false);
@@ -126,7 +126,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A finger pressed on one slot, moved onto its neighbour and lifted, as the host's drag does; then the board settles.</summary>
-		static void Drag(int x1, int y1, int x2, int y2, float settle = 3f, Action eachFrame = null)
+		internal static void Drag(int x1, int y1, int x2, int y2, float settle = 3f, Action eachFrame = null)
 		{
 			GameObject a = SlotObject(x1, y1), b = SlotObject(x2, y2);
 			Vector3 pa = EngineLoop.ScreenPointOf(a), pb = EngineLoop.ScreenPointOf(b);

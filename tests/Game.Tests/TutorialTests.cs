@@ -290,6 +290,27 @@ namespace Game.Tests
 					Assert.DoesNotContain("UI_DumplingEvent_Reward", Screen());
 					Assert.Equal(coins + 100, Bank.Amount(Currency.Standard));
 
+					// on a level's board the event's chip stands in for orange, and three matched count three
+					var board = LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>("Level12").GetComponent<LevelPrefab>();
+					var profile = board.profile;
+					board.profile = MatchTests.Profile("OOBO");
+					try
+					{
+						Assert.True(MatchMediator.LoadLevel(12));
+						EngineLoop.Run(0.5f);
+						Assert.Equal("ChipDumpling", FieldAssistant.main.GetSlot(0, 0).GetChip().GetComponent<SpriteRenderer>().sprite.name);
+						MatchTests.Drag(2, 0, 3, 0);
+						Assert.Equal(6, dumpling.GetEventProgressInt());
+					}
+					finally { board.profile = profile; }
+
+					PopupMachine.Spawn(new MessagesPopup(null));
+					Screen();
+					Tap("UI/Canvas/Popup/Ui_Messages/Panel/Tabs/Events");
+					var inbox = Screen();
+					Assert.Contains("EventMessageSlide(Clone)/Header \"饺子节开始啦！\"", inbox);
+					Assert.Contains("EventMessageSlide(Clone)/Body \"在关卡中消除饺子，集满即可领取奖励。\"", inbox);
+
 					// past its end the event is dropped and stops counting
 					BraleTix.Net.NetManager.Instance.ServerTimeUTC = new DateTime(2100, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 					LANTAVAN.EventSystem.EventMediator.CheckEventProgress();
