@@ -10,8 +10,10 @@ namespace Parse
 {
 	public static class ParseCloud
 	{
+		/// <summary>The parameters are encoded now, on the calling thread, as the SDK does; the function runs behind.</summary>
 		public static Task<T> CallFunctionAsync<T>(string name, IDictionary<string, object> parameters)
 		{
+			var sent = parameters == null ? null : (JObject)ParseStore.Encode(parameters);
 			return Task.Run(() =>
 			{
 				JToken result = ParseStore.Access(db =>
@@ -19,8 +21,8 @@ namespace Parse
 					db.CheckSession();
 					switch (name)
 					{
-						case "sendMessage": return SendMessage(db, parameters);
-						case "fetchMessageCount": return FetchMessageCount(db, parameters);
+						case "sendMessage": return SendMessage(db, sent);
+						case "fetchMessageCount": return FetchMessageCount(db, sent);
 						default: throw new ParseException(ParseException.ErrorCode.ScriptFailed, "Invalid function: \"" + name + "\"");
 					}
 				});
@@ -29,10 +31,10 @@ namespace Parse
 		}
 
 		/// <summary>Rows of parameters["Class"] whose parameters["Key"] field equals parameters["Value"] (or one of its values).</summary>
-		static IEnumerable<JObject> Recipients(Db db, IDictionary<string, object> parameters)
+		static IEnumerable<JObject> Recipients(Db db, JObject parameters)
 		{
-			object value = Parameter(parameters, "Value");
-			var wanted = (value is IEnumerable values && !(value is string) ? values.Cast<object>() : new[] { value }).Select(ParseStore.Encode).ToList();
+			JToken value = Parameter(parameters, "Value");
+			var wanted = value is JArray values ? values.ToList() : new List<JToken> { value };
 			string key = (string)Parameter(parameters, "Key");
 			return db.Rows((string)Parameter(parameters, "Class")).Where(row => wanted.Any(w => ParseStore.Matches(row[key], w))).ToList();
 		}
@@ -45,7 +47,7 @@ namespace Parse
 		}
 
 		/// <summary>Adds the message to each recipient's unread list; answers how many received it.</summary>
-		static JToken SendMessage(Db db, IDictionary<string, object> parameters)
+		static JToken SendMessage(Db db, JObject parameters)
 		{
 			string message = (string)Parameter(parameters, "Message");
 			int delivered = 0;
@@ -61,16 +63,16 @@ namespace Parse
 		}
 
 		/// <summary>How many unread messages the first matching user has.</summary>
-		static JToken FetchMessageCount(Db db, IDictionary<string, object> parameters)
+		static JToken FetchMessageCount(Db db, JObject parameters)
 		{
 			JObject user = Recipients(db, parameters).FirstOrDefault();
 			if (user == null) throw new ParseException(ParseException.ErrorCode.ObjectNotFound, "User not found.");
 			return (MessagesOf(db, user)?["unread"] as JArray)?.Count ?? 0;
 		}
 
-		static object Parameter(IDictionary<string, object> parameters, string key)
+		static JToken Parameter(JObject parameters, string key)
 		{
-			object value;
+			JToken value = null;
 			if (parameters == null || !parameters.TryGetValue(key, out value))
 				throw new ParseException(ParseException.ErrorCode.ScriptFailed, "Missing parameter: " + key);
 			return value;

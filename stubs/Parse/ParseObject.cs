@@ -63,13 +63,23 @@ namespace Parse
 			return new ParseQuery<ParseObject>(className);
 		}
 
+		/// <summary>As the SDK does, what is saved is taken now, on the calling thread, which may change the fields' lists straight
+		/// after; only the store's work runs behind. A failed save leaves what it took to be saved again.</summary>
 		public Task SaveAsync()
 		{
+			var changes = Changes();
 			return Task.Run(() => ParseStore.Access(db =>
 			{
-				db.CheckSession();
-				db.Save(this);
-				return 0;
+				try
+				{
+					db.CheckSession();
+					return db.Save(changes);
+				}
+				catch
+				{
+					foreach (var change in changes) change.Key.Unsaved(change.Value);
+					throw;
+				}
 			}));
 		}
 
@@ -106,26 +116,32 @@ namespace Parse
 			}
 		}
 
-		/// <summary>The linked objects held in fields, saved before this one so their pointers have ids.</summary>
-		internal List<ParseObject> Children()
+		/// <summary>The changed fields (every field for a new object) of this object and of each linked object that is new or
+		/// changed, linked ones first so their pointers have ids when saved; values encoded as they are now, linked objects kept
+		/// as objects. The fields count as unchanged from here on.</summary>
+		internal List<KeyValuePair<ParseObject, List<KeyValuePair<string, object>>>> Changes(HashSet<ParseObject> visited = null)
 		{
-			lock (mutex) return data.Values.OfType<ParseObject>().ToList();
-		}
-
-		internal bool IsDirty
-		{
-			get { lock (mutex) return dirty.Count > 0; }
-		}
-
-		/// <summary>Hands over the changed fields (every field for a new object) and forgets that they changed.</summary>
-		internal List<KeyValuePair<string, object>> TakeChanges()
-		{
+			var all = new List<KeyValuePair<ParseObject, List<KeyValuePair<string, object>>>>();
+			visited = visited ?? new HashSet<ParseObject>(ReferenceEqualityComparer.Instance);
+			if (!visited.Add(this)) return all;
+			List<ParseObject> children;
+			lock (mutex) children = data.Values.OfType<ParseObject>().ToList();
+			foreach (var child in children) all.AddRange(child.Changes(visited));
 			lock (mutex)
 			{
-				var changes = data.Where(kv => ObjectId == null || dirty.Contains(kv.Key)).ToList();
+				if (ObjectId != null && dirty.Count == 0) return all;
+				var fields = data.Where(kv => ObjectId == null || dirty.Contains(kv.Key))
+					.Select(kv => new KeyValuePair<string, object>(kv.Key, kv.Value is ParseObject ? kv.Value : ParseStore.Encode(kv.Value)));
+				all.Add(new KeyValuePair<ParseObject, List<KeyValuePair<string, object>>>(this, fields.ToList()));
 				dirty.Clear();
-				return changes;
 			}
+			return all;
+		}
+
+		/// <summary>Marks these fields changed again.</summary>
+		internal void Unsaved(List<KeyValuePair<string, object>> fields)
+		{
+			lock (mutex) dirty.UnionWith(fields.Select(kv => kv.Key));
 		}
 
 		/// <summary>Fills the object from a stored row; pointer fields arrive already resolved by the caller.</summary>

@@ -337,17 +337,16 @@ namespace Parse.Internal
 				throw new ParseException(ParseException.ErrorCode.InvalidSessionToken, "Invalid session token");
 		}
 
-		/// <summary>Saves obj and, first, every linked object that is new or changed; returns obj's row.</summary>
-		internal JObject Save(ParseObject obj)
+		/// <summary>Saves the changes that ParseObject.Changes took, in their order; returns the last one's row.</summary>
+		internal JObject Save(List<KeyValuePair<ParseObject, List<KeyValuePair<string, object>>>> changes)
 		{
-			return Save(obj, new HashSet<ParseObject>(ReferenceEqualityComparer.Instance));
+			JObject row = null;
+			foreach (var change in changes) row = Save(change.Key, change.Value);
+			return row;
 		}
 
-		JObject Save(ParseObject obj, HashSet<ParseObject> visited)
+		JObject Save(ParseObject obj, List<KeyValuePair<string, object>> fields)
 		{
-			if (!visited.Add(obj)) return null;
-			foreach (var child in obj.Children()) Save(child, visited);
-			if (obj.ObjectId != null && !obj.IsDirty) return Row(obj.ClassName, obj.ObjectId);
 			if (string.IsNullOrEmpty(obj.ClassName))
 				throw new ParseException(ParseException.ErrorCode.InvalidClassName, "Object has no class name: " + obj.GetType().Name);
 
@@ -367,7 +366,7 @@ namespace Parse.Internal
 					throw new ParseException(ParseException.ErrorCode.ObjectNotFound, "Object not found.");
 			}
 
-			foreach (var change in obj.TakeChanges()) row[change.Key] = ParseStore.Encode(change.Value);
+			foreach (var field in fields) row[field.Key] = ParseStore.Encode(field.Value);
 			var user = obj as ParseUser;
 			if (user != null && user.password != null)
 			{

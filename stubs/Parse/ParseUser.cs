@@ -70,6 +70,7 @@ namespace Parse
 
 		public Task SignUpAsync()
 		{
+			var changes = Changes();
 			return Task.Run(() => ParseStore.Access(db =>
 			{
 				if (string.IsNullOrEmpty(Username))
@@ -79,7 +80,7 @@ namespace Parse
 				if (db.Rows("_User").Any(row => (string)row["username"] == Username))
 					throw new ParseException(ParseException.ErrorCode.UsernameTaken, "Account already exists for this username.");
 				SessionToken = "r:" + ParseStore.NewId(32);
-				SetCurrent(this, db.Save(this));
+				SetCurrent(this, db.Save(changes));
 				return 0;
 			}));
 		}

@@ -83,6 +83,16 @@ namespace Game.Tests
 			return game.Until(shows, text, 20);
 		}
 
+		/// <summary>Taps the game screen's help and returns the goal help it opens, closed again.</summary>
+		static string GoalHelp(LiveHost game)
+		{
+			game.Send("tap " + Game + "GoalHelp");
+			var help = game.Until("Ui_Generic(Clone)/Panel/Body");
+			game.Send("wait 1", "tap UI/Canvas/Popup/Ui_Generic/Panel/Close");
+			game.Until(x => !x.Contains("GenericPopup"), "the help closed");
+			return help;
+		}
+
 		/// <summary>The player's diamonds after each of the server's mall-buy answers.</summary>
 		static int[] Diamonds(HostRun run)
 		{
@@ -100,7 +110,8 @@ namespace Game.Tests
 		/// <summary>
 		/// Jobs 7, 8, 12, 9 and 11 on the first level: the start panel shows the level, its target, its goal's help and
 		/// the pre-level boosters locked (each unlocks when a later level is won), and takes Play only once it has opened;
-		/// a swap scores and spends a move; pause resumes, and quitting after a move loses the level.
+		/// a swap scores and spends a move; the game screen's help tells the score goal; pause resumes, and quitting after
+		/// a move loses the level.
 		/// </summary>
 		[Fact]
 		public void AStartedLevelScoresASwapThenPausesAndQuits()
@@ -136,6 +147,7 @@ namespace Game.Tests
 				Assert.Contains("Moves/Count  Text \"14\"", after);
 				// the pause popup waits its turn behind the first level's tutorial tips, which close on the next matches
 				PlayUntil(game, "popups: none", 8);
+				Assert.Contains("Ui_Generic(Clone)/Panel/Body  Text \"在步数用完前达到目标分数。\"", GoalHelp(game));
 
 				game.Send("tap " + Game + "Settings");
 				game.Until("Ui_Pause(Clone)/Panel/Continue  Button");
@@ -154,8 +166,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Jobs 10, 13 and 14: on the first level an in-game booster bought with diamonds goes off at once and its bombs
-		/// score; the level, played out, is won, pays coins and opens the second on the map; the second, lost when its
-		/// moves run out (played away from its jelly), sells more moves for diamonds through the server, and play goes on.
+		/// score; the level, played out, is won, pays coins and opens the second on the map; the second, whose help tells
+		/// its jelly goal, lost when its moves run out (played away from its jelly), sells more moves for diamonds through
+		/// the server, and play goes on.
 		/// </summary>
 		[Fact]
 		public void ABoughtBoosterScoresAWonLevelPaysAndOpensTheNextAndALostOneSellsMoreMoves()
@@ -198,6 +211,7 @@ namespace Game.Tests
 				game.Until(x => !x.Contains("RateRequestPopup"), "the rating request closed");
 
 				Play(game, "Level(Clone)[0]");
+				Assert.Contains("Ui_Generic(Clone)/Panel/Body  Text \"在步数用完前清除所有油渍。\"", GoalHelp(game));
 				// falling chips may still clear all the jelly: a won round is played again
 				string lost = null;
 				for (int round = 0; round < 4 && (lost == null || !lost.Contains("LosePopup")); round++)

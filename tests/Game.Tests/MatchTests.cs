@@ -383,6 +383,70 @@ namespace Game.Tests
 			Assert.Equal(2, win.StarAmount);
 		}
 
+		/// <summary>
+		/// Job 32: level 5, which IllustratedCSV lists, is hard in its shipped data. On the game screen each star type's badge
+		/// shows its card and a tap opens the cards; won, the level opens its cards with their stars before the win panel.
+		/// </summary>
+		[Fact]
+		public void AHardLevelShowsItsCardBadgesAndWonOpensItsCards()
+		{
+			var hard = LANTAVAN.AssetLibrary.AssetLibraryAssistant.Load<GameObject>("Level4").GetComponent<LevelPrefab>();
+			var shipped = hard.profile;
+			List<int> scores = new List<int>(LANTAVAN.Server.GameStateAssistant.Scores), stars = new List<int>(LANTAVAN.Server.GameStateAssistant.Stars);
+			// the tutorial sets before level 5, passed with its win, pay their rewards through the store's contract
+			InProcess.StoreContract();
+			// its board here: one move that wins
+			var p = Profile("BBPB");
+			p.moveCount = 1;
+			p.firstStarScore = 50;
+			p.isHardLevel = shipped.isHardLevel;
+			hard.profile = p;
+			try
+			{
+				Assert.True(MatchMediator.LoadLevel(4));
+				var badges = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Ui_Game").transform.Find("Illustrated").gameObject);
+				EngineLoop.Run(0.5f);
+				var names = new[] { "First", "Second", "Third" };
+				for (int i = 0; i < 3; i++)
+				{
+					var badge = badges.transform.Find(names[i]).gameObject;
+					Assert.True(badge.activeSelf);
+					Assert.Equal("illustrated_icon_5_" + (i + 1), badge.GetComponent<IlllustratedBar>().disPlay.sprite.name);
+				}
+				Tap(badges.transform.Find("Second").gameObject, 1f);
+				Assert.False(Popup<IlllustratedPopup>().ShowWin);
+				Tap(UnityEngine.Object.FindObjectOfType<IlllustratedControl>().transform.Find("Close").gameObject, 1f);
+				Assert.Null(Popup<IlllustratedPopup>());
+
+				Drag(2, 0, 3, 0, 5f);
+				// the spatula, unlocked from level 4 on, is shown first unless this player has seen it
+				var unlocked = UnityEngine.Object.FindObjectOfType<BoosterUnlockedControl>();
+				if (unlocked != null) Tap(unlocked.transform.Find("Panel/Ok").gameObject, 1f);
+				Assert.True(Popup<IlllustratedPopup>().ShowWin);
+				Assert.Null(Popup<WinPopup>());
+				var cards = UnityEngine.Object.FindObjectOfType<IlllustratedControl>().transform;
+				for (int i = 0; i < 3; i++)
+				{
+					var card = cards.Find("Cards/Card" + i);
+					Assert.True(card.gameObject.activeSelf);
+					Assert.Equal(LANTAVAN.Localization.LocalizationMediator.Localize("illustrated50" + (i + 1)), card.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+					Assert.Equal(i + 1, Enumerable.Range(0, 3).Count(n => card.Find("Stars/Star" + n).gameObject.activeSelf));
+					// the score did not reach its threshold: no stamp
+					Assert.False(card.Find("Stamp").gameObject.activeSelf);
+				}
+				Tap(cards.Find("Close").gameObject, 1f);
+				Assert.NotNull(Popup<WinPopup>());
+			}
+			finally
+			{
+				hard.profile = shipped;
+				// the shared player's progress as it was
+				LANTAVAN.Server.GameStateAssistant.Scores = scores;
+				LANTAVAN.Server.GameStateAssistant.Stars.Clear();
+				LANTAVAN.Server.GameStateAssistant.Stars.AddRange(stars);
+			}
+		}
+
 		// ---- boosters ----
 
 		static int Stock(LANTAVAN.Server.BoosterType type) { return LANTAVAN.Server.GameStateAssistant.GetBoosterCount(type); }
