@@ -24,7 +24,7 @@ public class DealConfirmationControl : MonoBehaviour
 		_buying = false;
 		if (_bodyText != null)
 		{
-			_bodyText.text = string.Format("{0} - {1} {2}", product.GetDisplayName(), product.DefaultPrice(), product.GetDefaultCurrency());
+			_bodyText.text = string.Format("{0} - ￥{1}", product.GetDisplayName(), product.LocalisedPrice);
 		}
 		if (_buyingObj != null)
 		{
@@ -67,6 +67,11 @@ public class DealConfirmationControl : MonoBehaviour
 			else if (result == PurchaseResult.CantAfford)
 			{
 				PopupMachine.Spawn(new GlobalStorePopup(), true);
+			}
+			else
+			{
+				gameObject.SetActive(false);
+				PopupMachine.Spawn(new GenericPopup("userInfoTip", "购买失败：" + receipt.error, GenericPopup.CloseTrigger.ShortDelay), true);
 			}
 		});
 	}

@@ -25,7 +25,7 @@ public class DealPanel : MonoBehaviour
 		}
 		if (_priceText != null)
 		{
-			_priceText.text = product.DefaultPrice().ToString();
+			_priceText.text = "￥" + product.LocalisedPrice;
 		}
 		if (_confirmation != null)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the FenreNix channel SDK and its ChefSDK facade: sign-in of a local player kept in persistentDataPath, the channel's friend list; pay always answers unpaid.
+// Stand-in for the FenreNix channel SDK and its ChefSDK facade: sign-in of a local player kept in persistentDataPath, the channel's friend list and price list; pay always answers unpaid.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -60,10 +60,19 @@ public class FenreNix
 	{
 	}
 
-	/// <summary>The channel's price list, as JSON {result, message:[{type, money, item_name, product_code}]}: this channel prices nothing.</summary>
+	/// <summary>The prices (yuan) this channel sells the game's real-money deals at, by product code.</summary>
+	static readonly Dictionary<string, int> Prices = new Dictionary<string, int>
+	{
+		{ "hb.comp.starterpacksmall", 6 }, { "hb.comp.starterpacklarge", 30 }, { "hb.comp.catchsmall", 6 }, { "hb.comp.catchlarge", 30 },
+		{ "hb.comp.buffetsmall", 6 }, { "hb.comp.buffetlarge", 30 }, { "hb.comp.lunchsmall", 6 }, { "hb.comp.lunchlarge", 30 },
+		{ "hb.comp.christmassmall", 6 }, { "hb.comp.christmaslarge", 30 },
+	};
+
+	/// <summary>The channel's price list, as JSON {result, message:[{money, product_code}]}.</summary>
 	public void GetProductConfig(FenreNixCallback callback)
 	{
-		var data = new NameValueCollection { { "data", "{\"result\":0,\"message\":[]}" } };
+		var message = new JArray(Prices.Select(p => new JObject { { "money", p.Value.ToString() }, { "product_code", p.Key } }));
+		var data = new NameValueCollection { { "data", new JObject { { "result", 0 }, { "message", message } }.ToString() } };
 		FenreNixDispatcher.Post(() => callback(0, "success", data));
 	}
 

@@ -185,6 +185,7 @@ namespace Game.Tests
 		public const string Rate = "UI/Canvas/Popup/Ui_RateRequest/Panel/";
 		public const string Store = "UI/Canvas/Popup/UI_GlobalStore/Panel/";
 		public const string Deal = Store + "Deal/hb.comp.starterpacksmall(Clone)";
+		public const string Diamonds = "UI/Canvas/Overlay/CurrencyBar/Bar/Diamonds";
 
 		/// <summary>Writes these fields into the player's saved game state on the server, newer than the copy on the device.</summary>
 		public static void WriteState(HostRun run, string fields)
@@ -283,14 +284,17 @@ namespace Game.Tests
 				// a level won, and the pre-level boosters' tutorials done (their buttons unlock)
 				MapRun.WriteState(run, "{\"scores\":[4000],\"stars\":[2],\"nonLinTutesComplete\":[0,0,0,0,0,0,0,0,1,1,1,0,0,1,0,1]}");
 				const string Start = "UI/Canvas/Popup/Ui_StartLevel/Panel/";
-				var first = run.Play(false, HostRun.Then(HostRun.LogIn, "show", "tap " + MapRun.Rate + "NoThanks", "wait 2",
+				var first = run.Play(false, HostRun.Then(HostRun.LogIn, "show", "show " + MapRun.Diamonds, "tap " + MapRun.Rate + "NoThanks", "wait 2",
 					"tap " + MapRun.Grid + "/Level", "wait 3", "tap " + Start + "Boosters/Firework", "wait 3", "show UI/Canvas/Popup/UI_BoosterPurchase/Panel/Slides",
 					"tap UI/Canvas/Popup/UI_BoosterPurchase/Panel/Slides/BoosterPurchaseSlide[0]/Buy", "wait 3", "show UI/Canvas/Popup/UI_BoosterPurchase/Panel/Success",
-					"tap UI/Canvas/Popup/UI_BoosterPurchase/Panel/Success/Okay", "wait 2"));
+					"tap UI/Canvas/Popup/UI_BoosterPurchase/Panel/Success/Okay", "wait 2", "show " + MapRun.Diamonds));
 				Assert.Contains("popups: RateRequestPopup", MapRun.After(first, "show"));
 				Assert.Contains("Name  [Text \"3个烟花\"]", first);
 				Assert.Contains("Cost  [Text \"19\"]", first);
 				lock (run.ServerLog) Assert.Matches("-> [0-9]+ 8 \\{\"Diamond\":481\\}", run.ServerLog.ToString());
+				// the bar's diamonds, before and after
+				Assert.Contains("Amount  [Text \"500\"]", MapRun.After(first, "show " + MapRun.Diamonds));
+				Assert.Contains("Amount  [Text \"481\"]", MapRun.After(first, "show " + MapRun.Diamonds, 1));
 
 				var second = run.Play(false, HostRun.Then(HostRun.LogIn, "show", "tap " + MapRun.Grid + "/Level", "wait 3", "show " + Start + "Boosters/Firework"));
 				Assert.DoesNotContain("RateRequestPopup", second);
@@ -312,7 +316,8 @@ namespace Game.Tests
 					"tap " + Life + "Refill", "wait 3", "show " + Bar, "tap " + Bar, "wait 3", "tap " + Life + "Unlimited", "wait 3", "show " + Bar,
 					"tap " + Bar, "wait 3", "tap " + Life + "AskFriends", "wait 3", "show", "tap UI/Canvas/Popup/UI_FriendRequests/Panel/Close", "wait 2",
 					"tap " + Life + "Close", "wait 2", "tap UI/Canvas/Panel/Ui_Landing/NavBar/Shop", "wait 3", "show " + MapRun.Deal,
-					"tap " + MapRun.Deal, "wait 1", "tap " + MapRun.Deal + "/Confirm/Buy", "wait 3"));
+					"tap " + MapRun.Deal, "wait 1", "show " + MapRun.Deal + "/Confirm/Body", "tap " + MapRun.Deal + "/Confirm/Buy", "wait 0.5",
+					"show UI/Canvas/Popup/Ui_Generic", "wait 3", "show " + MapRun.Deal, "show " + MapRun.Diamonds));
 				var offer = MapRun.After(first, "show " + Life.TrimEnd('/'));
 				Assert.Contains("Refill  [Button]", offer);
 				Assert.Contains("Price  [Text \"20\"]", offer);
@@ -334,6 +339,12 @@ namespace Game.Tests
 				Assert.Contains("Purchase:Fiat-Failed:hb.comp.starterpacksmall", first);
 				var shown = MapRun.After(first, "show " + MapRun.Deal);
 				Assert.Contains("Name  [Text \"新手礼包\"]", shown);
+				Assert.Contains("Price  [Text \"￥6\"]", shown);
+				Assert.Contains("Body  [Text \"新手礼包 - ￥6\"]", MapRun.After(first, "show " + MapRun.Deal + "/Confirm/Body"));
+				// the refused payment: the shop's answer, the confirmation closed and no diamonds credited
+				Assert.Contains("Body  [Text \"购买失败：payment not completed\"]", MapRun.After(first, "show UI/Canvas/Popup/Ui_Generic"));
+				Assert.DoesNotContain("Confirm", MapRun.After(first, "show " + MapRun.Deal, 1));
+				Assert.Contains("Amount  [Text \"411\"]", MapRun.After(first, "show " + MapRun.Diamonds));
 				var left = TimeSpan.Parse(Regex.Match(shown, "TimeLeft  \\[Text \"([0-9:]+)\"").Groups[1].Value.Replace("47:", "1.23:"));
 
 				var second = run.Play(false, HostRun.Then(HostRun.LogIn, "tap UI/Canvas/Panel/Ui_Landing/NavBar/Shop", "wait 3", "show " + MapRun.Deal, "show " + Bar));

@@ -118,6 +118,7 @@ namespace Game.Tests
 				var screen = output.Substring(output.LastIndexOf("> show"));
 				Assert.Matches("Ui_Announce\\(Clone\\)\\[[01]\\]/Panel/Desc  Text \"全场钻石八折\"", screen);
 				Assert.Matches("Ui_Announce\\(Clone\\)\\[[01]\\]/Panel/Title  Text \"服务器维护\"", screen);
+				Assert.Contains("CurrencyBar/Bar/Diamonds/Amount  Text \"507\"", screen);
 				// the message push fetches the player's messages a second time
 				Assert.Equal(2, Regex.Matches(output, "Internet connection detected, fetching messages").Count);
 				// signed out by the server: the game logs out, its logout log keeping the diamonds pushed

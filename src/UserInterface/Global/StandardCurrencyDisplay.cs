@@ -8,7 +8,8 @@ using Purchasing;
 
 namespace UserInterface.Global {
 	/// <summary>
-	/// The coin counter. A change of balance counts up or down to the new amount; when a source
+	/// The coin counter, or with another currency set the counter of that currency (the bar's
+	/// diamonds). A change of balance counts up or down to the new amount; when a source
 	/// was set beforehand (coins flying in from a popup), the count waits for them to land and
 	/// then plays the hit particles. Tapping it opens the store.
 	/// </summary>
@@ -16,6 +17,7 @@ namespace UserInterface.Global {
 		const float _COUNT_TIME = 0.6f;
 		const float _FLIGHT_TIME = 0.5f;
 
+		[SerializeField]	private		Currency			_currency			= Currency.Standard;
 		[SerializeField]	private		RectTransform		_destination		= null;
 		[SerializeField]	private		ParticleSystem		_hitParticles		= null;
 
@@ -37,16 +39,16 @@ namespace UserInterface.Global {
 			get { return new List<StoreProduct>(); }
 		}
 		protected override int Amount {
-			get { return Bank.Amount( Currency.Standard ); }
+			get { return Bank.Amount( _currency ); }
 		}
 
 		protected override void OnBegin() {
-			_instance = this;
+			if(_currency == Currency.Standard) { _instance = this; }
 			_shown = _target = Amount;
-			Bank.Subscribe( Currency.Standard, OnAmountChanged );
+			Bank.Subscribe( _currency, OnAmountChanged );
 		}
 		protected override void OnEnd() {
-			Bank.Unsubscribe( Currency.Standard, OnAmountChanged );
+			Bank.Unsubscribe( _currency, OnAmountChanged );
 			if(_instance == this) { _instance = null; }
 		}
 		protected override void SetAmount( int amount ) {
