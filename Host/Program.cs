@@ -133,6 +133,16 @@ static class Program
 				if (Enum.TryParse<KeyCode>(rest, true, out var key)) Input.PressKey(key);
 				else Console.Out.WriteLine("no key " + rest);
 				return 0;
+			case "type":
+			{
+				// As Unity's keyboard does: the field's text becomes the typed text (no text empties it), firing its onValueChanged.
+				var space = rest.IndexOf(' ');
+				var go = Find(space < 0 ? rest : rest.Substring(0, space));
+				var field = go == null ? null : go.GetComponent<InputField>();
+				if (go != null && field == null) Console.Out.WriteLine("no InputField at " + rest);
+				if (field != null) field.text = space < 0 ? "" : rest.Substring(space + 1);
+				return 0;
+			}
 			case "show":
 				Console.Out.Write(rest.Length == 0 ? ShowScreen() : ShowTree(rest));
 				return 0;
@@ -140,7 +150,7 @@ static class Program
 				EngineLoop.QuitRequested = true;
 				return 0;
 			default:
-				Console.Out.WriteLine("commands: wait S | tap PATH | drag PATH1 PATH2 | key K | show [PATH] | quit");
+				Console.Out.WriteLine("commands: wait S | tap PATH | drag PATH1 PATH2 | key K | type PATH TEXT | show [PATH] | quit");
 				return 0;
 		}
 	}

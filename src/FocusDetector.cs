@@ -8,7 +8,7 @@ using UserInterface.States;
 using UserInterface.System;
 
 /// <summary>
-/// Persists across scenes and turns pause/resume into focus events, a save and an options tap.
+/// Persists across scenes and turns pause/resume into focus events, a save and an options tap, and quit into a save and a logout.
 /// </summary>
 public class FocusDetector : MonoBehaviour
 {
@@ -37,6 +37,8 @@ public class FocusDetector : MonoBehaviour
     public void OnApplicationQuit()
     {
         if (Log.Validate(Log.Type.Server, Log.Verbosity.Info)) Debug.Log("OnApplicationQuit() - UserId: " + SocialMediator.FenreNixNetwork.UserId);
+        // Every quit ends here (Application.Quit calls it too): what was earned since the last save is kept, as on pause.
+        Save();
         SocialMediator.FenreNixNetwork.Logout();
     }
 

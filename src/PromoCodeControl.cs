@@ -19,11 +19,11 @@ public class PromoCodeControl : AnimatedPopupControl
     /// </summary>
     public void ApplyCode()
     {
-        // An empty code shows a short tip instead of contacting the server.
+        // An empty code shows a short tip over this popup instead of contacting the server.
         if(string.IsNullOrEmpty(_codeInput.text))
         {
             GenericPopup popup = new GenericPopup("userInfoTip", "请输入代码！", CloseTrigger.ShortDelay);
-            UserInterface.System.PopupMachine.Spawn(popup);
+            UserInterface.System.PopupMachine.Spawn(popup, true);
         }
         else
         {

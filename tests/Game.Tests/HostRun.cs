@@ -19,6 +19,9 @@ namespace Game.Tests
 		/// <summary>The Parse stand-in's store file, shared by every player of this run.</summary>
 		public string ParseFile { get { return Path.Combine(DataDir, "..", Path.GetFileName(DataDir) + "-parse.json"); } }
 
+		/// <summary>.NET's http_proxy for every run: web calls go to a closed port of 127.0.0.1 and fail at once, with no name looked up.</summary>
+		public const string NoWeb = "http://127.0.0.1:9";
+
 		public const string Connect = "tap UI/Canvas/Panel/Ui_Title/Connect";
 		/// <summary>A first start: sign up, skip the comic, close the map's first tip.</summary>
 		public static readonly string[] SignUp = { "wait 12", "tap UI/Canvas/Popup/Ui_Tip40/NoThanks", "wait 1", Connect, "wait 4", "key Escape", "wait 5",
@@ -67,6 +70,7 @@ namespace Game.Tests
 			psi.Environment["PARSE_DATA"] = Path.Combine(dataDir, "..", Path.GetFileName(dataDir) + "-parse.json");
 			psi.Environment["CHEF_SERVER_DATA"] = Path.Combine(dataDir, "..", Path.GetFileName(dataDir) + "-chef.json");
 			psi.Environment["GAME_ASSETS"] = Path.Combine(RepoRoot, "Assets");
+			psi.Environment["http_proxy"] = NoWeb;
 			return psi;
 		}
 

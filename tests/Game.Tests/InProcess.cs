@@ -8,6 +8,10 @@ namespace Game.Tests
 	/// <summary>The boot's offline setup, shared by the in-process engine tests.</summary>
 	static class InProcess
 	{
+		/// <summary>Before any test of this process: .NET reads http_proxy once, at the first web call (UserLogAssistant's), so it is set first.</summary>
+		[System.Runtime.CompilerServices.ModuleInitializer]
+		internal static void NoWeb() { Environment.SetEnvironmentVariable("http_proxy", HostRun.NoWeb); }
+
 		/// <summary>A fresh data folder for the game's files, the game's assets, and a game server address that nothing answers.</summary>
 		public static void OfflineData(string dir)
 		{

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -118,6 +119,51 @@ namespace Game.Tests
 				var second = run.Play(false, HostRun.Then(HostRun.LogIn, "show"));
 				Assert.Contains("state: LandingState", second);
 				Assert.DoesNotContain("Ui_Announce", second);
+			}
+		}
+
+		[Fact]
+		public void PromoCodeFromOptionsCreditsOnceAndShowsTheRefusals()
+		{
+			using (var run = new HostRun())
+			{
+				run.StartServer();
+				const string Popup = "UI/Canvas/Popup/UI_PromoCode/Panel/";
+				var output = run.Play(false, HostRun.Then(HostRun.SignUp, "tap UI/Canvas/Popup/Ui_Announce/Panel/Close", "wait 2",
+					"tap UI/Canvas/Panel/Ui_Landing/NavBar/Options", "wait 3", "tap UI/Canvas/Popup/Ui_Options/Panel/PromoCode",
+					"tap UI/Canvas/Popup/Ui_Options/Panel/Close", "wait 3", "tap " + Popup + "Apply", "wait 1", "show",
+					"type " + Popup + "Code chef2017", "tap " + Popup + "Apply", "wait 2", "show", "wait 3", "tap " + Popup + "Apply", "wait 2", "show",
+					"wait 3", "type " + Popup + "Code NOSUCH", "tap " + Popup + "Apply", "wait 2", "show"));
+				var screens = output.Split("> show");
+				Assert.Contains("Panel/Body  Text \"请输入代码！\"", screens[1]);
+				Assert.Contains("Panel/Body  Text \"礼包兑换成功！\"", screens[2]);
+				Assert.Contains("Panel/Body  Text \"兑换码已使用\"", screens[3]);
+				Assert.Contains("Panel/Body  Text \"兑换码无效\"", screens[4]);
+				lock (run.ServerLog) Assert.Single(Regex.Matches(run.ServerLog.ToString(), "-> [0-9]+ 103 \\{\"Diamond\":"));
+				// the game's logout log at the quit holds the 500 diamonds a new player has and the code's 50
+				Assert.Contains("\"diamond\": 550", File.ReadAllText(run.ParseFile));
+			}
+		}
+
+		[Fact]
+		public void CoinsEarnedJustBeforeQuittingAreThereOnTheNextStart()
+		{
+			using (var run = new HostRun())
+			{
+				run.StartServer();
+				const string Signin = "UI/Canvas/Popup/Ui_DailySignin/Panel/";
+				// today's award and yesterday's made up (a Monday has none): coins whatever the day
+				var first = run.Play(false, HostRun.Then(HostRun.SignUp, "tap UI/Canvas/Popup/Ui_Announce/Panel/Close", "wait 2",
+					"tap UI/Canvas/Panel/Ui_Landing/NavBar/DailySignin", "wait 3", "tap " + Signin + "Sign", "wait 2", "tap " + Signin + "Resign", "wait 2",
+					"tap " + Signin + "Close", "wait 2", "tap UI/Canvas/Popup/Ui_Generic/Panel/Close", "wait 2", "tap UI/Canvas/Popup/Ui_Generic/Panel/Close",
+					"wait 2", "show", "tap UI/Canvas/Panel/Ui_Landing/NavBar/Options", "wait 3", "tap UI/Canvas/Popup/Ui_Options/Panel/Connect",
+					"tap UI/Canvas/Popup/Ui_Options/Panel/Close", "wait 3", "tap UI/Canvas/Popup/Ui_Generic/Panel/Buttons/GenericButton[0]", "wait 2"));
+				Assert.Contains("Application.Quit", first);
+				var coins = Regex.Match(first.Substring(first.LastIndexOf("> show")), "Coins/Amount  Text \"([0-9]+)\"").Groups[1].Value;
+				Assert.NotEqual("0", coins);
+
+				var second = run.Play(false, HostRun.Then(HostRun.LogIn, "show"));
+				Assert.Contains("Coins/Amount  Text \"" + coins + "\"", second.Substring(second.LastIndexOf("> show")));
 			}
 		}
 	}

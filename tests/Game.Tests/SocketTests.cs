@@ -27,6 +27,7 @@ namespace Game.Tests
 					RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
 				};
 				psi.Environment["CHEF_SERVER_DATA"] = run.DataDir + "-chef.json";
+				psi.Environment["http_proxy"] = HostRun.NoWeb;
 				server = Process.Start(psi);
 				server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Log) Log.AppendLine(e.Data); };
 				server.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (Log) Log.AppendLine(e.Data); };

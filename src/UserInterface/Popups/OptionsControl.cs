@@ -323,6 +323,12 @@ namespace UserInterface.Popups
     		UserInterface.System.PopupMachine.Spawn(popup);
     	}
 
+        public void TapPromoCode()
+        {
+            PromoCodePopup popup = new PromoCodePopup();
+            UserInterface.System.PopupMachine.Spawn(popup);
+        }
+
     	public void TapRestorePurchases()
     	{
     	}
