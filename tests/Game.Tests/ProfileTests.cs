@@ -18,32 +18,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ProfileEditIsSavedAndKept()
+		public void ProfileEditIsSavedAndKeptAndAnEmptyNameRefused()
 		{
 			using (var run = new HostRun())
 			{
 				var first = run.Play(true, Then("tap UI/Canvas/Popup/Ui_Options/Panel/UserInfo", "tap UI/Canvas/Popup/Ui_Options/Panel/Close",
-					"wait 3", "tap " + Profile + "Gender", "wait 1", "show", "tap " + Profile + "Save", "wait 2", "show"));
+					"wait 3", "tap " + Profile + "Gender", "type " + Profile + "Name 小厨神", "wait 1", "show", "tap " + Profile + "Save", "wait 2", "show"));
 				Assert.Contains("Panel/Gender/Value  Text \"男\"", first);
 				Assert.Contains("Panel/Body  Text \"保存成功！\"", first);
 
 				var second = run.Play(true, Then("tap UI/Canvas/Popup/Ui_Options/Panel/UserInfo", "tap UI/Canvas/Popup/Ui_Options/Panel/Close",
-					"wait 3", "show"));
-				Assert.Contains("Panel/Gender/Value  Text \"男\"", second);
-			}
-		}
-
-		[Fact]
-		public void TypedNameIsKeptAndAnEmptyOneRefused()
-		{
-			using (var run = new HostRun())
-			{
-				var first = run.Play(true, Then("tap UI/Canvas/Popup/Ui_Options/Panel/UserInfo", "tap UI/Canvas/Popup/Ui_Options/Panel/Close",
-					"wait 3", "type " + Profile + "Name 小厨神", "tap " + Profile + "Save", "wait 2", "show"));
-				Assert.Contains("Panel/Body  Text \"保存成功！\"", first);
-
-				var second = run.Play(true, Then("tap UI/Canvas/Popup/Ui_Options/Panel/UserInfo", "tap UI/Canvas/Popup/Ui_Options/Panel/Close",
 					"wait 3", "show", "type " + Profile + "Name", "tap " + Profile + "Save", "wait 2", "show"));
+				Assert.Contains("Panel/Gender/Value  Text \"男\"", second);
 				Assert.Contains("Panel/Name  InputField \"小厨神\"", second);
 				Assert.Contains("Panel/Body  Text \"请输入昵称！\"", second.Substring(second.LastIndexOf("> show")));
 			}
