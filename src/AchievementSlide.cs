@@ -42,6 +42,7 @@ public class AchievementSlide : UiToggleSlide
 			// target. The bar text then uses a fixed total of 30.
 			gotIt = ChapterMediator.GetCompletedChapters() > data.Completed;
 			_sliderImage.enabled = gotIt;
+			_slider.value = (float)(gotIt ? 30 : progress) / 30f;
 			_barText.text = (gotIt ? 30 : progress).ToString() + "/" + 30.ToString();
 		}
 		else
