@@ -43,5 +43,6 @@ public class AsyncWebDownloader : MonoBehaviour
         {
             callback(null);
         }
+        www.Dispose();
     }
 }
