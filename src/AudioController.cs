@@ -58,6 +58,7 @@ public class AudioController : MonoBehaviour {
         if (_isInit) {
             return;
         }
+        _isInit = true;
         if (!PlayerPrefs.HasKey ("SoundMute")) {
             PlayerPrefs.SetInt ("SoundMute", 0);
         }
@@ -378,8 +379,8 @@ public class AudioController : MonoBehaviour {
 
     /// <summary>
     /// Advances the shared round-robin index before it reads, so successive calls hand out
-    /// different sources. It can spin forever if every source both loops and is held for
-    /// playthrough.
+    /// different sources. If every source loops or is held for playthrough, it settles on the
+    /// next one in rotation.
     /// </summary>
     AudioSource ReturnAvailableAudioSource() {
         _poolIndex++;
@@ -387,7 +388,9 @@ public class AudioController : MonoBehaviour {
             _poolIndex = 0;
         }
         AudioSource source = effectSources [_poolIndex];
-        while (source.loop && CheckPlayThrough(source)) {
+        int tries = 0;
+        while ((source.loop || CheckPlayThrough(source)) && tries < effectSources.Count) {
+            tries++;
             _poolIndex++;
             if (_poolIndex >= effectSources.Count) {
                 _poolIndex = 0;
@@ -707,12 +710,14 @@ public class AudioController : MonoBehaviour {
         if (pause) {
             _soundOnUnPause = !musicMuted;
             if (!musicMuted) {
-                MuteMusicToggle();
+                musicSource.Stop();
+                musicMuted = true;
             }
         }
         else {
-            if (_soundOnUnPause && musicMuted) {
-                MuteMusicToggle();
+            if (_soundOnUnPause && musicMuted && PlayerPrefs.GetInt("MusicMute") == 0) {
+                musicMuted = false;
+                musicSource.Play();
             }
         }
     }
