@@ -39,7 +39,7 @@ public class AutoBorderSize : UIBehaviour, ILayoutSelfController
 
     public void SetLayoutHorizontal()
     {
-        if(MainImage == null || MainRect == null)
+        if(MainImage == null || MainRect == null || MainImage.sprite == null)
         {
             return;
         }
@@ -51,7 +51,7 @@ public class AutoBorderSize : UIBehaviour, ILayoutSelfController
 
     public void SetLayoutVertical()
     {
-        if (MainImage == null || MainRect == null)
+        if (MainImage == null || MainRect == null || MainImage.sprite == null)
         {
             return;
         }
