@@ -78,6 +78,9 @@ public class BoosterAirdrop:Booster<BoosterAirdrop> {
         if( chips.Length == 0 ) {
             yield break;
         }
+        if( System.Array.TrueForAll( chips, c => c == null || c.matching ) ) {
+            yield break;
+        }
         SimpleChip chip = null;
         // Chips are drawn again until one is found that is not currently matching.
         while( chip == null || chip.matching ) {
