@@ -18,11 +18,24 @@ public class BoosterShake:MonoBehaviour {
         StartCoroutine( CreatingBombs() );
     }
 
+    private bool running = false;
+
+    void OnDisable()
+    {
+        if (running)
+        {
+            running = false;
+            busy = false;
+        }
+    }
+
     private IEnumerator CreatingBombs() {
         busy = true;
+        running = true;
         yield return StartCoroutine( Utils.WaitFor( SessionAssistant.main.CanIWait, 0.1f ) );
 
         yield return StartCoroutine( SessionAssistant.main.Shuffle( true ) );
+        running = false;
         busy = false;
     }
 }
