@@ -35,12 +35,14 @@ namespace BraleTix.Net
         /// ServerTimeUTC.
         /// </summary>
         private System.DateTime _serverTime = System.DateTime.UtcNow;
+        private readonly object _serverTimeLock = new object();
         System.Threading.Thread _timeThread = null;
 		//构造函数
 		public NetManager () {
             // The clock starts on the first access to Instance, even before StartNet, so
             // GetNetConnect is polled with no socket until then.
             _timeThread = new System.Threading.Thread(TimeThread);
+            _timeThread.IsBackground = true;
             _timeThread.Start();
         }
         private static NetManager _instance = null;
@@ -65,19 +67,29 @@ namespace BraleTix.Net
                   if (_timeCount >= MAX_SERVER_TIME && GetNetConnect ())
                   {
                       _timeCount = 0;
-                      SendServerTime();
+                      try
+                      {
+                          SendServerTime();
+                      }
+                      catch (Exception e)
+                      {
+                          Debug.LogException(e);
+                      }
                   }
                   // Each pass adds exactly one second to the clock, whether or not a request was
                   // sent.
-                  _serverTime = _serverTime.AddSeconds(1);
+                  lock (_serverTimeLock)
+                  {
+                      _serverTime = _serverTime.AddSeconds(1);
+                  }
                   System.Threading.Thread.Sleep(1000);
                 }
         }
         
         public DateTime ServerTimeUTC
         {
-            get{return _serverTime;} 
-            set{_serverTime = value;} 
+            get{lock (_serverTimeLock) {return _serverTime;}} 
+            set{lock (_serverTimeLock) {_serverTime = value;}} 
         }
 
         public DateTime ServerTimeNow
