@@ -201,6 +201,12 @@ public class CameraDrag : MonoBehaviour
         }
         else
         {
+            if (_cameraMoving != null)
+            {
+                StopCoroutine(_cameraMoving);
+                _cameraMoving = null;
+            }
+
             _scrollActive = false;
             if (!FeedHandler.Instance.FeedActive)
                 FeedHandler.Instance.TriggerContinuedFeed();
@@ -230,7 +236,11 @@ public class CameraDrag : MonoBehaviour
 
         // Targets within one unit of the current X are not animated.
         if (Mathf.Abs(end.x - transform.position.x) > 1)
+        {
+            if (_cameraMoving != null)
+                StopCoroutine(_cameraMoving);
             _cameraMoving = StartCoroutine(MoveCamera(end, time));
+        }
     }
 
     /// <summary>
