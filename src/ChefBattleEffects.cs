@@ -28,7 +28,7 @@ public class ChefBattleEffects : MonoBehaviour
 		// get rid of last one
 		if (_instance != null)
 		{
-			Destroy(_instance);
+			Destroy(_instance.gameObject);
 		}
 
 		_instance = MatchResources.Effect.GetChefBattleEffects();
