@@ -19,6 +19,11 @@ public class CloseTipOnRestaurantChange : MonoBehaviour
 	{
 		RestaurantEditor.OnRestaurantUpdated += OnRestaurantUpdated;
 	}
+
+	void OnDestroy()
+	{
+		RestaurantEditor.OnRestaurantUpdated -= OnRestaurantUpdated;
+	}
 	
 	private void OnRestaurantUpdated(RestaurantBuilding.RestaurantData data, bool fromPurchase, RestaurantProduct product)
 	{
