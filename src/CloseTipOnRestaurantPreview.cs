@@ -18,6 +18,11 @@ public class CloseTipOnRestaurantPreview : MonoBehaviour
 		RestaurantEditor.OnRestaurantPreviewed += OnRestaurantPreviewed;	
 	}
 	
+	void OnDestroy()
+	{
+		RestaurantEditor.OnRestaurantPreviewed -= OnRestaurantPreviewed;
+	}
+
 	private void OnRestaurantPreviewed(RestaurantProduct obj)
 	{
 		// One-shot: unsubscribe first so the static event stops holding this object.
