@@ -28,4 +28,9 @@ public class CloseTipOnRestaurantPurchase : MonoBehaviour
 			control.Close();
 		}
 	}
+
+	void OnDestroy()
+	{
+		RestaurantEditor.OnRestaurantUpdated -= OnRestaurantUpdated;
+	}
 }
