@@ -30,10 +30,11 @@ public class ConnectingControl : AnimatedPopupControl
     {
         base.BeginPopup();
 
-        if (_connectionType == ConnectionType.Failure && _errorField != null)
+        if (_connectionType == ConnectionType.Failure)
         {
             _error = GetPopup<ConnectingPopup>().error;
-            _errorField.text = _error;
+            if (_errorField != null)
+                _errorField.text = _error;
         }
     }
 
