@@ -87,7 +87,7 @@ public static class DailyDeals
             return;
         }
 
-        for (var i = 0; i < Mathf.Min(remainingSales, products.Count); i++)
+        for (var i = 0; i < Mathf.Min(remainingSales, products.Count - sales); i++)
         {
             //grab a non-sale product using random
             var idx = UnityEngine.Random.Range(0, products.Count);
