@@ -8,7 +8,7 @@ public class DrawOrderController : MonoBehaviour
 {
     void Start()
     {
-        // Writes to the shared material, so every renderer using it takes the last value set.
-        GetComponent<Renderer>().sharedMaterial.renderQueue = 3100 - (int)((transform.position.z + 1) * 10);
+        // Writes to this renderer's own material instance, so each object keeps its own queue.
+        GetComponent<Renderer>().material.renderQueue = 3100 - (int)((transform.position.z + 1) * 10);
     }
 }
