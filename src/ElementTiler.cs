@@ -129,6 +129,13 @@ public class ElementTiler : MonoBehaviour
 				GridLayoutGroup grid = (GridLayoutGroup)layout;
 				return grid.cellSize.y + grid.spacing.y;
 			}
+			HorizontalOrVerticalLayoutGroup group = layout as HorizontalOrVerticalLayoutGroup;
+			if (group != null)
+			{
+				LayoutElement gle = panelTemplate.GetComponent<LayoutElement>();
+				float h = (gle == null) ? panelTemplate.GetComponent<RectTransform>().rect.height : Mathf.Max(gle.minHeight, gle.preferredHeight);
+				return (group is VerticalLayoutGroup) ? h + group.spacing : h;
+			}
 		}
         else
 		{
@@ -136,7 +143,7 @@ public class ElementTiler : MonoBehaviour
             return (le == null) ? panelTemplate.GetComponent<RectTransform>().rect.height : Mathf.Max( le.minHeight, le.preferredHeight);
 		}
 
-		// Returns 0 when the layout is not a grid and dimensions come from the layout; the
+		// Returns 0 when the layout is not a grid or a horizontal or vertical group and dimensions come from the layout; the
 		// division in SetUp then has a zero divisor.
 		return 0;
 	}
@@ -201,9 +208,9 @@ public class ElementTiler : MonoBehaviour
 		
 		for (int i = 0; i < children; i++)
 		{
-			// Captures children in rotated order so the data at _currentPos maps to the first
-			// captured transform.
-			int index = ((i + _currentPos) % children);
+			// Captures children in rotated order so each captured transform sits at its original
+			// panel index.
+			int index = (((i - _currentPos) % children) + children) % children;
 			transCopy.Add(scrollingWindow.GetChild(index));
 		}
 		
@@ -222,7 +229,7 @@ public class ElementTiler : MonoBehaviour
 	{
 		// Each forward tile moves one child to the end, so undoing takes _currentPos mod panel
 		// count moves.
-		int timesShifted = _currentPos % _panelAmount;
+		int timesShifted = _panelAmount > 0 ? _currentPos % _panelAmount : 0;
 		
 		for (int i = 0; i < timesShifted; i++)
 		{
