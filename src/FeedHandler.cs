@@ -162,8 +162,11 @@ public class FeedHandler : MonoBehaviour {
 			PlayerPrefs.SetInt("PuzzlesSincePurchase", 0);
 
 			_puzzlesPlayed = 0;
+			PlayerPrefs.SetInt("PuzzlesPlayed", 0);
 			_decorStatus = false;
 			_positiveStatus = false;
+			PlayerPrefs.SetInt("DecorStatus", 0);
+			PlayerPrefs.SetInt("PositiveStatus", 0);
             StopContinuedFeed();
 
             var landState = UserInterface.System.StateMachine.State as LandingState;
@@ -570,10 +573,10 @@ public class FeedHandler : MonoBehaviour {
         int currentValue = celebrity.tootProgressionTargets[0];
         for (int i = 0; i < seenToots; i++)
         {
-            // The division acts on the integer difference, so CeilToInt has no effect: with
-            // targets 10 and 21 and one post seen, 10 + 11/2 gives 15. This needs seenToots + 1
+            // Half the difference is rounded up: with targets 10 and 21 and one post seen,
+            // 10 + ceil(11/2) gives 16. This needs seenToots + 1
             // targets.
-            int nextIndex = Mathf.CeilToInt((celebrity.tootProgressionTargets[i + 1] - currentValue)) / 2;
+            int nextIndex = Mathf.CeilToInt((celebrity.tootProgressionTargets[i + 1] - currentValue) / 2f);
             currentValue += nextIndex;
         }
         return currentValue;
