@@ -170,11 +170,10 @@ public static class FeedMessageInformation
 
         //Attach a handle to the message
         string tempMessage = selectedMessage.Message;
-        // This writes into the shared entry in the static list, not a copy, so each call adds
-        // another handle in front of the text left by earlier calls.
-        selectedMessage.Message = ReturnHandle() + " : " + tempMessage;
+        // A new message is built so the shared entry in the static list keeps its original text.
+        FeedMessage handledMessage = new FeedMessage(ReturnHandle() + " : " + tempMessage, selectedMessage.type, selectedMessage.id);
 
-        return selectedMessage;
+        return handledMessage;
     }
 
     //A function that returns a random handle, callable anywhere.
