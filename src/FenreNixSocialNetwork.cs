@@ -52,7 +52,7 @@ public class FenreNixSocialNetwork : SocialModule.IAuthenticate, SocialModule.Ne
     {
         Debug.Log("[FenreNix] login Success, ChannelCode :" + FenreNix.GetInstance().GetChannelCode());
         FenreNix.GetInstance().LoginArea(GetAreaID());
-        Debug.Log("[FenreNix] Login callback: ticket=" + data["ticket"].ToString() + "&userid=" + data["userid"].ToString());
+        Debug.Log("[FenreNix] Login callback: userid=" + data["userid"].ToString());
         ChefSDK.GetInstance().setUserName(data["userid"].ToString());
         ChefSDK.GetInstance().setTicket(data["ticket"].ToString());
     }
