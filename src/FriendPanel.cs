@@ -27,18 +27,19 @@ public class FriendPanel : MonoBehaviour
     // button.
     SetButtonInteractable(_friendId != SocialModule.SocialMediator.PrimaryNetwork.UserId && FriendInteractable(_friendId));
 
+    loadingSpinner.SetActive(true);
     // The callback may run after this panel is destroyed, hence the `this == null` check.
     FriendMediator.RetrieveProfilePicture(data.id, (result, texture) =>
     {
       if (this == null || avatar == null || !result.Succeeded || !texture)
       {
+        if (this != null && loadingSpinner != null) loadingSpinner.SetActive(false);
         return;
       }
 
       avatar.sprite = SpriteTools.SpriteFromTexture(texture);
       loadingSpinner.SetActive(false);
     });
-    loadingSpinner.SetActive(false);
   }
 
   public void SendLife()
