@@ -25,11 +25,14 @@ public class GameBoosterBarBounce : MonoBehaviour
             return;
         }
 
-        // A level that isn't move-limited never keeps the jiggle on, but the move check below
-        // still runs in the same frame.
-        if (_jiggle && MatchMediator.CurrentProfile.limitation != Limitation.Moves)
+        // A level that isn't move-limited never keeps the jiggle on and skips the move check below.
+        if (MatchMediator.CurrentProfile.limitation != Limitation.Moves)
         {
-            SetJiggle(false);
+            if (_jiggle)
+            {
+                SetJiggle(false);
+            }
+            return;
         }
 
         int movesLeft = SessionAssistant.main.MovesRemaining;
