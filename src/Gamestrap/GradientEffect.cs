@@ -52,11 +52,14 @@ namespace Gamestrap{
 				SetVertexColor(vertexList, 5, bottom);
 			} else {
 				
-				// y coordinate of the last vertex
-				float bottomY = vertexList[vertexList.Count - 1].position.y;
-				
-				// y coordinate of the first vertex
-				float topY = vertexList[0].position.y;
+				// lowest and highest y over all vertices; the first and last vertex are not the
+				// top and bottom for every mesh (a sliced image starts at its bottom)
+				float bottomY = vertexList[0].position.y;
+				float topY = bottomY;
+				for (int i = 1; i < vertexList.Count; i++) {
+					bottomY = Mathf.Min(bottomY, vertexList[i].position.y);
+					topY = Mathf.Max(topY, vertexList[i].position.y);
+				}
 				
 				// height of the text block
 				float height = topY - bottomY;
@@ -66,7 +69,7 @@ namespace Gamestrap{
 					UIVertex uiVertex = vertexList[i];
 					// Multiplies by the existing vertex colour, so text colour is kept. A height
 					// of zero divides by zero and gives an invalid lerp factor.
-					uiVertex.color = uiVertex.color * Color.Lerp(top, bottom,  (uiVertex.position.y - bottomY) / height);
+					uiVertex.color = uiVertex.color * Color.Lerp(bottom, top,  (uiVertex.position.y - bottomY) / height);
 					vertexList[i] = uiVertex;
 				}
 			}
