@@ -28,12 +28,12 @@ public class GlobalJiggleTrigger : MonoBehaviour
   }
 
   /// <summary>
-  /// Any instance destroyed under the key removes the entry, including a duplicate that was never
-  /// registered.
+  /// Only the registered instance removes the entry when destroyed; a duplicate that was never
+  /// registered leaves it in place.
   /// </summary>
   private void OnDestroy()
   {
-    if (!_JiggleEntries.ContainsKey(_key))
+    if (!_JiggleEntries.TryGetValue(_key, out GlobalJiggleTrigger entry) || entry != this)
     {
       return;
     }
