@@ -354,12 +354,12 @@ namespace LANTAVAN.AssetLibrary
                 if (_loadingBundles.TryGetValue(bundleToLoad, out req))
                 {
                     // Another coroutine owns this request, so this one only polls each frame and
-                    // reads the bundle once the request is done.
-                    while (!req.isDone)
+                    // reads the cached bundle once the load has finished.
+                    while (_loadingBundles.ContainsKey(bundleToLoad))
                     {
                         yield return null;
                     }
-                    bundle = req.assetBundle;
+                    _loadedBundles.TryGetValue(bundleToLoad, out bundle);
                 }
                 else
                 {
@@ -380,11 +380,17 @@ namespace LANTAVAN.AssetLibrary
                         {
                             Debug.LogError("Bundle Load Exception : Error loading asset bundle " + bundleName + ". " + req.error);
                         }
-                        bundle = req.assetBundle;
                         // The pool size comes from the request's downloaded byte count.
                         // ManageMemoryPool runs before the bundle is added to _loadedBundles.
-                        ManageMemoryPool(bundleToLoad, req.bytesDownloaded);
-                        _loadedBundles.Add(bundleToLoad, bundle);
+                        if (!_loadedBundles.TryGetValue(bundleToLoad, out bundle))
+                        {
+                            bundle = req.assetBundle;
+                            if (bundle != null)
+                            {
+                                ManageMemoryPool(bundleToLoad, req.bytesDownloaded);
+                                _loadedBundles.Add(bundleToLoad, bundle);
+                            }
+                        }
                         _loadingBundles.Remove(bundleToLoad);
                         req.Dispose();
                     }
@@ -410,12 +416,15 @@ namespace LANTAVAN.AssetLibrary
                 if (FileIO.FileExists(bundleName))
                 {
                     // Load asset locally if possible
-                    _loadingBundles.Add(bundleToLoad, null);
+                    _loadingBundles[bundleToLoad] = null;
                     byte[] data = FileIO.ReadFromDisk<byte[]>(bundleName, FileIO.GetSaveLocationPrefix());
                     bundle = AssetBundle.LoadFromMemory(data);
-                    // The file's byte length is the size charged to the pool.
-                    ManageMemoryPool(bundleToLoad, data.Length);
-                    _loadedBundles.Add(bundleToLoad, bundle);
+                    if (bundle != null)
+                    {
+                        // The file's byte length is the size charged to the pool.
+                        ManageMemoryPool(bundleToLoad, data.Length);
+                        _loadedBundles.Add(bundleToLoad, bundle);
+                    }
                     _loadingBundles.Remove(bundleToLoad);
                 }
                 else if (Log.Validate(Log.Type.Server, Log.Verbosity.Error))
@@ -446,7 +455,7 @@ namespace LANTAVAN.AssetLibrary
 
         /// <summary>
         /// Adds a bundle to the pool, then evicts the oldest entries while the total is at or above
-        /// the cap. Example: the pool holds A of 3,000,000 and B of 1,000,000 bytes, and C of
+        /// the cap, never evicting the newly added one. Example: the pool holds A of 3,000,000 and B of 1,000,000 bytes, and C of
         /// 2,000,000 is added, giving 6,000,000. A is evicted, leaving 3,000,000, and the loop
         /// stops.
         /// </summary>
@@ -456,7 +465,7 @@ namespace LANTAVAN.AssetLibrary
             _bundleMemoryPool.Add(bundleName, bundleSize);
             _bundlePoolOrder.Add(bundleName);
 
-            while (_currentPoolSize >= _MAX_MEMORY_POOL)
+            while (_currentPoolSize >= _MAX_MEMORY_POOL && _bundlePoolOrder.Count > 1)
             {
                 // clear bundles from the memory pool
                 string bundle = _bundlePoolOrder[0];
