@@ -126,9 +126,10 @@ namespace LANTAVAN.EventSystem
             if(_eventsInitialised)
             {
                 RefreshActiveEventsList();
-                for(int i = 0; i < _activeEvents.Count; i++)
+                List<EventInfo> eventsToCheck = new List<EventInfo>(_activeEvents);
+                for(int i = 0; i < eventsToCheck.Count; i++)
                 {
-                    _activeEvents[i].CheckProgress();
+                    eventsToCheck[i].CheckProgress();
                 }
             }
         }
