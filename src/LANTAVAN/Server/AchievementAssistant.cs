@@ -161,8 +161,8 @@ namespace LANTAVAN.Server
         {
             List<int> list;
             int count;
-            // When the list is too short for this type, it is rebuilt at enum length. Any earlier
-            // values in it are lost, and only this type's progress is kept.
+            // When the list is too short for this type, it is rebuilt at enum length. Earlier
+            // values in it are kept, and missing slots other than this type's start at 0.
             if (ProgressList.Count > (int)type)
             {
                 if (add)
@@ -177,11 +177,12 @@ namespace LANTAVAN.Server
             }
             else {
                 count = Enum.GetNames( typeof( AchievementTypeE ) ).Length;
+                list = ProgressList;
                 ProgressList = new List<int>( count );
                 for (int i = 0; i < count; i++)
                 {
                     if (i == (int)type) { ProgressList.Add( progress ); }
-                    else { ProgressList.Add( 0 ); }
+                    else { ProgressList.Add( i < list.Count ? list[i] : 0 ); }
                 }
             }
 
@@ -195,7 +196,7 @@ namespace LANTAVAN.Server
         public static void GotReward(int id)
         {
             var index = AchievementManager.GetAchievementIndexByID( id );
-            // When GotList is too short it is rebuilt, and earlier claimed flags are discarded. If
+            // When GotList is too short it is rebuilt, and earlier claimed flags are kept. If
             // the ID is not found, a negative index falls into the rebuild and no entry is marked.
             if(GotList.Count > index)
             {
@@ -203,11 +204,12 @@ namespace LANTAVAN.Server
             }
             else
             {
+                var oldList = GotList;
                 GotList = new List<bool>( AchievementManager.Achievements.Count );
                 for (int i = 0; i < AchievementManager.Achievements.Count; i++)
                 {
                     if (i == index) { GotList.Add( true ); }
-                    else { GotList.Add( false ); }
+                    else { GotList.Add( i < oldList.Count && oldList[i] ); }
                 }
             }
 
