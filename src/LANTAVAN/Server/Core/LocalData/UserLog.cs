@@ -34,8 +34,8 @@ namespace LANTAVAN.Server.Core.LocalData
         }
 
         /// <summary>
-        /// This copy constructor does not set CpuKernelNum, so a log converted from server data has
-        /// it null even when the server record has a value.
+        /// This copy constructor copies every hardware field, including CpuKernelNum, from the
+        /// server record.
         /// </summary>
         public GLogActive(LANTAVAN.Server.Core.ServerData.GLogActive userLog)
             : base(userLog)
@@ -49,6 +49,7 @@ namespace LANTAVAN.Server.Core.LocalData
             Bitsperpel = userLog.Bitsperpel;
             CpuType = userLog.CpuType;
             CpuFrequency = userLog.CpuFrequency;
+            CpuKernelNum = userLog.CpuKernelNum;
             MemoryCapacity = userLog.MemoryCapacity;
         }
 
