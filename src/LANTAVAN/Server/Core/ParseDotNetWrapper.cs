@@ -43,8 +43,8 @@ namespace LANTAVAN.Server.Core
         public void FetchServerObjects<T>(string className, string key, string value, Action<ServerResult<List<T>>> callback, int limit = 100, string customInput = "") where T : ServerObject
         {
             ParseQuery<T> query = new ParseQuery<T>(className);
-            // The value string is passed whole as the set for the "contained in" match.
-            query = !string.IsNullOrEmpty(value) ? query.WhereContainedIn(key, value) : query.WhereExists(key);
+            // The value string is wrapped as a one-element set for the "contained in" match.
+            query = !string.IsNullOrEmpty(value) ? query.WhereContainedIn(key, new List<string> { value }) : query.WhereExists(key);
             query = query.Limit(limit);
             query.FindAsync().ContinueWith(task => HandleResult(task, callback));
         }
@@ -67,8 +67,7 @@ namespace LANTAVAN.Server.Core
         }
 
         /// <summary>
-        /// A null callback is passed on to HandleResult, which invokes it unchecked on the main
-        /// thread.
+        /// A null callback is passed on to HandleResult, which skips it on the main thread.
         /// </summary>
         public void SaveServerObject<T>(T parseObject, Action<ServerResult> callback = null) where T : ServerObject
         {
@@ -198,7 +197,7 @@ namespace LANTAVAN.Server.Core
                 // Replaces results with the object built from the exception, so the flag set just
                 // before does not carry over.
                 results = ExceptionAssistant.Validate(task.Exception);
-                callback(results);
+                if (callback != null) callback(results);
               });
             }
             else
@@ -206,7 +205,7 @@ namespace LANTAVAN.Server.Core
               ThreadManager.SendToMainThread(() =>
               {
                   results.isSuccessful = true;
-                  callback(results);
+                  if (callback != null) callback(results);
               });
             }
         }
