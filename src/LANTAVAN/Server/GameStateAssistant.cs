@@ -164,13 +164,12 @@ namespace LANTAVAN.Server
 
                 // Writes the score straight after padding; the comparison below then finds no
                 // higher score and only runs the callback.
-                UpdateExistingScore(levelId, score, callback);
+                UpdateExistingScore(levelId, score);
             }
             // Failsafe to ensure that a user will never write a score without beating the old one
             if (score > RetrieveUserScore(levelId))
             {
-                // The callback is not passed on by UpdateExistingScore, so callers are only
-                // notified when the score is not raised.
+                // UpdateExistingScore runs the callback once the score is raised.
                 UpdateExistingScore(levelId, score, callback);
             }
             else if (callback != null)
@@ -186,6 +185,11 @@ namespace LANTAVAN.Server
             AchievementManager.RefreshAllTitleScore();
             AchievementManager.RefreshChefTitleLevel();
             UserAssistant.User.GameState.NewChanges();
+
+            if (callback != null)
+            {
+                callback();
+            }
         }
 
         public static List<int> Stars
@@ -247,6 +251,11 @@ namespace LANTAVAN.Server
             }
 
             UserAssistant.User.GameState.NewChanges();
+
+            if (callback != null)
+            {
+                callback();
+            }
         }
 
         public static void AddCelebrityVisited(int celebrityId)
@@ -310,6 +319,11 @@ namespace LANTAVAN.Server
             if (amount < 0)
             {
                 AchievementAssistant.UpdateProgress(AchievementTypeE.Item, -amount);
+            }
+
+            if (callback != null)
+            {
+                callback();
             }
         }
 
