@@ -140,8 +140,15 @@ namespace LANTAVAN.Server
 
             ApiAssistant.CloudFunc<int>("fetchMessageCount", getMessageCountDictionary, delegate(ServerResult<int> result)
             {
-                Debug.Log("GetMessageCount() - Success.");
-                Debug.Log("GetMessageCount() - Message Count: " + result);
+                if (result.isSuccessful)
+                {
+                    Debug.Log("GetMessageCount() - Success.");
+                    Debug.Log("GetMessageCount() - Message Count: " + result.payload);
+                }
+                else
+                {
+                    Debug.LogWarning(string.Format("GetMessageCount() - Failed with - {0} : {1}", result.statusCode, result.error));
+                }
                 callback(result.payload);
             });
         }
