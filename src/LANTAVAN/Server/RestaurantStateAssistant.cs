@@ -17,6 +17,10 @@ namespace LANTAVAN.Server
 			Restaurant.Configuration = Convert(newData);
 			Restaurant.Size = newData.size;
 			UserAssistant.User.GameState.NewChanges();
+			if (callback != null)
+			{
+				callback();
+			}
 		}
 
 		public static RestaurantBuilding.RestaurantData Load()
