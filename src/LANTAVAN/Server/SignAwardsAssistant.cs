@@ -23,6 +23,7 @@ namespace LANTAVAN.Server
 					LoadSignAwards (null);
 				} 
 				else {
+					_signAward = null;
 					for (int i = 0; i < _signAwardsServer.Count; i++) 
 					{
 						
