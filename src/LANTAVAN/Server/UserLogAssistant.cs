@@ -118,7 +118,8 @@ namespace LANTAVAN.Server
 				string localIp = string.Empty;
 				try
 				{
-					WebClient webClient=new WebClient();
+					using (WebClient webClient=new WebClient())
+					{
 					webClient.Encoding=Encoding.Default;
 					string ipAndPlace = webClient.UploadString("http://iframe.ip138.com/ipcity.asp",string.Empty);
 					Match place = Regex.Match(ipAndPlace, "location.href=\"(.*)\"");
@@ -130,6 +131,7 @@ namespace LANTAVAN.Server
 						split= ipAndPlace.Split(']');
 						ipAndPlace = split[0];
 						localIp =  ipAndPlace ;
+					}
 					}
 				}
 				catch
