@@ -90,6 +90,9 @@ namespace Game.Tests
 					"tap UI/Canvas/Popup/UI_BoosterPurchase/Panel/Slides/BoosterPurchaseSlide[0]/Buy", "wait 3", "show"));
 				Assert.Contains("Panel/Success/Label  Text \"感谢购买！\"", output);
 				lock (run.ServerLog) Assert.Matches("-> [0-9]+ 8 \\{\"Diamond\":481\\}", run.ServerLog.ToString());
+				// the server's count is the wallet's, kept over a restart
+				var again = run.Play(false, HostRun.Then(HostRun.LogIn, "show " + MapRun.Diamonds));
+				Assert.Contains("Amount  [Text \"481\"]", again);
 			}
 		}
 	

@@ -11,7 +11,6 @@ namespace LANTAVAN.Server
 	/// </summary>
 	public static class WalletAssistant
 	{
-		private static int _premCurrency = Wallet.PremCurrency;
 		/// <summary>
 		/// 账本
 		/// </summary>
@@ -20,8 +19,8 @@ namespace LANTAVAN.Server
 		/// <summary>
 		/// 钻石数量
 		/// </summary>
-		public static int PremCurrency { get { return _premCurrency; } 
-			set { _premCurrency = value; } }
+		public static int PremCurrency { get { return Wallet.PremCurrency; } 
+			set { Wallet.PremCurrency = value; } }
 		
 		/// <summary>
 		/// 金币数量
