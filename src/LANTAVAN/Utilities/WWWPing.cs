@@ -59,7 +59,9 @@ namespace LANTAVAN.Utilities
                 Thread.Sleep(100);
             }
 
-            return ping.isDone && string.IsNullOrEmpty(ping.error);
+            var result = ping.isDone && string.IsNullOrEmpty(ping.error);
+            ping.Dispose();
+            return result;
         }
 
         public void PingAsync(float timeOut, Action<bool> callback)
@@ -87,8 +89,11 @@ namespace LANTAVAN.Utilities
                     yield return null;
                 }
 
+                var result = ping.isDone && string.IsNullOrEmpty(ping.error);
+                ping.Dispose();
+
                 if (callback != null)
-                    callback(ping.isDone && string.IsNullOrEmpty(ping.error));
+                    callback(result);
             }
         }
 
