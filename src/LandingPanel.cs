@@ -96,7 +96,7 @@ public class LandingPanel : MonoBehaviour
         {
             StartCoroutine(StampMapComplete());
         }
-        else if (_panelStars > last && last > 0)
+        else if (_panelStars > last && last >= 0)
         {
             StartCoroutine(StampMapUpdated(last));
         }
