@@ -41,14 +41,15 @@ public class LandingPlane : MonoBehaviour
 
         float startTime = Time.time;
         float t = 0;
+        float elapsed = 0;
 
         // The flight lasts 3 seconds; the shrink starts once eased progress passes 0.94.
         float dur = 3; 
 
-        while (t < 1)
+        while (elapsed < 1)
         {
-            t = (Time.time - startTime) / dur;
-            t = normaliser.Evaluate(t);
+            elapsed = (Time.time - startTime) / dur;
+            t = normaliser.Evaluate(elapsed);
             MovePlane(t);
 
             if (t > 0.94f && !shrinking)
