@@ -52,7 +52,7 @@ public class LeaderboardsControl : AnimatedPopupControl {
                 panel.FillLeaderboardInfo(friends[i], Close, i + 1);
             }
             // if top 10 arent full (in case that all the users has the same score)
-            if (friends.Count <= 10 && SocialMediator.LoggedInToFenreNix()) {
+            if (friends.Count < 10 && SocialMediator.LoggedInToFenreNix()) {
                 // show invite panel
                 GameObject invitePanelGO = Instantiate(invitePanel);
                 invitePanelGO.transform.SetParent(scrollListParent, false);
