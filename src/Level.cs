@@ -255,7 +255,7 @@ public class LevelProfile
 
     /// <summary>
     /// Arrays are assigned by reference, so the clone shares every array with this profile and
-    /// editing a cell in one changes the other. Fields not listed, such as chipGenerator,
+    /// editing a cell in one changes the other. Fields not listed, such as
     /// limitation, bombCount, the spawn settings and isHardLevel, keep the constructor defaults
     /// instead.
     /// </summary>
@@ -289,6 +289,7 @@ public class LevelProfile
 			slot = slot,
 			gravity = gravity,
 			generator = generator,
+			chipGenerator = chipGenerator,
 			teleport = teleport,
 			teleportArt = teleportArt,
 			sugarDrop = sugarDrop,
