@@ -102,7 +102,7 @@ public class LevelLeaderboardControl : AnimatedPopupControl {
             _startPos = index;
             _targetPos = _startPos;
             SpawnPanel(user, _startPos, level, true);
-        } else if (_startPos > index) {
+        } else if (_startPos >= index) {
             _startPos = index;
             SpawnPanel(user, _startPos, level, true);
         }

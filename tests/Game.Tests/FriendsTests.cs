@@ -231,6 +231,38 @@ namespace Game.Tests
 			finally { GameStateAssistant.Scores = scores; }
 		}
 
+		/// <summary>
+		/// The level leaderboard when the player's start slot is just past the last ranked friend: one friend above the
+		/// player and exactly as many below as the random offset, so the player still gets a panel and may scroll after the climb.
+		/// </summary>
+		[Fact]
+		public void TheLevelLeaderboardShowsThePlayerWhenItStartsJustPastTheLastRankedFriend()
+		{
+			const int seed = 26;
+			UnityEngine.Random.seed = seed;
+			int offset = UnityEngine.Random.Range(LevelLeaderboardControl.minLevelAboveTarget, LevelLeaderboardControl.maxLevelAboveTarget);
+			var f = Friends();
+			while (f.Count <= offset) f.Add(new SocialPlayer(new SocialUser("extra" + f.Count, "Extra " + f.Count, SocialMediator.PrimaryNetwork.NetworkName)));
+			server.Data[f[0].User.Id] = Scored(500);
+			for (int i = 1; i <= offset; i++) server.Data[f[i].User.Id] = Scored(100);
+			var scores = GameStateAssistant.Scores;
+			GameStateAssistant.Scores = new List<int> { 300 };
+			try
+			{
+				UnityEngine.Random.seed = seed;
+				UserInterface.System.PopupMachine.Spawn(new LevelLeaderboardPopup(0));
+				UnityEngine.Internal.EngineLoop.Run(40f);
+				var board = UnityEngine.Object.FindObjectOfType<LevelLeaderboardControl>();
+				var people = board.contentParent.GetComponentsInChildren<PersonPanel>();
+				Assert.Contains("我", people.Select(p => p.nameText.text));
+				Assert.Equal(offset + 2, people.Length);
+				Assert.True(board.scroller.vertical);
+				board.Close();
+				UnityEngine.Internal.EngineLoop.Run(2f);
+			}
+			finally { GameStateAssistant.Scores = scores; }
+		}
+
 		[Fact]
 		public void AMessageTypeGoesToEachFriendOnceIn24HoursOnlyOnceTheServerHasIt()
 		{
