@@ -138,7 +138,7 @@ public static class MatchMediator
     /// </summary>
     public static bool IsQuestLevel()
     {
-        return ((CurrentLevelIndex + 1) % 30 == 0);
+        return (CurrentLevelIndex >= 0 && (CurrentLevelIndex + 1) % 30 == 0);
     }
     public static bool IsQuestLevel(int index)
     {
@@ -207,7 +207,7 @@ public static class MatchMediator
         Mediators.Tutorial.TutorialMediator.CheckForStep(Mediators.Tutorial.GamePosition.PostGame);
 
         // FIRING COMPLETE COMPARISON EVENT
-        bool isFirstComplete = (previousStars == 0);
+        bool isFirstComplete = (CurrentLevelIndex >= 0 && previousStars == 0);
         if (isFirstComplete == true)
         {
             AnalyticsMediator.FireLevelComplete(CurrentLevelIndex, score);
