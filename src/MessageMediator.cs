@@ -185,10 +185,13 @@ public static class MessageMediator
             Debug.LogError(string.Format("trying to remove a message of type {0} when the list of cached messages does not contain it", shell.Message.type));
             return;
         }
-        _Messages.Remove(shell.Message);
-        // Assumes removed messages were already counted as read; removing an unread one makes the
-        // unread count too low.
-        ReadMessageAmount--;
+        int index = _Messages.IndexOf(shell.Message);
+        _Messages.RemoveAt(index);
+        // Only messages loaded from disk count as read, and they sit before any appended ones.
+        if (index < ReadMessageAmount)
+        {
+            ReadMessageAmount--;
+        }
         RequestSave();
     }
 
@@ -226,6 +229,7 @@ public static class MessageMediator
         else
         {
             _Messages = new List<Message>();
+            ReadMessageAmount = 0;
         }
     }
 
