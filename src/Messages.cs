@@ -224,8 +224,8 @@ public class CDKeyMessageShell : MessageShell
 
     public override UnityEngine.Sprite GetReceptionIcon()
     {
-        // The icon is resolved from the sender id parsed as an item id, not from the payload.
-        return UnityEngine.Resources.Load<UnityEngine.Sprite>(LANTAVAN.Server.Constants.ItemIcon(int.Parse(GetSenderId())));
+        // The icon is resolved from the payload parsed as an item id.
+        return UnityEngine.Resources.Load<UnityEngine.Sprite>(LANTAVAN.Server.Constants.ItemIcon(int.Parse(Message.payload)));
     }
 
     public override string GetReceptionTitle()
