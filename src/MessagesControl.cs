@@ -200,7 +200,7 @@ public class MessagesControl : AnimatedPopupControl
                 return;
             }
 
-            if (!result.Succeeded || _scroller == null || shells == null)
+            if (!result.Succeeded || _scroller == null || shells == null || !_showingMessages)
 			{
 				return;
 			}
