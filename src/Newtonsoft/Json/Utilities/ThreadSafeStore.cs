@@ -44,8 +44,9 @@ namespace Newtonsoft.Json.Utilities
 			{
 				if (_store == null)
 				{
-					_store = new Dictionary<TKey, TValue>();
-					_store[key] = value;
+					var firstStore = new Dictionary<TKey, TValue>();
+					firstStore[key] = value;
+					_store = firstStore;
 				}
 				else
 				{
