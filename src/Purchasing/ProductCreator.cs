@@ -120,7 +120,10 @@ namespace Purchasing
                     string val = split[0];
                     string key = split[split.Length - 1].Split(')')[0];
                     int valueOfKey = defaultVal;
-                    Int32.TryParse(key, out valueOfKey);
+                    if (!Int32.TryParse(key, out valueOfKey))
+                    {
+                        valueOfKey = defaultVal;
+                    }
                     result.Add(val, valueOfKey);
                 }
             }
