@@ -181,12 +181,13 @@ namespace Purchasing
 
         private List<T> SortByNumerically<T>(List<OrderedProduct> ordered) where T : Product
         {
+            List<OrderedProduct> numbered = new List<OrderedProduct>();
             for(int i = 0; i < ordered.Count; i++)
             {
-                ordered[i].order = GetIdNum(ordered[i].product.Id);
+                numbered.Add(new OrderedProduct(GetIdNum(ordered[i].product.Id), ordered[i].product));
             }
 
-            return SortByOrder<T>(ordered);
+            return SortByOrder<T>(numbered);
         }
 
         private List<T> OrderedToList<T>(List<OrderedProduct> ordered) where T: Product
