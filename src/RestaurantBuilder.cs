@@ -27,6 +27,8 @@ public class RestaurantBuilder : MonoBehaviour
 
     int _displayedSize;
 
+    bool _boundsAfterBuildPending;
+
     /// <summary>
     /// Per-chunk food choice kept across rebuilds so tables show the same food; -1 means no food.
     /// </summary>
@@ -217,10 +219,17 @@ public class RestaurantBuilder : MonoBehaviour
                 if (forceCameraUpdate)
                     SetCameraBounds(_displayedSize, true, setMaxXPos);
 
+                if (_boundsAfterBuildPending)
+                {
+                    _boundsAfterBuildPending = false;
+                    cameraControl.SetCameraBounds(_displayedSize);
+                }
+
                 GetRestaurantControl();
             }
             else
             {
+                _boundsAfterBuildPending = false;
                 Debug.LogError("RestaurantBuilder - BuildRestaurant: Failed to load restaurant, missing assets.");
                 UserInterface.System.StateMachine.LoadNewState(new UserInterface.States.LandingState());
             }
@@ -672,7 +681,7 @@ public class RestaurantBuilder : MonoBehaviour
     public void RevertRestaurant()
     {
         RestaurantBuilding.RestaurantData restaurantState = LANTAVAN.Server.RestaurantStateAssistant.Load();
+        _boundsAfterBuildPending = true;
         BuildRestaurant(restaurantState);
-        cameraControl.SetCameraBounds(_displayedSize);
     }
 }
