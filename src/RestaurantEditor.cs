@@ -319,16 +319,14 @@ public class RestaurantEditor : MonoBehaviour
         }
 
         _editButton.ClosePurchase();
-        // The restore clears _editButton a frame later, so the new button is set one more frame
-        // after that and is not wiped.
+        // The restore clears _editButton a frame later, so the new button is set once the restore
+        // has finished and is not wiped.
         StartCoroutine(RestoreThenSet(button));
     }
 
     IEnumerator RestoreThenSet(RestaurantItemButton button)
     {
-        StartCoroutine(RestoreItems());
-
-        yield return null;
+        yield return StartCoroutine(RestoreItems());
 
         _editButton = button;
 

@@ -60,12 +60,19 @@ namespace Game.Tests
 			{
 				run.StartServer();
 				var first = run.Play(false, HostRun.Then(ToTheMap, OpenRestaurant, "wait 6", "show",
+					"tap " + Item + "[5]/Main", "wait 1", "tap " + Item + "[6]/Main", "wait 1", "tap " + Item + "[6]/Unlock/Close", "wait 1", "show",
 					"tap " + Item + "[1]/Main", "wait 3", "show", "tap " + Item + "[1]/Confirm/Buy", "wait 5", "show"));
 				// built from the saved configuration, with the categories in the code's order
 				Assert.Contains("state: RestaurantState", first);
 				Assert.Matches("(?s)\\[0\\]/Label  Text \"主题\".*\\[1\\]/Label  Text \"领班\".*\\[2\\]/Label  Text \"地板\".*\\[3\\]/Label  Text \"窗户\"" +
 					".*\\[4\\]/Label  Text \"灯具\".*\\[5\\]/Label  Text \"餐桌\".*\\[6\\]/Label  Text \"摆设\".*\\[7\\]/Label  Text \"特色\"", first);
 				Assert.Contains("StatBar/Level  Text \"1\"", After(first, "show"));
+				// a locked item's unlock panel, opened while another's is open, still closes
+				var locked = After(first, "tap " + Item + "[6]/Unlock/Close");
+				locked = locked.Substring(0, locked.IndexOf("> tap " + Item + "[1]/Main"));
+				Assert.DoesNotContain("no active object", locked);
+				Assert.DoesNotContain("RestaurantItemButton(Clone)[6]/Unlock", locked);
+				Assert.DoesNotContain("RestaurantItemButton(Clone)[6]/Main  Button (not interactable)", locked);
 				// the preview shows the diamond price and the patrons the item would bring
 				var preview = After(first, "tap " + Item + "[1]/Main");
 				Assert.Contains("RestaurantItemButton(Clone)[1]/Confirm/Price  Text \"50\"", preview);
