@@ -27,8 +27,10 @@ public class RestaurantProductCreator : ProductCreator
             case "mtrd":
             {
                 RestaurantMaitreDProduct.MaitreDData data = ParseJson<RestaurantMaitreDProduct.MaitreDData>(info.CategoryData);
-                // Throws when CategoryData is empty or unparsable, because ParseJson then returns
-                // null.
+                // Empty or unparsable CategoryData gives the default value; the product is then
+                // skipped, as the sorter skips a null product.
+                if (data.Equals(default(RestaurantMaitreDProduct.MaitreDData)))
+                    return null;
                 return new RestaurantMaitreDProduct(info.ProductId, prices, info.Tier, info.CountryCode,data.sizeUnlock, data.levelUnlock, data.unlockMessage, info.Value);
             }
             case "flr":
