@@ -70,10 +70,12 @@ public class RestaurantTableProduct : RestaurantProduct
 				}
 			}
 			
-			// The seats are registered even when the table has no RestaurantComponentExtras, so
-			// rce can be null here.
-			PatronPlacement.Instance.AddPatronPosition(rce.leftSeat, rce);
-			PatronPlacement.Instance.AddPatronPosition(rce.rightSeat, rce);
+			// The seats are registered only when the table has a RestaurantComponentExtras.
+			if(rce != null)
+			{
+				PatronPlacement.Instance.AddPatronPosition(rce.leftSeat, rce);
+				PatronPlacement.Instance.AddPatronPosition(rce.rightSeat, rce);
+			}
 		}
     	        
         return table;
