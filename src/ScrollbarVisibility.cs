@@ -19,15 +19,15 @@ public class ScrollbarVisibility : MonoBehaviour
     {
         bool active;
 
-        // The bar is shown when the scroll content is at least as large as its container on the
-        // chosen axis, equal sizes included.
+        // The bar is shown when the scroll content is larger than its container on the
+        // chosen axis.
         if (!_vertical)
         {
-            active = _scrollRect.rect.size.x >= _scrollContainer.rect.size.x;
+            active = _scrollRect.rect.size.x > _scrollContainer.rect.size.x;
         }
         else
         {
-            active = _scrollRect.rect.size.y >= _scrollContainer.rect.size.y;
+            active = _scrollRect.rect.size.y > _scrollContainer.rect.size.y;
         }
 
         _scrollBar.SetActive(active);
