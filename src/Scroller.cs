@@ -29,7 +29,7 @@ public class Scroller : MonoBehaviour
     /// Evaluated with inertia progress 0..1 and used as the lerp factor from start to target
     /// position.
     /// </summary>
-    public AnimationCurve inertiaCurve = AnimationCurve.EaseInOut(0, 1, 1, 1);    
+    public AnimationCurve inertiaCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);    
     public float inertiaMultiplier = 1f;
     public RectTransform content;                            
     public RectTransform bounds;                             
@@ -160,7 +160,7 @@ public class Scroller : MonoBehaviour
     {
         //I don't know why it is that it works if we delay calculation by a frame, really we should be able to recalculate the height at time of call
         //seems like the rect isn't updated at the moment of calling
-        StartCoroutine(WaitFrameThenAction(() => _contentHeight = content.rect.height));
+        StartCoroutine(WaitFrameThenAction(() => { _contentHeight = content.rect.height; _contentBounds = FindContentBounds(); }));
     }
 
     /// <summary>
@@ -322,12 +322,12 @@ public class Scroller : MonoBehaviour
     {        
         float pos = content.anchoredPosition.y + offset;
 
-        // Distance past whichever end is exceeded. The upper branch adds bottomPadding to the
-        // excess, so it does not measure the distance to the padded edge.
+        // Distance past whichever end is exceeded. The upper branch measures the distance to the
+        // padded edge.
         if (pos < _contentBounds.x)
             return _contentBounds.x - pos;
         else
-            return pos - _contentBounds.y + bottomPadding;
+            return pos - (_contentBounds.y + bottomPadding);
     }
     
     /// <summary>
@@ -398,7 +398,7 @@ public class Scroller : MonoBehaviour
         {
             // Passing either end of a finite scroller ends the fling, and the next frame's return
             // lerp brings it back.
-            if (newPos < 0f || newPos > _contentBounds.y + bottomPadding)
+            if (newPos < _contentBounds.x || newPos > _contentBounds.y + bottomPadding)
                 _progression = 1f;
         }
 
