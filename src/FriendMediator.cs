@@ -88,9 +88,10 @@ public static class FriendMediator
             return;
         }
 
-        SocialMediator.PrimaryNetwork.RetrieveFriends((result, users) =>
+        SocialNetwork network = SocialMediator.PrimaryNetwork;
+        network.RetrieveFriends((result, users) =>
         {
-            if (!result.Succeeded || users == null)
+            if (!result.Succeeded || users == null || network != SocialMediator.PrimaryNetwork)
             {
                 if (callback != null)
                 {

@@ -257,11 +257,12 @@ namespace SocialModule
             // The first caller is queued before the fetch starts, so synchronous services that
             // answer at once are also handled.
             _callbacksInProgress.Add(callback);
+            string requestUserId = UserId;
             Service.RetrieveFriends((fetchResult, friends) =>
             {
                 // Failed results still reach every waiting callback, but the cache is left as it
                 // was.
-                if (fetchResult.Succeeded && friends != null)
+                if (fetchResult.Succeeded && friends != null && requestUserId == UserId)
                 {
                     CacheFriends(friends);
                 }
@@ -273,16 +274,17 @@ namespace SocialModule
 
         private void HandleFriendsCallback(Result result, List<ISocialUser> friends)
         {
-            for (int i = 0; i < _callbacksInProgress.Count; i++)
+            var callbacks = _callbacksInProgress;
+            // The list is replaced before the loop, so a callback that asks again starts a new
+            // fetch.
+            _callbacksInProgress = new List<Action<Result, List<ISocialUser>>>();
+            for (int i = 0; i < callbacks.Count; i++)
             {
-                if (_callbacksInProgress[i] != null)
+                if (callbacks[i] != null)
                 {
-                    _callbacksInProgress[i](result, friends);
+                    callbacks[i](result, friends);
                 }
             }
-            // The list is replaced rather than cleared, so callbacks queued while this loop runs
-            // are dropped.
-            _callbacksInProgress = new List<Action<Result, List<ISocialUser>>>();
         }
 
         /// <summary>
