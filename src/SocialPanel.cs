@@ -94,8 +94,9 @@ public class SocialPanel : MonoBehaviour
     userDistFromLeft -= windowSize / 2f;
 
     // When the content is no wider than the window the denominator is zero or negative, and
-    // Clamp01 bounds the result.
+    // Clamp01 bounds the result; a NaN result is treated as 0.
     float normPos = userDistFromLeft / (contentSize - windowSize);
+    if (float.IsNaN(normPos)) normPos = 0f;
     normPos = Mathf.Clamp01(normPos);
 
     scroller.normalizedPosition = new Vector2(normPos, 0);
