@@ -57,6 +57,7 @@ public class SoundPackageLoader
 		
 		// Store loaded package.
 		loadedPackage = pack;
+		_chosenMusic = null;
 
 		// Add clips to AudioController's state.
 		var loaded = new List<AudioClip>( pack.clips);
