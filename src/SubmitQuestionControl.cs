@@ -84,6 +84,7 @@ public class SubmitQuestionControl : AnimatedPopupControl
 		{
 			_scroller.ClearSlides();
 			_showSlide = false;
+			_scroller.transform.localPosition = _hidePos;
 		}
 		else
 		{
@@ -101,11 +102,13 @@ public class SubmitQuestionControl : AnimatedPopupControl
 	public void TabUpload()
 	{
 		// Call Capture.
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		// Asks the Android activity to take a photo; this needs the activity to have a TakePhoto
-		// method and fails on other platforms.
-		jo.Call("TakePhoto", new object[]{"takeSave"});
+		using(AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using(AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+		{
+			// Asks the Android activity to take a photo; this needs the activity to have a TakePhoto
+			// method and fails on other platforms.
+			jo.Call("TakePhoto", new object[]{"takeSave"});
+		}
 	}
 	
 	/// <summary>
