@@ -239,6 +239,9 @@ public class TipControl : AnimatedPopupControl
 		
 	    ControlAssistant.LockGameControl = _lockOnExit;
 		
+        MatchMediator.OnMatch -= OnMatch;
+        StateMachine.OnStateEnding -= OnStateChange;
+		
         TutorialMediator.OnTutorialSkip -= OnSkip;
 
         base.Close();
