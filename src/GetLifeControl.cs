@@ -106,8 +106,8 @@ public class GetLifeControl : AnimatedPopupControl
 			string timerText;
 			if (timeSpan >= TimeSpan.FromHours(1.0))
 			{
-				int hours = timeSpan.Hours;
-				timerText = string.Format(LocalizationMediator.Localize("getLifeTimeHours"), hours + 1);
+				int hours = (int)Math.Ceiling(timeSpan.TotalHours);
+				timerText = string.Format(LocalizationMediator.Localize("getLifeTimeHours"), hours);
 			}
 			else
 			{

@@ -50,12 +50,12 @@ namespace UserInterface.Global {
             {
                 string timerStr;
 
-                // Time of an hour or more is shown as whole hours rounded up: 1h05m shows 2. Hours
-                // ignores days, so 25 hours shows 2.
+                // Time of an hour or more is shown as whole hours rounded up: 1h05m shows 2. Days
+                // are counted in, so 25 hours shows 25.
                 if (time >= TimeSpan.FromHours(1))
                 {
-                    int hour = time.Hours;
-                    timerStr = string.Format(LANTAVAN.Localization.LocalizationMediator.Localize("getLifeTimeHours"), hour + 1);
+                    int hour = (int)Math.Ceiling(time.TotalHours);
+                    timerStr = string.Format(LANTAVAN.Localization.LocalizationMediator.Localize("getLifeTimeHours"), hour);
                 }
                 else
                 {
