@@ -34,12 +34,12 @@ namespace UserInterface.Global
       // space. With 5 children the stops are 0, 0.25, 0.5, 0.75, 1.
       for (int i = 0; i < containerLength; i++)
       {
-        _scrollRect.horizontalNormalizedPosition = i / (float) (containerLength - 1);
+        _scrollRect.horizontalNormalizedPosition = i / (float) Mathf.Max(containerLength - 1, 1);
         _positions.Add(_scrollContainer.localPosition);
       }
 
-      // With a single child this divides by zero, which leaves the normalized position undefined.
-      _scrollRect.horizontalNormalizedPosition = _startFocus / (float) (containerLength - 1);
+      // With a single child the divisor is held at 1, so the normalized position stays defined.
+      _scrollRect.horizontalNormalizedPosition = _startFocus / (float) Mathf.Max(containerLength - 1, 1);
     }
 
     private void Update()
