@@ -179,8 +179,8 @@ namespace UserInterface.Popups {
             _hardLevelFlair.SetActive(type == LevelType.Hard);
             _hardLevelTitleBacking.SetActive(type == LevelType.Hard);
             _hardLevelTitle.SetActive(type == LevelType.Hard);
-            // Overrides the hide done in SetLevelIndex when a hard level has no illustrated data.
-            _illustratedCollect.SetActive(type == LevelType.Hard);
+            // Shown for hard levels only when illustrated data exists for the level.
+            _illustratedCollect.SetActive(type == LevelType.Hard && AchievementManager.GetIllustratedData(_levelIndex + 1) != null);
 
             _questTitleFlair.SetActive(type == LevelType.Quest);
 
