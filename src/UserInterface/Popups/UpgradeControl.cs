@@ -48,11 +48,11 @@ namespace UserInterface.Popups
             }
             msg = msg.Replace("onDownloadChange: ", string.Empty);
             _download = FileIO.Deserialize<DownloadChange>(msg);
-            // Shown as a whole percentage, e.g. 30 of 120 gives 25%; a zero total leaves the
-            // division undefined.
-            _downloadSegmentText.text = Mathf.Round(100 * _download.data.progress / _download.data.total) + "%";
+            // Shown as a whole percentage, e.g. 30 of 120 gives 25%; a zero total shows 0%.
+            bool hasTotal = _download.data.total > 0;
+            _downloadSegmentText.text = hasTotal ? Mathf.Round(100 * _download.data.progress / _download.data.total) + "%" : "0%";
             // The same progress/total ratio drives the fill bar from 0 to 1.
-            _downloadImage.fillAmount = _download.data.progress / _download.data.total;
+            _downloadImage.fillAmount = hasTotal ? _download.data.progress / _download.data.total : 0f;
         }
 
 	}
