@@ -133,6 +133,7 @@ namespace UserInterface.States
             {
                 SetProgress(DownloadSegmentProgress);
                 SetDownload(DownloadOverallProgress);
+                SetDownloadText();
                 SetSegmentProgress();
             }
         }
