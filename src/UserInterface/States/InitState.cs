@@ -102,7 +102,7 @@ namespace UserInterface.States
         /// <summary>
         /// The steps run one after another, each starting in the previous one's callback. Each step
         /// calls FinishLoad once whether it succeeds or not, and game services call it twice,
-        /// making up the six in INITS_START.
+        /// making up the eight in INITS_START.
         /// </summary>
         private void Initialize()
         {
@@ -450,9 +450,9 @@ namespace UserInterface.States
 
         /// <summary>
         /// One step each for login, products, events, social, sign awards and announces, plus two
-        /// for game services; the 6 must follow the number of FinishLoad calls.
+        /// for game services; the 8 must follow the number of FinishLoad calls.
         /// </summary>
-        private const int INITS_START = 6;
+        private const int INITS_START = 8;
 
         private InitControl _initControl;
     }
