@@ -84,7 +84,11 @@ namespace UserInterface.States
 			if (_pulseObj)
 				Destroy (_pulseObj);
 			if (_tapTipObj)
+			{
+				if (_tapTipObj.transform.parent != transform)
+					Destroy (_tapTipObj.transform.parent.gameObject);
 				Destroy (_tapTipObj);
+			}
 			_animator.SetBool ("Tip", false);
 		}
 
