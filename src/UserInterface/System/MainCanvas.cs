@@ -139,7 +139,7 @@ namespace UserInterface.System
 
 		public static T Add<T>(T toAdd, UiDepth depth, string toName = null) where T : MonoBehaviour
 		{
-			return Add<T>(toAdd, Instance.DepthLevels[(int)depth], toName);
+			return Add<T>(toAdd, Instance.DepthLevels[(int)depth], toName, true);
 		}
 
 		/// Creates a gameobject as a child of the main ui canvas at a certain depth
