@@ -155,13 +155,14 @@ namespace UserInterface.System
         /// </summary>
         public static void ClearAll()
         {
-            for (int i = 0; i < _activePopups.Count; i++)
+            List<Popup> popups = new List<Popup>(_activePopups);
+            for (int i = 0; i < popups.Count; i++)
             {
-                if (_activePopups[i] == null)
+                if (popups[i] == null)
                 {
                     continue;
                 }
-                _activePopups[i].Destroy();
+                popups[i].Destroy();
             }
         }
     }
