@@ -31,6 +31,8 @@ public class WifiIcon : UiControl
 				return _instance;
 			}
 
+			_animationCoroutine = null;
+
 			// find one
 			_instance = UnityEngine.Object.FindObjectOfType<WifiIcon>();
 			if(_instance != null)
