@@ -18,7 +18,7 @@ namespace Game.Tests
 		const string LivesAmount = "CurrencyBar/Bar/Lives/Life/Amount  Text ";
 
 		/// <summary>
-		/// The two players, jobs 27 and 30: A and B share the store and the socket server, so the channel makes them
+		/// Two players, A and B, share the store and the socket server, so the channel makes them
 		/// friends. B asks A for a life (then starts a level, which takes one of B's lives); A's inbox shows the request, and
 		/// claiming it deletes it and sends B a life back; B's inbox shows that life, and claiming it gives B the life back.
 		/// </summary>
@@ -93,7 +93,7 @@ namespace Game.Tests
 	}
 
 	/// <summary>
-	/// The rules the social jobs rest on, in-process and offline: the bot network's friends with game data from a server this
+	/// The rules the social features rest on, in-process and offline: the bot network's friends with game data from a server this
 	/// test answers for; the order of scores, the daily gate on messages, each message type's shell.
 	/// </summary>
 	[Collection("Engine")]
@@ -194,7 +194,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 26: the start popup's social panel lists the scored friends and the player by score, numbered; the level
+		/// The start popup's social panel lists the scored friends and the player by score, numbered; the level
 		/// leaderboard after a win lists them too, the player first last, then climbing to its place.
 		/// </summary>
 		[Fact]
@@ -375,7 +375,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Job 30's support message: claiming it applies the product it names, from the game's shipped product lists.</summary>
+		/// <summary>A support message: claiming it applies the product it names, from the game's shipped product lists.</summary>
 		[Fact]
 		public void ClaimingASupportMessageAppliesItsProduct()
 		{

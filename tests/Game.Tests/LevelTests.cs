@@ -108,7 +108,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Jobs 7, 8, 12, 9 and 11 on the first level: the start panel shows the level, its target, its goal's help and
+		/// On the first level: the start panel shows the level, its target, its goal's help and
 		/// the pre-level boosters locked (each unlocks when a later level is won), and takes Play only once it has opened;
 		/// a swap scores and spends a move; the game screen's help tells the score goal; pause resumes, and quitting after
 		/// a move loses the level.
@@ -165,7 +165,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Jobs 10, 13 and 14: on the first level an in-game booster bought with diamonds goes off at once and its bombs
+		/// On the first level an in-game booster bought with diamonds goes off at once and its bombs
 		/// score; the level, played out, is won, pays coins and opens the second on the map; the second, whose help tells
 		/// its jelly goal, lost when its moves run out (played away from its jelly), sells more moves for diamonds through
 		/// the server, and play goes on.

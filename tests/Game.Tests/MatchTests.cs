@@ -384,7 +384,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Job 32: level 5, which IllustratedCSV lists, is hard in its shipped data. On the game screen each star type's badge
+		/// Level 5, which IllustratedCSV lists, is hard in its shipped data. On the game screen each star type's badge
 		/// shows its card and a tap opens the cards; won, the level opens its cards with their stars before the win panel.
 		/// </summary>
 		[Fact]

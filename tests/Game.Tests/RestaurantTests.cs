@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The restaurant (jobs 21-25): host runs from the map, and the rules its shop and level rest on.</summary>
+	/// <summary>The restaurant: host runs from the map, and the rules its shop and level rest on.</summary>
 	public class RestaurantTests
 	{
 		const string OpenRestaurant = "tap UI/Canvas/Panel/Ui_Landing/NavBar/Restaurant";

@@ -84,7 +84,7 @@ namespace Game.Tests
 	}
 
 	/// <summary>
-	/// The rules the tutorial, achievement, profile and event jobs rest on, in-process on a fresh offline player, with the
+	/// The rules the tutorial, achievement, profile and event features rest on, in-process on a fresh offline player, with the
 	/// game's popups opened and tapped through the engine loop.
 	/// </summary>
 	[Collection("Engine")]
