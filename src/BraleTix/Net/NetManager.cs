@@ -153,7 +153,7 @@ namespace BraleTix.Net
 
             LoginReq msg = new LoginReq();
             msg.UserID = userId;
-            msg.PhoneOS = (byte)1;
+            msg.PhoneOS = Constants.PhoneOS;
             msg.SetTicket(ticket);
             // The device's unique identifier goes with the login so the server receives it along
             // with the ticket.

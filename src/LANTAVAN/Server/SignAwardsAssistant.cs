@@ -28,7 +28,7 @@ namespace LANTAVAN.Server
 					{
 						
 
-						if (_signAwardsServer[i].SignId == signId && _signAwardsServer[i].PlatOS == (byte)1) 
+						if (_signAwardsServer[i].SignId == signId && _signAwardsServer[i].PlatOS == Constants.PhoneOS) 
 						{
 							_signAward = new SignAwardsLocal( _signAwardsServer [i]);
 						}
