@@ -42,8 +42,8 @@ public class AchievementSlide : UiToggleSlide
 			// target. The bar text then uses a fixed total of 30.
 			gotIt = ChapterMediator.GetCompletedChapters() > data.Completed;
 			_sliderImage.enabled = gotIt;
-			_slider.value = (float)(gotIt ? 30 : progress) / 30f;
-			_barText.text = (gotIt ? 30 : progress).ToString() + "/" + 30.ToString();
+			_slider.value = (float)(gotIt ? Constants.LEVELS_PER_REGION : progress) / Constants.LEVELS_PER_REGION;
+			_barText.text = (gotIt ? Constants.LEVELS_PER_REGION : progress).ToString() + "/" + Constants.LEVELS_PER_REGION.ToString();
 		}
 		else
 		{

@@ -44,19 +44,19 @@ public static class ChapterMediator
         UserAssistant.UserUpdatedEvent += UpdateProductRewards;
         // Set only when the player sits exactly on a chapter boundary, e.g. 60 completed levels
         // gives 2 chapters done, and at least one chapter remains.
-        ShowChapterIntro = ProgressionMediator.GetCompletedLevels() > 0 && ProgressionMediator.GetCompletedLevels() % 30 == 0 && GetCompletedChapters() < GetChapterAmount();
+        ShowChapterIntro = ProgressionMediator.GetCompletedLevels() > 0 && ProgressionMediator.GetCompletedLevels() % Constants.LEVELS_PER_REGION == 0 && GetCompletedChapters() < GetChapterAmount();
     }
 
     /// <summary>
     /// Integer division: 59 completed levels is still 1 chapter, 60 is 2.
     /// </summary>
-    public static int GetCompletedChapters() { return ProgressionMediator.GetCompletedLevels() / 30; }
+    public static int GetCompletedChapters() { return ProgressionMediator.GetCompletedLevels() / Constants.LEVELS_PER_REGION; }
 
     /// <summary>
     /// Uses the level being played, not progress, so replaying level 5 reports chapter 0 even late
     /// in the game.
     /// </summary>
-    public static int GetCurrentChapter() { return MatchMediator.CurrentLevelIndex / 30; }
+    public static int GetCurrentChapter() { return MatchMediator.CurrentLevelIndex / Constants.LEVELS_PER_REGION; }
 
     public static string GetPostCardString(int index) { return "PostCard" + _chapterInformation[index].region; }
 

@@ -33,7 +33,7 @@ public class LandingContentTiler : MonoBehaviour
 		levelsWithFriends = new Dictionary<int, SocialPlayer>();
 
 		//scroll to either upcoming region, or upcoming chapter
-		int dLength = Mediators.ProgressionMediator.GetCompletedLevels() % 30; 
+		int dLength = Mediators.ProgressionMediator.GetCompletedLevels() % LANTAVAN.Server.Constants.LEVELS_PER_REGION; 
 		_showingNextRegionPreview = dLength > 15;
 
 		int previewBit = _showingNextRegionPreview ? 1 : 0;

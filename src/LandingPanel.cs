@@ -84,7 +84,7 @@ public class LandingPanel : MonoBehaviour
         int completed = Mediators.ProgressionMediator.GetCompletedLevels();
         // Each region has 30 levels, so 60 completed levels gives 2, and the decrement makes it
         // region 1, the region just finished.
-        int furthestRegion = completed / 30;
+        int furthestRegion = completed / Constants.LEVELS_PER_REGION;
 
         --furthestRegion;
 
@@ -147,7 +147,7 @@ public class LandingPanel : MonoBehaviour
     public void OverlayFriend(SocialPlayer friend, int level)
     {
         // Turns a global level index into this panel's 0–29 button index.
-        level -= _regionId*30;
+        level -= _regionId*Constants.LEVELS_PER_REGION;
         _levelButtons[level].OverlayFriend(friend);
     }
 
@@ -237,7 +237,7 @@ public class LandingPanel : MonoBehaviour
 
     private int GetPanelStars()
     {
-        int totalLevels = (_regionId + 1)*30;
+        int totalLevels = (_regionId + 1)*Constants.LEVELS_PER_REGION;
 
         System.Collections.Generic.List<int> stars = GameStateAssistant.Stars;
 
@@ -246,8 +246,8 @@ public class LandingPanel : MonoBehaviour
 
         int regionTotal = 0;
 
-        int start = _regionId*30;
-        int end = start + 30;
+        int start = _regionId*Constants.LEVELS_PER_REGION;
+        int end = start + Constants.LEVELS_PER_REGION;
 
         for (int i = start; i < end; i++)
         {
@@ -272,13 +272,13 @@ public class LandingPanel : MonoBehaviour
         {
             // The buttons are built once per panel; after that, Setup only re-inits them with the
             // new region's level ids.
-            _levelButtons = new LevelButton[30];
+            _levelButtons = new LevelButton[Constants.LEVELS_PER_REGION];
 
             // move last button level to bottom first for layouting
             _levelButtonBase.transform.SetAsLastSibling();
             _levelButtons[0] = _levelButtonBase.GetComponent<LevelButton>();
 
-            for (int i = 1; i < 30; i++)
+            for (int i = 1; i < Constants.LEVELS_PER_REGION; i++)
             {
                 GameObject go = Instantiate(_levelButtonBase);
                 go.transform.SetParent(_levelButtonBase.transform.parent, false);
@@ -292,7 +292,7 @@ public class LandingPanel : MonoBehaviour
 
         for (int i = 0; i < _levelButtons.Length; i++)
         {
-            _levelButtons[i].Init(i + _regionId * 30);
+            _levelButtons[i].Init(i + _regionId * Constants.LEVELS_PER_REGION);
         }
     }
 

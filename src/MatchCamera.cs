@@ -84,7 +84,7 @@ public class MatchCamera : MonoBehaviour
         if (!_backgroundInit)
         {
             // Load the background from the library.
-            int chapter = Mathf.FloorToInt(MatchMediator.CurrentLevelIndex / 30);
+            int chapter = Mathf.FloorToInt(MatchMediator.CurrentLevelIndex / LANTAVAN.Server.Constants.LEVELS_PER_REGION);
             chapter = Mathf.Min(chapter, ChapterMediator.GetChapterAmount() - 1);
 
             GameObject bg = AssetLibraryAssistant.Load<GameObject>(ChapterMediator.GetGameBackground(chapter));

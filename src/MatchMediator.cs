@@ -138,11 +138,11 @@ public static class MatchMediator
     /// </summary>
     public static bool IsQuestLevel()
     {
-        return (CurrentLevelIndex >= 0 && (CurrentLevelIndex + 1) % 30 == 0);
+        return (CurrentLevelIndex >= 0 && (CurrentLevelIndex + 1) % LANTAVAN.Server.Constants.LEVELS_PER_REGION == 0);
     }
     public static bool IsQuestLevel(int index)
     {
-        return ((index + 1) % 30 == 0);
+        return ((index + 1) % LANTAVAN.Server.Constants.LEVELS_PER_REGION == 0);
     }
     /// <summary>
     /// Sums the remaining sugar drops over all entries; returns 0 when there is no session or no
@@ -245,7 +245,7 @@ public static class MatchMediator
     private static void CheckSpawnRewardPopup()
     {
         // Restaurant Reward.
-        if (((CurrentLevelIndex + 1) % 30) == 0)
+        if (((CurrentLevelIndex + 1) % LANTAVAN.Server.Constants.LEVELS_PER_REGION) == 0)
         {
             ChapterMediator.ChapterComplete();
         }

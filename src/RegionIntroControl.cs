@@ -22,7 +22,7 @@ public class RegionIntroControl : TipControl
     {
 		// Integer division gives one chapter per 30 completed levels: 59 completed is chapter 1,
 		// 60 is chapter 2.
-		int chapterIndex = ProgressionMediator.GetCompletedLevels() / 30;
+		int chapterIndex = ProgressionMediator.GetCompletedLevels() / LANTAVAN.Server.Constants.LEVELS_PER_REGION;
 
 		// The prefab and text must be set before the base popup starts, which uses them.
 		_extPrefab = Resources.Load<GameObject>(ChapterMediator.GetChefString(chapterIndex));

@@ -471,7 +471,7 @@ public class RestaurantBuilder : MonoBehaviour
             {
                 // Food set changes every 30 completed levels and falls back to set 0 when that
                 // asset is missing.
-                int check = Mathf.FloorToInt(Mediators.ProgressionMediator.GetCompletedLevels() / 30);
+                int check = Mathf.FloorToInt(Mediators.ProgressionMediator.GetCompletedLevels() / LANTAVAN.Server.Constants.LEVELS_PER_REGION);
 
                 if (!LANTAVAN.AssetLibrary.AssetLibraryAssistant.AssetExists("Food_Information_" + check))
                     check = 0;

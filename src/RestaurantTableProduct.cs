@@ -46,7 +46,7 @@ public class RestaurantTableProduct : RestaurantProduct
 				PositionObject(setting,rce.tableFeature);
 				
 				// Monthly special items
-				int monthlyFoodIndex = Mathf.FloorToInt(ProgressionMediator.GetCompletedLevels() / 30);  
+				int monthlyFoodIndex = Mathf.FloorToInt(ProgressionMediator.GetCompletedLevels() / LANTAVAN.Server.Constants.LEVELS_PER_REGION);  
 				if(!AssetLibraryAssistant.AssetExists("Food_Information_" + monthlyFoodIndex.ToString()))
 				{
 					monthlyFoodIndex = 0;

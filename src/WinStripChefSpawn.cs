@@ -13,7 +13,7 @@ public class WinStripChefSpawn : MonoBehaviour
     {
         // The chef changes every 30 levels: levels 0 to 29 give 0, and level 30 gives 1. Integer
         // division already floors.
-        int levelIndex = Mathf.FloorToInt(MatchMediator.CurrentLevelIndex / 30);
+        int levelIndex = Mathf.FloorToInt(MatchMediator.CurrentLevelIndex / LANTAVAN.Server.Constants.LEVELS_PER_REGION);
         GameObject chefTip = (GameObject)Object.Instantiate(Resources.Load(ChapterMediator.GetChefString(levelIndex)));
         chefTip.transform.SetParent(chefSpawn, false);
 

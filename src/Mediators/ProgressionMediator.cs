@@ -28,7 +28,7 @@ namespace Mediators
         public static int GetCompletedRegions()
         {
             // Same 30-level division as ChapterMediator.GetCompletedChapters.
-            return GetCompletedLevels() / 30;
+            return GetCompletedLevels() / Constants.LEVELS_PER_REGION;
         }
     }
 }

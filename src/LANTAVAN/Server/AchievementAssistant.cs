@@ -108,7 +108,7 @@ namespace LANTAVAN.Server
                 case AchievementTypeE.Chapter: {
                         // Completed levels taken modulo 30. For example, 65 completed levels gives
                         // 5.
-                        progress = Mediators.ProgressionMediator.GetCompletedLevels() % 30;
+                        progress = Mediators.ProgressionMediator.GetCompletedLevels() % Constants.LEVELS_PER_REGION;
                         SaveProgress(type, progress);
                         break;
                     }

@@ -80,7 +80,7 @@ namespace UserInterface.Popups {
 
             // Every 30th level is a quest, counting from 1: index 29 is level 30. Quest takes
             // priority over the hard flag.
-            bool isQuest = ((_levelIndex + 1) % 30 == 0);
+            bool isQuest = ((_levelIndex + 1) % LANTAVAN.Server.Constants.LEVELS_PER_REGION == 0);
 
             if (isQuest)
                 _type = LevelType.Quest;
