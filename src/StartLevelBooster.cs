@@ -58,19 +58,19 @@ public abstract class StartLevelBooster : MonoBehaviour
         switch (_type)
         {
             case BoosterUiType.Firework:
-                return 8;
+                return TutorialData.UN_FIREWORK;
 
             case BoosterUiType.Matchbox:
-                return 10;
+                return TutorialData.UN_MATCHBOX;
 
             case BoosterUiType.Pot:
-                return 9;
+                return TutorialData.UN_POT;
 
             case BoosterUiType.Multi:
-                return 13;
+                return TutorialData.UN_MULTI;
 
             default:
-                return 8;
+                return TutorialData.UN_FIREWORK;
         }
     }
 
