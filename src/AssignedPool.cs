@@ -34,14 +34,14 @@ public class AssignedPool : MonoBehaviour, IPool
 	{
 		Init();
 
-		var obj2 = obj as PoolableMonoBehaviour;
+		var poolable = obj as PoolableMonoBehaviour;
 
-		if (obj2 == null)
+		if (poolable == null)
 		{
 			return;
 		}
 
-		_stack.Push(obj2);
+		_stack.Push(poolable);
 	}
 
 	/// <summary>
