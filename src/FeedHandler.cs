@@ -283,9 +283,7 @@ public class FeedHandler : MonoBehaviour {
 
 	public void AddPurchaseToot() // this function can be used to add a purchase toot to the feed immediately
 	{
-		FeedMessage a = ReturnMessage (FeedType.Upgraded);
-        FeedMessage b = a;
-        TriggerFeedMessage(-1, false, b);
+		TriggerFeedMessage(-1, false, ReturnMessage (FeedType.Upgraded));
 	}
 
 	public void TriggerFeedMessage(int id = -1, bool getCelebToot = false, FeedMessage message = null) // trigger a celebrity message if true

@@ -390,23 +390,22 @@ namespace LANTAVAN.Server
             {
                 
 
-                var res = result;
-                if (res.isSuccessful == false)
+                if (result.isSuccessful == false)
                 {
-                    if (res.statusCode != "ObjectNotFound" && res.statusCode != "InvalidSessionToken")
+                    if (result.statusCode != "ObjectNotFound" && result.statusCode != "InvalidSessionToken")
                     {
                         UnityEngine.Debug.LogWarning(
-                            $"CheckFenreNix - Fetch social user failed, {res.statusCode} : {res.error}");
+                            $"CheckFenreNix - Fetch social user failed, {result.statusCode} : {result.error}");
                     }
                     else
                     {
-                        res.isSuccessful = true;
+                        result.isSuccessful = true;
                         UserLogAssistant.SaveGLogReg(socialNetworkId);
                     }
                 }
                 else
                 {
-                    UnityEngine.Debug.Log("User fetched: " + res.payload.Username);
+                    UnityEngine.Debug.Log("User fetched: " + result.payload.Username);
                     
                 }
                 
@@ -433,22 +432,21 @@ namespace LANTAVAN.Server
 
             ApiAssistant.FetchUser("socialNetworkId", socialNetworkId, result =>
             {
-                ServerResult<ServerData.User> res = result;
-                if (res.isSuccessful == false)
+                if (result.isSuccessful == false)
                 {
-                    if (res.statusCode != "ObjectNotFound")
+                    if (result.statusCode != "ObjectNotFound")
                     {
                         UnityEngine.Debug.LogWarning(
-                            $"CheckFacebookId - Fetch social user failed, {res.statusCode} : {res.error}");
+                            $"CheckFacebookId - Fetch social user failed, {result.statusCode} : {result.error}");
                     }
                     else
                     {
-                        res.isSuccessful = true;
+                        result.isSuccessful = true;
                     }
                 }
                 else
                 {
-                    UnityEngine.Debug.Log("User fetched: " + res.payload.Username);
+                    UnityEngine.Debug.Log("User fetched: " + result.payload.Username);
                 }
 
                 if (callback != null)
