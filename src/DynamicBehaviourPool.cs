@@ -88,7 +88,7 @@ public class DynamicBehaviourPool : MonoBehaviour, IPool
 			return null;
 		}
 
-		var newObject = (PoolableMonoBehaviour) Instantiate(_usePrefab);
+		var newObject = Instantiate(_usePrefab);
 		if (newObject == null)
 		{
 			return null;

@@ -49,7 +49,7 @@ public class MatchResources : MonoBehaviour
             {
                 // The Resources copy is instantiated and kept across scene loads, so the lookup
                 // runs at most once per session.
-                MatchResources nMR = GameObject.Instantiate(mr) as MatchResources;
+                MatchResources nMR = GameObject.Instantiate(mr);
                 GameObject.DontDestroyOnLoad(nMR);
                 nMR.name = "MatchResources";
 

@@ -158,7 +158,7 @@ public class RestaurantStatBar : MonoBehaviour
     {
         // Per-level time shrinks with the number of levels skipped: 1 level gives 0.5s and 7 or
         // more give 0.25s, since Lerp clamps.
-        float duration = Mathf.Lerp(0.5f, 0.25f, (float)(target - current - 1) / (float)(6));// 7 is an average number of levels the user would skip 
+        float duration = Mathf.Lerp(0.5f, 0.25f, (float)(target - current - 1) / 6f);// 7 is an average number of levels the user would skip 
         SetBarTime(_BONUS_BAR, duration);
         SetBarInstant(_BASIC_BAR, startPos);
         float endPos = 1f;
@@ -193,7 +193,7 @@ public class RestaurantStatBar : MonoBehaviour
     System.Collections.IEnumerator AnimateLevelOverlap(int current, int target, float amount, float startPos)
     {
         // Same scaling as the bonus overlap: 0.6s for one level down to 0.4s at seven or more.
-        float duration = Mathf.Lerp(0.6f, 0.4f, (float)(target - current - 1) / (float)(6));// 7 is an average number of levels the user would skip 
+        float duration = Mathf.Lerp(0.6f, 0.4f, (float)(target - current - 1) / 6f);// 7 is an average number of levels the user would skip 
         SetBarTime(_BASIC_BAR, duration);
         float endPos = 1f;
         _loopSrc = AudioController.Instance.PlayLoop("RestaurantGainXP", 1f);

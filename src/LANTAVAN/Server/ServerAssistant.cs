@@ -141,7 +141,7 @@ namespace LANTAVAN.Server
 					UnityEngine.Debug.LogWarning($"RegisterWithServer - Failed to verify username, {verifyResult.statusCode} : {verifyResult.error}");
 					
 					if(callback!=null)
-						callback.Invoke(new ServerResult<ServerData.User>(false, (ServerData.User)null, verifyResult.statusCode, verifyResult.error));
+						callback.Invoke(new ServerResult<ServerData.User>(false, null, verifyResult.statusCode, verifyResult.error));
 				}
 			});
 		}
@@ -194,7 +194,7 @@ namespace LANTAVAN.Server
 					if (Log.Validate(Log.Type.Server, Log.Verbosity.Warning))
 						UnityEngine.Debug.LogWarning($"ServerAssistant - SignUp() - Sign up failed, {result.statusCode} : {result.error}");
 
-					callback?.Invoke(new ServerResult<ServerData.User>(false, (ServerData.User)null, result.statusCode, result.error));
+					callback?.Invoke(new ServerResult<ServerData.User>(false, null, result.statusCode, result.error));
 				}
 			});
 		}
@@ -318,7 +318,7 @@ namespace LANTAVAN.Server
 				UnityEngine.Debug.LogError("ServerAssistant - FetchUserData() : Failed to fetch user data, not authenticated.");
 				
 				if (callback != null)
-					callback.Invoke(new ServerResult<ServerData.User>(false, (ServerData.User)null, "NotAuthenticated", "User is not authenticated, cannot FetchUserData"));
+					callback.Invoke(new ServerResult<ServerData.User>(false, null, "NotAuthenticated", "User is not authenticated, cannot FetchUserData"));
 			}
 		}
 

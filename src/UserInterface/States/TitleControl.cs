@@ -65,7 +65,7 @@ namespace UserInterface.States
             // Without reachability nothing happens, and no login analytics event fires.
             if(Reachability.IsReachable(true))
             {
-                System.PopupMachine.Spawn((System.Popup)ConnectingPopup.Connect( delegate(Result result) {
+                System.PopupMachine.Spawn(ConnectingPopup.Connect( delegate(Result result) {
 
                     // The popup callback can run after this control is destroyed, so the button is
                     // checked first.
