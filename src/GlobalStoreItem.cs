@@ -50,21 +50,21 @@ public class GlobalStoreItem : UserInterface.System.UiControl
 
     public static GlobalStoreItem Spawn(int index, Sprite icon, string text,string price, GlobalStoreItem prefab,Transform useParent,Action<int> callBack = null)
     {
-        var temp = GameObject.Instantiate(prefab);
-        if(temp == null)
+        var item = GameObject.Instantiate(prefab);
+        if(item == null)
         {
             return null;
         }
         // False keeps the template's local layout under the new parent instead of its world
         // placement.
-        temp.transform.SetParent(useParent,false);
-        temp.Index = index;
-        temp.BuyCallBack = callBack;
-        temp.SetIcon(icon);
-        temp.SetText(text);
-        temp.SetPrice(price);
+        item.transform.SetParent(useParent,false);
+        item.Index = index;
+        item.BuyCallBack = callBack;
+        item.SetIcon(icon);
+        item.SetText(text);
+        item.SetPrice(price);
 
-        return temp;
+        return item;
     }
     #endregion
 }
