@@ -77,18 +77,18 @@ public class SlotTeleport : MonoBehaviour
             pExit.transform.SetParent(_target.transform,false);
         }
 
-        var e1 = MatchResources.Effect.GetTeleportEntryEffect();
-        var e2 = MatchResources.Effect.GetTeleportExitEffect();
+        var entry = MatchResources.Effect.GetTeleportEntryEffect();
+        var exit = MatchResources.Effect.GetTeleportExitEffect();
 
-        if (e1)
+        if (entry)
         {
-            e1.transform.SetParent(slot.transform,false);
-            _entryEffect = e1.GetComponent<ParticleSystem>();
+            entry.transform.SetParent(slot.transform,false);
+            _entryEffect = entry.GetComponent<ParticleSystem>();
         }
-        if (e2)
+        if (exit)
         {
-            e2.transform.SetParent(_target.transform,false);
-            _exitEffect = e2.GetComponent<ParticleSystem>();
+            exit.transform.SetParent(_target.transform,false);
+            _exitEffect = exit.GetComponent<ParticleSystem>();
         }
     }
 
