@@ -143,7 +143,7 @@ namespace LANTAVAN.EventSystem
         {
             if (chipId == collectionEventData.chipIndex)
             {
-                // Stores 1 rather than adding to the current value.
+                // SetProgress adds to the stored value, so this counts one more piece.
                 EventAssistant.SetProgress(id, 1);
             }
         }
