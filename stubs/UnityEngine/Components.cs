@@ -200,7 +200,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) : this(source.shader) { name = source.name + " (Instance)"; renderQueue = source.renderQueue; mainTextureOffset = source.mainTextureOffset; foreach (var p in source.m_props) m_props[p.Key] = p.Value; }
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = 2000;
 		public Vector2 mainTextureOffset { get; set; }
@@ -219,7 +218,7 @@ namespace UnityEngine
 		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; } }
 		public Material sharedMaterial { get { return m_Materials.FirstOrDefault(); } set { m_Materials = new[] { value }; m_OwnMaterial = false; } }
 		bool m_OwnMaterial;
-		public Material material { get { if (!m_OwnMaterial && sharedMaterial != null) { m_Materials[0] = new Material(m_Materials[0]); m_OwnMaterial = true; } return sharedMaterial; } }
+		public Material material { get { if (!m_OwnMaterial && sharedMaterial != null) { var m = m_Materials[0]; m_Materials[0] = new Material(m.shader) { name = m.name + " (Instance)", renderQueue = m.renderQueue, mainTextureOffset = m.mainTextureOffset }; m_OwnMaterial = true; } return sharedMaterial; } }
 		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 	}
