@@ -273,6 +273,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RepliesQueuedForTheMainThreadInOneFrameAllRunInTheNextFrameInTheirOrder()
+		{
+			var ran = new List<int>();
+			foreach (var n in new[] { 1, 2, 3 })
+				ThreadManager.SendToMainThread(() => ran.Add(n));
+			EngineLoop.Step();
+			Assert.Equal(new[] { 1, 2, 3 }, ran);
+		}
+
+		[Fact]
 		public void ACallTheServerDoesNotAnswerInTimeEndsOnceWithTheTimeOutResult()
 		{
 			var results = new List<ServerResult<ServerUser>>();

@@ -72,8 +72,8 @@ namespace LANTAVAN.Server
                     _actions[i]();
                 }
 
-                // Remove the action
-                _actions.RemoveAt(i);
+                // Remove the action, and read the next one from the index it moves to
+                _actions.RemoveAt(i--);
             }
         }
     }
