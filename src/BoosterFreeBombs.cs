@@ -20,6 +20,11 @@ public class BoosterFreeBombs:MonoBehaviour {
         StartCoroutine( CreatingBombs() );
     }
 
+    // Deactivating or destroying the object stops the coroutine before it clears the flag.
+    void OnDisable() {
+        busy = false;
+    }
+
     private IEnumerator CreatingBombs() {
         busy = true;
         yield return StartCoroutine( Utils.WaitFor( SessionAssistant.main.CanIWait, 0.1f ) );
