@@ -33,7 +33,7 @@ namespace Mediators.Tutorial {
 							GLUpgrade.SetGameId("YOUR_GAME_ID");
 							GLUpgrade.SetChannelId("YOUR_CHANNEL_ID");
 							GLUpgrade.SetDataSubmitUrl( "http://report.upgrade-service.example:8080/launchersubmit/eventInfoSubmit");
-							GLUpgrade.SetVerCtrlUrl("http://patch.upgrade-service.example/apk_update/ver_ctrl.json");
+							GLUpgrade.SetVerCtrlUrl("https://patch.upgrade-service.example/apk_update/ver_ctrl.json");
 							if (GLUpgrade.InitUpgrade("default") == 1)
 							{
 								GLUpgrade.startUpdate();
