@@ -447,9 +447,12 @@ namespace LANTAVAN.AssetLibrary
                 _currentPoolSize -= _bundleMemoryPool[bundleName];
                 _bundleMemoryPool.Remove(bundleName);
                 _bundlePoolOrder.RemoveAt(i-1);
-                // UnloadBundle lowers the request count once. A bundle requested more than once
-                // stays loaded but is no longer tracked by the pool.
-                UnloadBundle(bundleName, unloadAssets);
+                // The pool holds the bundle for every request made of it, so all are released and
+                // a bundle requested more than once is unloaded too.
+                while (_loadQueue.ContainsKey(bundleName))
+                {
+                    UnloadBundle(bundleName, unloadAssets);
+                }
             }
         }
 
@@ -472,7 +475,10 @@ namespace LANTAVAN.AssetLibrary
                 _currentPoolSize -= _bundleMemoryPool[bundle];
                 _bundleMemoryPool.Remove(bundle);
                 _bundlePoolOrder.RemoveAt(0);
-                UnloadBundle(bundle, false);
+                while (_loadQueue.ContainsKey(bundle))
+                {
+                    UnloadBundle(bundle, false);
+                }
             }
         }
 
