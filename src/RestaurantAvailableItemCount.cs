@@ -8,7 +8,7 @@ public class RestaurantAvailableItemCount : MonoBehaviour
 	public Text countText;
 
 	/// <summary>
-	/// Counts on every enable; an item counts only when unpurchased, in Default state and
+	/// Counts on every enable; an item counts only when unpurchased, in Purchasable state and
 	/// affordable with standard currency.
 	/// </summary>
 	void OnEnable ()
